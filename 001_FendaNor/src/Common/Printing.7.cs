@@ -1,0 +1,6 @@
+namespace FendaNor.Common
+{
+    public partial class Printing : BaseModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace FendaNor.Model
+{
+    class FileAssociationSetup
+    {
+        public string Ext;
+        public string Description;
+        public string Icon;
+    }
+}
