@@ -24,6 +24,9 @@ namespace FendaNor
         protected override async void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+            // Subscribed before the view model is built: its constructor selects the first
+            // language, which points the "LabelsProvider" resource at the labels.
+            LanguagesManager.UILanguageChanged += UILanguageChangedHandler;
             MainWindow f = new MainWindow();
             var shellVM = new ShellViewModel(Current.Dispatcher, null);
             f.DataContext = shellVM;
@@ -31,8 +34,6 @@ namespace FendaNor
 
             shellVM.WindowStateChanged += ShellVM_WindowStateChanged;
             f.Closing += shellVM.MainWindow_Closing;
-
-            LanguagesManager.UILanguageChanged += UILanguageChangedHandler;
 
             bool createdMutex = false;
             string guid = "{b213ed28-fb45-41af-a73c-e0e6ea85111c}";

@@ -219,16 +219,16 @@ namespace FendaNor
         #region Window Event management
         private void trvRecords_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            // Only items of exactly GatorRecord type update the shared selected record. Other tree
+            // Only items of exactly WeldRecord type update the shared selected record. Other tree
             // nodes and subclasses are ignored.
-            if (e.NewValue != null && e.NewValue.GetType() == typeof(Model.GatorRecord))
+            if (e.NewValue != null && e.NewValue.GetType() == typeof(Model.WeldRecord))
             {
-                Model.GatorRecord rec = (GatorRecord)e.NewValue;
+                Model.WeldRecord rec = (WeldRecord)e.NewValue;
 
-                Model.GatorSelectedRecord.SerialNumber = rec.SerialNumber;
-                Model.GatorSelectedRecord.JointNumber = rec.WeldNumber;
-                Model.GatorSelectedRecord.SeqNo = rec.SeqNo;
-                Model.GatorSelectedRecord.SourceFile = rec.SourceFile;
+                Model.SelectedRecord.SerialNumber = rec.SerialNumber;
+                Model.SelectedRecord.WeldNumber = rec.WeldNumber;
+                Model.SelectedRecord.SeqNo = rec.SeqNo;
+                Model.SelectedRecord.SourceFile = rec.SourceFile;
 
                 this.tabControlWeldDetails.SelectedValue = tabDetails;
             }
@@ -432,7 +432,7 @@ namespace FendaNor
                 MenuItem mnuItem = sender as MenuItem;
 
                 // The file comes from a string DataContext, or from the selected image when the
-                // context is the application view model. Any other context passes null to the
+                // context is the GATOR view model. Any other context passes null to the
                 // command.
                 string filename = null;
 
@@ -440,7 +440,7 @@ namespace FendaNor
                 {
                     filename = (string)mnuItem.DataContext;
                 }
-                else if (mnuItem.DataContext is Common.IApplicationViewModel)
+                else if (mnuItem.DataContext is Common.IGatorViewModel)
                 {
                     filename = _GatVM.GatorData.SelectedImage;
                 }
@@ -472,7 +472,7 @@ namespace FendaNor
                 {
                     filename = (string)mnuItem.DataContext;
                 }
-                else if (mnuItem.DataContext is Common.IApplicationViewModel)
+                else if (mnuItem.DataContext is Common.IGatorViewModel)
                 {
                     filename = _GatVM.GatorData.SelectedImage;
                 }

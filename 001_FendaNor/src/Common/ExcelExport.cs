@@ -233,7 +233,7 @@ namespace FendaNor.Common
             // extension.
             if (System.IO.File.Exists(outputFilePath))
             {
-                System.Diagnostics.Process.Start(outputFilePath);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(outputFilePath) { UseShellExecute = true });
             }
         }
 

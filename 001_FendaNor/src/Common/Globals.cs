@@ -1,6 +1,6 @@
 using FendaNor.Common.Logging;
 using FendaNor.Dialogs;
-using MessageBoxCommon;
+using static FendaNor.Common.MessageBoxCommon;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -96,7 +96,11 @@ namespace FendaNor.Common
         public static double MWActualHeight = 768;
         public static double MWLeft;
         public static double MWTop;
-        public static WindowState WindowState;
+        /// <summary>
+        /// Kept boxed, so loading Globals does not need the WPF assembly that defines WindowState.
+        /// </summary>
+        static object _WindowState;
+        public static WindowState WindowState { get => _WindowState == null ? default(WindowState) : (WindowState)_WindowState; set => _WindowState = value; }
 
         public static MessageBoxPage MessageBox;
         public static MessageListBoxPage MessageListBox;
@@ -336,6 +340,49 @@ namespace FendaNor.Common
         {
             var titleText = LanguagesManager.LabelsProvider != null ? LanguagesManager.LabelsProvider.GetLabelTranslation("TMessage", "Message") : "Message";
             MessageListBox.ShowDialog(message, titleText, new MessageButton[] { MessageButton.OK }, MessageBoxCommon.MessageBoxPageImage.Info, messageList);
+        }
+
+        /// <summary>
+        /// Error message box
+        /// </summary>
+        /// <param name="message"></param>
+        /// <param name="title"></param>
+        public static void ShowError(string message, string title = "Error")
+        {
+            MessageBox.ShowDialog(message, title, new MessageButton[] { MessageButton.OK }, MessageBoxPageImage.Error);
+        }
+
+        /// <summary>
+        /// Info message box
+        /// </summary>
+        /// <param name="message"></param>
+        /// <param name="title"></param>
+        public static void ShowInfo(string message, string title = "Message")
+        {
+            MessageBox.ShowDialog(message, title, new MessageButton[] { MessageButton.OK }, MessageBoxPageImage.Info);
+        }
+
+        /// <summary>
+        /// Warning message box
+        /// </summary>
+        /// <param name="message"></param>
+        /// <param name="title"></param>
+        public static void ShowWarning(string message, string title = "Warning")
+        {
+            MessageBox.ShowDialog(message, title, new MessageButton[] { MessageButton.OK }, MessageBoxPageImage.Warning);
+        }
+        /// <summary>
+        /// Error message with application shown down
+        /// </summary>
+        /// <param name="message"></param>
+        /// <param name="title"></param>
+        public static void ShowSingleInstanceError(string message, string title = "Error")
+        {
+            // The application shuts down only when the dialog returns OK.
+            if (Globals.MessageBox.ShowDialog(message, title, new MessageButton[] { MessageButton.OK }, MessageBoxPageImage.Error) == MessageBoxPageResult.OK)
+            {
+                System.Windows.Application.Current.Shutdown();
+            }
         }
         #endregion
 

@@ -2,7 +2,7 @@ using System;
 using FendaNor.Controls;
 using FendaNor.Model;
 using GMap.NET.WindowsForms;
-using MessageBoxCommon;
+using static FendaNor.Common.MessageBoxCommon;
 
 namespace FendaNor.Common
 {
@@ -16,8 +16,16 @@ namespace FendaNor.Common
     /// after it.
     /// </summary>
     public enum FileType { DAT, CVT, BIN, RDF, GAT, GPS }
-    public enum FmtAssociationScope { CurrentUser, AllUsers }
     public delegate void AvailableRecordsEventHandler(object sender, AvailableRecordsEventArgs args);
+
+    /// <summary>
+    /// The Gator record shown before and after the available records changed.
+    /// </summary>
+    public class AvailableRecordsEventArgs : EventArgs
+    {
+        public GatorDataModel OldValue { get; set; }
+        public GatorDataModel NewValue { get; set; }
+    }
 
     public interface IDataModel
     {

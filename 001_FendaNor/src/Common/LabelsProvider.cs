@@ -45,20 +45,14 @@ namespace FendaNor.Common
                 var currentCulture = System.Globalization.CultureInfo.CurrentCulture;
                 Globals.LogDebug($"Current System Culture = Title: {currentCulture.Name}, NativeName: {currentCulture.NativeName}, LCID: {currentCulture.LCID}");
                 string filename = Globals.GetLanguageFileFullPath(CultureInUse);
-                // Checked before the culture change, so a missing file leaves the thread culture
-                // untouched.
                 if (string.IsNullOrEmpty(filename) || !File.Exists(filename))
                 {
-                    throw new Exception($"Can't find the resource datFile for New Custom Culture: {CultureInUse}");
+                    Globals.LogError($"Can't find the resource datFile for New Custom Culture: {CultureInUse}");
                 }
                 currentCulture = new System.Globalization.CultureInfo(CultureInUse);
                 // Affects formatting on the current thread only, not the UI culture.
                 System.Threading.Thread.CurrentThread.CurrentCulture = currentCulture;
                 Globals.LogInfo($"Changed to Custom Culture from app.config = Title: {currentCulture.Name}, NativeName: {currentCulture.NativeName}, LCID: {currentCulture.LCID}");
-                if (string.IsNullOrEmpty(filename) || !File.Exists(filename))
-                {
-                    throw new Exception($"Can't find the resource datFile for the selected Culture: {CultureInUse}, datFile: {filename}");
-                }
                 FillResourceMap(filename);
             }
             catch (Exception ex)

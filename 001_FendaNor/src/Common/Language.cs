@@ -346,7 +346,7 @@ namespace FendaNor.Common
             {
                 Model.Settings settings = new Model.Settings();
                 settings = (Model.Settings)XMLHelpers.ImportFromXML(typeof(Model.Settings), Globals.APP_SETTINGS);
-                LabelsProvider = settings.UILanguage != null ? new LabelsProvider(settings.UILanguage) : new LabelsProvider();
+                LabelsProvider = settings?.UILanguage != null ? new LabelsProvider(settings.UILanguage) : new LabelsProvider();
             }
             
             //Prepare the language directory

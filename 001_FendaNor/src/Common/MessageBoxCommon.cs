@@ -13,10 +13,10 @@ namespace FendaNor.Common
         public enum MessageButton
         {
             None = 0,
-            OK = MessageBoxPageResult.OK,
-            Cancel = MessageBoxPageResult.Cancel,
-            Yes = MessageBoxPageResult.Yes,
-            No = MessageBoxPageResult.No
+            OK = (int)MessageBoxPageResult.OK,
+            Cancel = (int)MessageBoxPageResult.Cancel,
+            Yes = (int)MessageBoxPageResult.Yes,
+            No = (int)MessageBoxPageResult.No
         };
         public enum MessageBoxPageResult
         {

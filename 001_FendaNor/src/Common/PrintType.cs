@@ -8,6 +8,10 @@ namespace FendaNor.Common
         Details,
         SummaryFull,
         Calibration,
-        Barcodes
+        Barcodes,
+        /// <summary>
+        /// summary of a range
+        /// </summary>
+        SummaryRange
     }
 }

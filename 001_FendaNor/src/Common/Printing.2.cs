@@ -52,8 +52,8 @@ namespace FendaNor.Common
             _PrintHasMorePages = true;
 
             int pageIndex = 0;
-            // The loop ends only when a Prepare method clears _PrintHasMorePages, because this
-            // method never clears it.
+            // The loop ends when a Prepare method clears _PrintHasMorePages, or at once for a type
+            // this export does not draw.
             while (_PrintHasMorePages)
             {
                 Graphics drawingCavas = Graphics.FromImage(bitmap);
@@ -76,7 +76,7 @@ namespace FendaNor.Common
 
                         case PrintType.Details:
                             // get start date time to use for file name
-                            filename = _CurrentDataView.DataModel.SerialNumber + "-" + _CurrentDataView.DataModel.WeldNumber + "-" + DateTime.Parse(_CurrentDataView.DataModel.WeldDateTime).ToString("yyMMddHHmmss") + "_WeldDetails";                                                       
+                            filename = ((dynamic)_CurrentDataView).DataModel.SerialNumber + "-" + ((dynamic)_CurrentDataView).DataModel.WeldNumber + "-" + DateTime.Parse(((dynamic)_CurrentDataView).DataModel.WeldDateTime).ToString("yyMMddHHmmss") + "_WeldDetails";                                                       
                             PrepareDetails_PDF(drawingCavas);
                             break;
 
@@ -96,8 +96,12 @@ namespace FendaNor.Common
                             break;                        
 
                         case PrintType.Barcodes:
-                            filename = _CurrentDataView.DataModel.SerialNumber + _CurrentDataView.DataModel.WeldNumber + DateTime.Parse(_CurrentDataView.DataModel.WeldDateTime).ToString("yyMMddHHmmss") + "_Barcodes";
+                            filename = ((dynamic)_CurrentDataView).DataModel.SerialNumber + ((dynamic)_CurrentDataView).DataModel.WeldNumber + DateTime.Parse(((dynamic)_CurrentDataView).DataModel.WeldDateTime).ToString("yyMMddHHmmss") + "_Barcodes";
                             PrepareBarcodes_PDF(drawingCavas);
+                            break;
+
+                        default:
+                            _PrintHasMorePages = false;
                             break;
                     }
 
@@ -179,7 +183,7 @@ namespace FendaNor.Common
 
                 tempPaths.Clear();
 
-                Process.Start(pdfPath);
+                Process.Start(new ProcessStartInfo(pdfPath) { UseShellExecute = true });
             }            
         }
         #endregion        

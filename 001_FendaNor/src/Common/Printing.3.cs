@@ -1,4 +1,3 @@
-using FendaNor.Common.LanguagesManager;
 using FendaNor.Model;
 using System;
 using System.Collections.Generic;
@@ -40,14 +39,14 @@ namespace FendaNor.Common
             HeaderFooter_Landscape(g);
 
             Font fnt = new Font("Lucia Sans", 24, FontStyle.Regular);
-            g.DrawString(LabelsProvider.GetLabelTranslation("LSummaryOfAllWelds", "Summary of All Welds"), fnt, Brushes.Black, new Rectangle(22, 120, 1110, 55), Align_Centre);
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LSummaryOfAllWelds", "Summary of All Welds"), fnt, Brushes.Black, new Rectangle(22, 120, 1110, 55), Align_Centre);
             #region FILTERS
             List<string> strl = new List<string>();
             // Filters with no display text are left out so the joined line has no empty gaps.
             foreach (var filter in RecordFilter.ActiveFilters.Where(f => f.DisplayValue != ""))
                 strl.Add(filter.DisplayValue);
 
-            g.DrawString(LabelsProvider.GetLabelTranslation("LActiveFilters", "Active Filters"), ar_8_bol, Brushes.Black, new Rectangle(nX, 170, 1060, _SingleLineInfoHeight), Align_Centre);
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LActiveFilters", "Active Filters"), ar_8_bol, Brushes.Black, new Rectangle(nX, 170, 1060, _SingleLineInfoHeight), Align_Centre);
             g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(nX, 170, 1060, _SingleLineInfoHeight));
             g.DrawString(string.Join("    ", strl), ar_8_reg, Brushes.Black, new Rectangle(nX, 170 + _SingleLineInfoHeight, 1060, _SingleLineInfoHeight), Align_Centre);
             g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(nX, 170 + _SingleLineInfoHeight, 1060, _SingleLineInfoHeight));
@@ -85,7 +84,7 @@ namespace FendaNor.Common
                             // SERIAL BOX OUTLINE
                             g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(nX, _SummaryCurrentY, 160, _SingleLineInfoHeight));
                             // SERIAL BOLD LABEL
-                            g.DrawString(LabelsProvider.GetLabelTranslation("LSerialNumber", "Serial Number") + ":", ar_8_bol, Brushes.Black,
+                            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LSerialNumber", "Serial Number") + ":", ar_8_bol, Brushes.Black,
                                 new Rectangle(nX, _SummaryCurrentY, 160, _SingleLineInfoHeight));
                             // SERIAL VALUE
                             g.DrawString("   " + wrc.SerialNumber, ar_8_reg, Brushes.Black, new Rectangle(nX + 160, _SummaryCurrentY, 160, _SingleLineInfoHeight));
@@ -136,7 +135,7 @@ namespace FendaNor.Common
                     // SERIAL BOX OUTLINE
                     g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(nX, _SummaryCurrentY, 160, _SingleLineInfoHeight));
                     // SERIAL BOLD LABEL
-                    g.DrawString(LabelsProvider.GetLabelTranslation("LSerialNumber", "Serial Number") + ":", ar_8_bol, Brushes.Black,
+                    g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LSerialNumber", "Serial Number") + ":", ar_8_bol, Brushes.Black,
                         new Rectangle(nX, _SummaryCurrentY, 160, _SingleLineInfoHeight));
                     // SERIAL VALUE
                     g.DrawString("   " + _SummaryCurrentSerial, ar_8_reg, Brushes.Black, new Rectangle(nX + 160, _SummaryCurrentY, 160, _SingleLineInfoHeight));
@@ -293,23 +292,23 @@ namespace FendaNor.Common
             // ALL HEADER LABELS
             #region HEADER ROW
 
-            g.DrawString(LabelsProvider.GetLabelTranslation("LWeld", "Weld"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x1, _RecordHeaderY, w1, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LWeld", "Weld"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x1, _RecordHeaderY, w1, _RecordHeaderH));
             // Column widths add up to 1060 from x 35, the same span as the filter boxes above.
             // Labels may be drawn in any order because each has its own x.
-            g.DrawString(LabelsProvider.GetLabelTranslation("LDateTime", "Date/Time"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x2, _RecordHeaderY, w2, _RecordHeaderH));
-            g.DrawString(LabelsProvider.GetLabelTranslation("LOperator", "Operator"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x3, _RecordHeaderY, w3, _RecordHeaderH));
-            g.DrawString(LabelsProvider.GetLabelTranslation("LJobReference", "Job Reference"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x4, _RecordHeaderY, w4, _RecordHeaderH));
-            g.DrawString(LabelsProvider.GetLabelTranslation("LVoltage", "Voltage"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x5, _RecordHeaderY, w5, _RecordHeaderH));
-            g.DrawString(LabelsProvider.GetLabelTranslation("LFitting", "Fitting"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x6, _RecordHeaderY, w6, _RecordHeaderH));
-            g.DrawString(LabelsProvider.GetLabelTranslation("LManufacturer", "Manufacturer"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x7, _RecordHeaderY, w7, _RecordHeaderH));
-            g.DrawString(LabelsProvider.GetLabelTranslation("LCoolingTime", "Cooling Time"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x10, _RecordHeaderY, w10, _RecordHeaderH));
-            g.DrawString(LabelsProvider.GetLabelTranslation("LActualCoolingTime", "Actual Cooling Time"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x11, _RecordHeaderY, w11, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LDateTime", "Date/Time"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x2, _RecordHeaderY, w2, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LOperator", "Operator"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x3, _RecordHeaderY, w3, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LJobReference", "Job Reference"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x4, _RecordHeaderY, w4, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LVoltage", "Voltage"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x5, _RecordHeaderY, w5, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LFitting", "Fitting"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x6, _RecordHeaderY, w6, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LManufacturer", "Manufacturer"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x7, _RecordHeaderY, w7, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LCoolingTime", "Cooling Time"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x10, _RecordHeaderY, w10, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LActualCoolingTime", "Actual Cooling Time"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x11, _RecordHeaderY, w11, _RecordHeaderH));
             // The Welding Time headings sit over the RequestedTime and ActualTime columns, and the
             // Cooling Time headings over CoolingTime and TimeCooled.
-            g.DrawString(LabelsProvider.GetLabelTranslation("LWeldingTime", "Welding Time"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x8, _RecordHeaderY, w8, _RecordHeaderH));
-            g.DrawString(LabelsProvider.GetLabelTranslation("LActualWeldingTime", "Actual Welding Time"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x9, _RecordHeaderY, w9, _RecordHeaderH));
-            g.DrawString(LabelsProvider.GetLabelTranslation("LClamped", "Clamped") + "/" + LabelsProvider.GetLabelTranslation("LScraped", "Scraped"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x12, _RecordHeaderY, w12, _RecordHeaderH));
-            g.DrawString(LabelsProvider.GetLabelTranslation("LStatus", "Status"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x13, _RecordHeaderY, w13, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LWeldingTime", "Welding Time"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x8, _RecordHeaderY, w8, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LActualWeldingTime", "Actual Welding Time"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x9, _RecordHeaderY, w9, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LClamped", "Clamped") + "/" + LanguagesManager.LabelsProvider.GetLabelTranslation("LScraped", "Scraped"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x12, _RecordHeaderY, w12, _RecordHeaderH));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LStatus", "Status"), this._Sum_Font_Bold, Brushes.Black, new Rectangle(x13, _RecordHeaderY, w13, _RecordHeaderH));
             #endregion
 
             // POSITION HEADER

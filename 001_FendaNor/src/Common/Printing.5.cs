@@ -1,5 +1,3 @@
-using FendaNor.Communications;
-using FendaNor.LibComposites.ViewModel;
 using FendaNor.Model;
 using Microsoft.Win32;
 using NPOI.XWPF.UserModel;
@@ -10,7 +8,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
 using Zen.Barcode;
-using static FendaNor.LibComposites.ViewModel.AE_SystemLogViewModel;
 
 namespace FendaNor.Common
 {

@@ -1,4 +1,3 @@
-using FendaNor.Enums;
 using FendaNor.Model;
 using System;
 using System.Collections.Generic;

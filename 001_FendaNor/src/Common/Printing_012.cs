@@ -47,8 +47,8 @@ namespace FendaNor.Common
                 bitmap.SetResolution(96, 96);
                 _PrintHasMorePages = true;
                 int tempPages = 0;
-                // The loop ends only when a layout call sets _PrintHasMorePages to false. Every
-                // pass through the loop saves one more PNG.
+                // The loop ends when a layout call sets _PrintHasMorePages to false, or at once for
+                // a type other than Calibration. Every pass through the loop saves one more PNG.
                 while (_PrintHasMorePages)
                 {
                     using (Graphics TgetGraphics = Graphics.FromImage(bitmap))
@@ -68,6 +68,8 @@ namespace FendaNor.Common
                             documentTitle = calibrationData.SerialNumber + "_Calibration";
                             PageLayout_Calibration(TgetGraphics);
                         }
+                        else
+                            _PrintHasMorePages = false;
                         // Page images are numbered from 1, so each export reuses the same names in
                         // the temp folder and overwrites the files from an earlier run.
                         fileName = Globals.TEMP_FOLDER + "\\tempPDF(" + tempPages.ToString() + ").png";
@@ -142,7 +144,7 @@ namespace FendaNor.Common
                 tempPDF_ImagePages.Clear();
                 // Opens the saved PDF with whatever application the system has associated with
                 // .pdf files.
-                System.Diagnostics.Process.Start(file);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(file) { UseShellExecute = true });
             }
         }
 

@@ -30,6 +30,15 @@ namespace FendaNor.Common
     public delegate void MessageEventHandler(object sender, MessageEventArgs args);
 
     /// <summary>
+    /// The weld data held before and after a change.
+    /// </summary>
+    public class WeldDataEventArgs : System.EventArgs
+    {
+        public Model.WeldDataModel OldValue { get; set; }
+        public Model.WeldDataModel NewValue { get; set; }
+    }
+
+    /// <summary>
     /// Descriptor of method handling changes of weld data.
     /// </summary>
     /// <param name="sender">The sender of the event.</param>

@@ -23,27 +23,4 @@ namespace FendaNor.Common
         /// </summary>
         System.Windows.ResizeMode ResizeMode { get; set; }
     }
-
-    /// <summary>
-    /// Interface for pages with messagebox functionality used mainly in popup pages.
-    /// </summary>
-    public interface IMessageBoxPage
-    {
-        bool IsVisible
-        {
-            get;
-        }
-
-        void Hide();
-
-        void Show(string title, string message, Dialogs.MessageButton[] buttons, Dialogs.MessageBoxPageImage image);
-
-        /// <summary>
-        /// The argument order is message, then title, the reverse of Show. Both are strings, so
-        /// swapped arguments still compile.
-        /// </summary>
-        Dialogs.MessageBoxPageResult ShowDialog(string message, string title, Dialogs.MessageButton[] buttons, Dialogs.MessageBoxPageImage image);
-
-        void ProcessKeyEvent(System.Windows.Input.KeyEventArgs e);
-    }
 }

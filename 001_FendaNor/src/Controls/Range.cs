@@ -12,6 +12,7 @@ namespace FendaNor.Controls
 
         /// <summary>
         /// The default range is 0 to 100. Neither constructor checks that Min is below Max.
+        /// These defaults match the 0..100 defaults of the Min and Max properties.
         /// </summary>
         public Range()
         {

@@ -9,26 +9,6 @@ using System.Windows.Threading;
 
 namespace FendaNor.Controls
 {
-    public class Range
-    {
-        /// <summary>
-        /// These defaults match the 0..100 defaults of the Min and Max properties.
-        /// </summary>
-        public double Min { get; set; } = 0;
-        public double Max { get; set; } = 100;
-
-        public Range() : this(0, 100)
-        {
-
-        }
-
-        public Range(double min, double max)
-        {
-            Min = min;
-            Max = max;
-        }
-    }
-
     /// <summary>
     /// Logica di interazione per xAxisControl.xaml
     /// </summary>

@@ -270,7 +270,9 @@ namespace FendaNor.Controls
                     0.0));
 
         /// <summary>
-        /// Wraps VerticalOffsetProperty. Nothing in the drawing code shown here reads it.
+        /// Wraps VerticalOffsetProperty. It is bound two-way to svAxis' vertical offset in
+        /// YAxisControl.xaml, and LineGraph binds its plot panel to it, so axis and curve scroll
+        /// together.
         /// </summary>
         public double VerticalOffest
         {

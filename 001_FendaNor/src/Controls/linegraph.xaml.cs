@@ -31,7 +31,7 @@ namespace FendaNor.Controls
         #region Dependency Properties
         public static readonly DependencyProperty SeriesProperty =
                 DependencyProperty.Register("Series",
-                                             typeof(ObservableCollection<LineSerie>),
+                                             typeof(ObservableCollection<TimeSeries>),
                                              typeof(LineGraph),
                                              new FrameworkPropertyMetadata(SeriesChangedHandler));
 
@@ -62,9 +62,9 @@ namespace FendaNor.Controls
             control.IsDataSeriesChanged = true;
         }
 
-        public ObservableCollection<LineSerie> Series
+        public ObservableCollection<TimeSeries> Series
         {
-            get { return (ObservableCollection<LineSerie>)GetValue(SeriesProperty); }
+            get { return (ObservableCollection<TimeSeries>)GetValue(SeriesProperty); }
             set { SetValue(SeriesProperty, value); }
         }
 
@@ -438,9 +438,9 @@ namespace FendaNor.Controls
                 double ptX = xAxis.Min + (pos.X + point.Width) / scale;
 
                 var dp = Series.Where(w => w.IsVisible).ToList();
-                Dictionary<DataPoint, LineSerie> dps = new Dictionary<DataPoint, LineSerie>();
+                Dictionary<DataPoint, TimeSeries> dps = new Dictionary<DataPoint, TimeSeries>();
 
-                foreach (LineSerie ls in dp)
+                foreach (TimeSeries ls in dp)
                 {
                     if (ls.DataSource != null)
                     {
@@ -459,7 +459,7 @@ namespace FendaNor.Controls
                 }
 
                 var sorted_mouseDistance = dps.OrderBy(o => Math.Abs(o.Key.Y - pos.Y)).ToList();
-                KeyValuePair<DataPoint, LineSerie> closestPoint2 = sorted_mouseDistance.LastOrDefault();
+                KeyValuePair<DataPoint, TimeSeries> closestPoint2 = sorted_mouseDistance.LastOrDefault();
                 bool handledByPoint = false;
 
                 DataPoint selectedDataPoint = closestPoint2.Key;
@@ -615,7 +615,7 @@ namespace FendaNor.Controls
                 CurrentTimeSlice = "";
                 StringBuilder sb = new StringBuilder();
                 int rowCount = 0;
-                foreach (LineSerie s in Series)
+                foreach (TimeSeries s in Series)
                 {
                     if (s.DataSource != null)
                     {
@@ -643,7 +643,7 @@ namespace FendaNor.Controls
 
                 // Statistics describe the first selected series, or the first series when none is
                 // selected.
-                LineSerie sSelected = Series.Where(w => w.IsSelected).FirstOrDefault();
+                TimeSeries sSelected = Series.Where(w => w.IsSelected).FirstOrDefault();
                 if (sSelected == null)
                     sSelected = Series.FirstOrDefault();
 
@@ -657,7 +657,7 @@ namespace FendaNor.Controls
 
                 if (sSelected != null && sSelected.DataSource != null)
                 {
-                    LineSerie s = sSelected;
+                    TimeSeries s = sSelected;
                     Statistics = "";
                     sb = new StringBuilder();
                     // Min, Max and Average need a non-empty DataSource. Enumerable throws
@@ -698,7 +698,7 @@ namespace FendaNor.Controls
 
                     StringBuilder sb = new StringBuilder();
                     int rowCount = 0;
-                    foreach (LineSerie s in Series)
+                    foreach (TimeSeries s in Series)
                     {
                         if (s.DataSource != null)
                         {
@@ -724,7 +724,7 @@ namespace FendaNor.Controls
                     CurrentTimeSlice = "";
                 }
 
-                LineSerie sSelected = Series.Where(w => w.IsSelected).FirstOrDefault();
+                TimeSeries sSelected = Series.Where(w => w.IsSelected).FirstOrDefault();
                 if (sSelected == null)
                     sSelected = Series.FirstOrDefault();
 
@@ -738,7 +738,7 @@ namespace FendaNor.Controls
 
                 if (sSelected != null && sSelected.DataSource != null)
                 {
-                    LineSerie s = sSelected;
+                    TimeSeries s = sSelected;
                     Statistics = "";
                     sbStats = new StringBuilder();
 
@@ -784,11 +784,11 @@ namespace FendaNor.Controls
 
             var zoomFactorY = 1D;
             var zoomFactorX = 1D;
-            List<LineSerie> selectedSeries = GetAllSelectedSeries();
+            List<TimeSeries> selectedSeries = GetAllSelectedSeries();
 
             if (selectedSeries != null)
             {
-                foreach (LineSerie serie in selectedSeries)
+                foreach (TimeSeries serie in selectedSeries)
                 {
 
                     PlotSerie ls = _SerieLookup.Where(w => w.Serie == serie).FirstOrDefault();
@@ -890,11 +890,11 @@ namespace FendaNor.Controls
         /// <summary>
         /// Toggles the clicked legend entry. When anything is selected only the selected series
         /// stay visible. When the last selection is removed all series become visible again. The
-        /// sender's DataContext must be a LineSerie.
+        /// sender's DataContext must be a TimeSeries.
         /// </summary>
         private void SerieSelectorMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            LineSerie ls = (sender as Border).DataContext as LineSerie;
+            TimeSeries ls = (sender as Border).DataContext as TimeSeries;
             ls.IsSelected = !ls.IsSelected;
 
             if (Series.All((s) => { return (!s.IsSelected); }))
@@ -932,11 +932,11 @@ namespace FendaNor.Controls
         {
             var zoomFactorY = 1D;
             var zoomFactorX = 1D;
-            List<LineSerie> selectedSeries = GetAllSelectedSeries();
+            List<TimeSeries> selectedSeries = GetAllSelectedSeries();
 
             if (selectedSeries != null)
             {
-                foreach (LineSerie serie in selectedSeries)
+                foreach (TimeSeries serie in selectedSeries)
                 {
                     PlotSerie ls = _SerieLookup.Where(w => w.Serie == serie).FirstOrDefault();
                     if (ls != null)
@@ -1003,11 +1003,11 @@ namespace FendaNor.Controls
         /// </summary>
         private void ZoomOutAllSelected()
         {
-            List<LineSerie> selectedSeries = GetAllSelectedSeries();
+            List<TimeSeries> selectedSeries = GetAllSelectedSeries();
 
             if (selectedSeries != null)
             {
-                foreach (LineSerie serie in selectedSeries)
+                foreach (TimeSeries serie in selectedSeries)
                 {
                     var zoomFactorY = 1D;
                     var zoomFactorX = 1D;
@@ -1077,11 +1077,11 @@ namespace FendaNor.Controls
         public void ZoomReset(bool keepZoomAndTicks)
         {
             double zoomFactorX = 1D;
-            List<LineSerie> selectedSeries = GetAllSelectedSeries();
+            List<TimeSeries> selectedSeries = GetAllSelectedSeries();
 
             if (selectedSeries != null)
             {
-                foreach (LineSerie serie in selectedSeries)
+                foreach (TimeSeries serie in selectedSeries)
                 {
                     PlotSerie ls = _SerieLookup.Where(w => w.Serie == serie).FirstOrDefault();
                     if (ls != null)
@@ -1206,7 +1206,7 @@ namespace FendaNor.Controls
                 {
                     // Left axes take one Auto column each, in Series order, so the plot area lands
                     // in the column right after them.
-                    foreach (LineSerie ls in Series.Where(w => w.Location == YAxisLocation.Left).ToList())
+                    foreach (TimeSeries ls in Series.Where(w => w.Location == YAxisLocation.Left).ToList())
                     {
                         GraphPanel.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Auto) });
                         xPos += 1;
@@ -1230,7 +1230,7 @@ namespace FendaNor.Controls
                     Panel.SetZIndex(xAxis, 101);
                     xPos += 1;
 
-                    foreach (LineSerie ls in Series.Where(w => w.Location == YAxisLocation.Right).ToList())
+                    foreach (TimeSeries ls in Series.Where(w => w.Location == YAxisLocation.Right).ToList())
                     {
                         GraphPanel.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Auto) });
                         xPos += 1;
@@ -1242,7 +1242,7 @@ namespace FendaNor.Controls
                 xPos = 0;
                 if (Series != null)
                 {
-                    foreach (LineSerie ls in Series.Where(w => w.Location == YAxisLocation.Left).ToList())
+                    foreach (TimeSeries ls in Series.Where(w => w.Location == YAxisLocation.Left).ToList())
                     {
                         // Column indexes here must match the column layout built above. Left axes
                         // use 0..n−1, and the skip below jumps over the plot column.
@@ -1255,7 +1255,7 @@ namespace FendaNor.Controls
 
                 if (Series != null)
                 {
-                    foreach (LineSerie ls in Series.Where(w => w.Location == YAxisLocation.Right).ToList())
+                    foreach (TimeSeries ls in Series.Where(w => w.Location == YAxisLocation.Right).ToList())
                     {
                         CreateAxisAndPanel(xPos, ls.ZoomY, ls.TickDensity, _SerieLookup, ls);
                         xPos += 1;
@@ -1280,7 +1280,7 @@ namespace FendaNor.Controls
         /// Builds one series' Y axis, its scrolling plot panel and its unit label, and records the
         /// link between them in SerieLookup.
         /// </summary>
-        private void CreateAxisAndPanel(int col, double zoomY, double densityY, List<PlotSerie> SerieLookup, LineSerie serie)
+        private void CreateAxisAndPanel(int col, double zoomY, double densityY, List<PlotSerie> SerieLookup, TimeSeries serie)
         {
             YAxisControl toAddAxis = CreateYAxis(zoomY, densityY, serie, col);
 
@@ -1309,7 +1309,7 @@ namespace FendaNor.Controls
             Grid.SetColumn(yAxisUnit, (int)col);
         }
 
-        private static YAxisControl CreateYAxis(double zoomY, double densityY, LineSerie serie, int col)
+        private static YAxisControl CreateYAxis(double zoomY, double densityY, TimeSeries serie, int col)
         {
             YAxisControl toReturn = new YAxisControl
             {
@@ -1342,11 +1342,11 @@ namespace FendaNor.Controls
             if (Series == null)
                 return;
 
-            List<LineSerie> selectedSeries = GetAllSelectedSeries();
+            List<TimeSeries> selectedSeries = GetAllSelectedSeries();
 
             if (selectedSeries != null)
             {
-                foreach (LineSerie serie in selectedSeries)
+                foreach (TimeSeries serie in selectedSeries)
                 {
                     PlotSerie ls = SerieLookup.Where(w => w.Serie == serie).FirstOrDefault();
                     if (ls != null)
@@ -1464,7 +1464,7 @@ namespace FendaNor.Controls
         {
             public ScrollViewer ScrollPanel;
             public YAxisControl YAxis;
-            public LineSerie Serie;
+            public TimeSeries Serie;
             /// <summary>
             /// The ScrollPanel content must be the Canvas set up by CreatePlotPanel. Any other
             /// content makes this cast throw.
@@ -1475,7 +1475,7 @@ namespace FendaNor.Controls
             }
         }
 
-        private TextBlock GetYAxisUnitTextBlock(LineSerie serie)
+        private TextBlock GetYAxisUnitTextBlock(TimeSeries serie)
         {
             return new TextBlock()
             {
@@ -1640,12 +1640,12 @@ namespace FendaNor.Controls
         /// Returns null only when Series is null. When nothing is selected it returns every series,
         /// so zoom and drawing act on all of them.
         /// </summary>
-        private List<LineSerie> GetAllSelectedSeries()
+        private List<TimeSeries> GetAllSelectedSeries()
         {
             if (Series == null)
                 return null;
 
-            List<LineSerie> selectedSeries = Series.Where(a => a.IsSelected).ToList();
+            List<TimeSeries> selectedSeries = Series.Where(a => a.IsSelected).ToList();
             if (!Series.Any(s => s.IsSelected))
             {
                 selectedSeries = Series.ToList();

@@ -1,13 +1,13 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
-using FendaNor.ViewModels;
+using FendaNor.Common;
 
 namespace FendaNor.Converters
 {
     /// <summary>
     /// The parameter names the grid. "RDF" shows only for RDF files. Any other string shows only
-    /// for CSV and CVT files. Other file types collapse.
+    /// for DAT and CVT files. Other file types collapse.
     /// </summary>
     public class FileTypeToVisibilityConverter : IValueConverter
     {
@@ -28,7 +28,7 @@ namespace FendaNor.Converters
                 }
                 return Visibility.Hidden;
             }
-            else if (fileExtension == FileType.CSV
+            else if (fileExtension == FileType.DAT
                   || fileExtension == FileType.CVT)
             {
                 if ((string)gridType == "RDF")

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using FendaNor.ViewModels;
-using FendaNor.Model.WeldDetails;
+using static FendaNor.Model.WeldDetails;
 
 namespace FendaNor.Converters
 {

@@ -15,6 +15,10 @@ namespace FendaNor.Dialogs
         /// handlers all need it set first.
         /// </summary>
         private IApplicationViewModel _AppVM = null;
+        /// <summary>
+        /// The shell's view model when the dialog is hosted by View/MainWindow.
+        /// </summary>
+        private IShellViewModel _ShellVM = null;
 
         public PrinterDialog()
         {
@@ -40,6 +44,10 @@ namespace FendaNor.Dialogs
             if (e.NewValue is IApplicationViewModel)
             {
                 this._AppVM = e.NewValue as IApplicationViewModel;
+            }
+            if (e.NewValue is IShellViewModel)
+            {
+                this._ShellVM = e.NewValue as IShellViewModel;
             }
         }
 
@@ -77,7 +85,10 @@ namespace FendaNor.Dialogs
         /// <param name="e">Arguments</param>
         private void btnCloseDialog_Click(object sender, RoutedEventArgs e)
         {
-            this._AppVM.IsPrintDlgOpen = false;
+            if (this._ShellVM != null)
+                this._ShellVM.IsPrintDialogOpen = false;
+            else
+                this._AppVM.IsPrintDlgOpen = false;
         }
 
         /// <summary>

@@ -1138,6 +1138,15 @@ namespace FendaNor.Languages {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Joint Date &amp; Time.
+        /// </summary>
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Joint Complete:.
         /// </summary>
         internal static string LJointComplete {
@@ -1656,6 +1665,15 @@ namespace FendaNor.Languages {
         internal static string LProjectWeldNo {
             get {
                 return ResourceManager.GetString("LProjectWeldNo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Raytrans.
+        /// </summary>
+        internal static string LRaytrans {
+            get {
+                return ResourceManager.GetString("LRaytrans", resourceCulture);
             }
         }
         

@@ -1143,6 +1143,15 @@ namespace FendaNor.Languages {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Date/Time.
+        /// </summary>
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Joint Complete.
         /// </summary>
         internal static string LJointComplete {

@@ -1139,6 +1139,12 @@ namespace FendaNor.Languages {
             }
         }
         
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Joint Complete.
         /// </summary>
@@ -1658,6 +1664,12 @@ namespace FendaNor.Languages {
         internal static string LProjectWeldNo {
             get {
                 return ResourceManager.GetString("LProjectWeldNo", resourceCulture);
+            }
+        }
+        
+        internal static string LDorrivio {
+            get {
+                return ResourceManager.GetString("LDorrivio", resourceCulture);
             }
         }
         

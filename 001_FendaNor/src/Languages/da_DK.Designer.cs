@@ -1130,6 +1130,15 @@ namespace FendaNor.Languages {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Date/Time.
+        /// </summary>
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Joint complete.
         /// </summary>
         internal static string LJointComplete {
@@ -1648,6 +1657,15 @@ namespace FendaNor.Languages {
         internal static string LProjectWeldNo {
             get {
                 return ResourceManager.GetString("LProjectWeldNo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Dorrivio report.
+        /// </summary>
+        internal static string LDorrivio {
+            get {
+                return ResourceManager.GetString("LDorrivio", resourceCulture);
             }
         }
         

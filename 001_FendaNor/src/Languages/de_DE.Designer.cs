@@ -778,6 +778,12 @@ namespace FendaNor.Languages {
             }
         }
         
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
         internal static string LJointComplete {
             get {
                 return ResourceManager.GetString("LJointComplete", resourceCulture);
@@ -1123,6 +1129,12 @@ namespace FendaNor.Languages {
         internal static string LProjectWeldNo {
             get {
                 return ResourceManager.GetString("LProjectWeldNo", resourceCulture);
+            }
+        }
+        
+        internal static string LRaytrans {
+            get {
+                return ResourceManager.GetString("LRaytrans", resourceCulture);
             }
         }
         

@@ -781,6 +781,12 @@ namespace FendaNor.Languages {
             }
         }
         
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
         internal static string LJointComplete {
             get {
                 return ResourceManager.GetString("LJointComplete", resourceCulture);
@@ -1126,6 +1132,15 @@ namespace FendaNor.Languages {
         internal static string LProjectWeldNo {
             get {
                 return ResourceManager.GetString("LProjectWeldNo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        /// This key sits outside alphabetical order too, and lookup is still by the literal alone.
+        /// </summary>
+        internal static string LDorrivio {
+            get {
+                return ResourceManager.GetString("LDorrivio", resourceCulture);
             }
         }
         

@@ -1670,6 +1670,12 @@ namespace FendaNor.Languages {
             }
         }
         
+        internal static string LDorrivio {
+            get {
+                return ResourceManager.GetString("LDorrivio", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Raytrans.
         /// </summary>

@@ -1147,6 +1147,12 @@ namespace FendaNor.Languages {
             }
         }
         
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Looks up a localized string similar to Joint Complete.
         /// </summary>

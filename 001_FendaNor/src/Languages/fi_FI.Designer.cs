@@ -761,6 +761,15 @@ namespace FendaNor.Languages {
             }
         }
 
+        /// <summary>
+        ///   Looks up a localized string similar to Liitoksen päivä ja aika.
+        /// </summary>
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
         internal static string LJointComplete {
             get {
                 return ResourceManager.GetString("LJointComplete", resourceCulture);

@@ -779,6 +779,15 @@ namespace FendaNor.Languages {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Joint Date/Time.
+        /// </summary>
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
         internal static string LJointComplete {
             get {
                 return ResourceManager.GetString("LJointComplete", resourceCulture);

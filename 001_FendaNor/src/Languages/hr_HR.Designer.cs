@@ -779,6 +779,12 @@ namespace FendaNor.Languages {
             }
         }
         
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
         internal static string LJointComplete {
             get {
                 return ResourceManager.GetString("LJointComplete", resourceCulture);

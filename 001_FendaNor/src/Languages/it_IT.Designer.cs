@@ -779,6 +779,12 @@ namespace FendaNor.Languages {
             }
         }
         
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
         internal static string LJointComplete {
             get {
                 return ResourceManager.GetString("LJointComplete", resourceCulture);
@@ -1124,6 +1130,12 @@ namespace FendaNor.Languages {
         internal static string LProjectWeldNo {
             get {
                 return ResourceManager.GetString("LProjectWeldNo", resourceCulture);
+            }
+        }
+        
+        internal static string LRaytrans {
+            get {
+                return ResourceManager.GetString("LRaytrans", resourceCulture);
             }
         }
         

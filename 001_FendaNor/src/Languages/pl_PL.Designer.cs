@@ -1149,6 +1149,15 @@ namespace FendaNor.Languages {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Proponowana przez Wykonawcę data spawania.
+        /// </summary>
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Complete.
         /// </summary>
         internal static string LJointComplete {

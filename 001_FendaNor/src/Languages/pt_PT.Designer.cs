@@ -1140,6 +1140,15 @@ namespace FendaNor.Languages {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Joint DateTime.
+        /// </summary>
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Junta Completa.
         /// </summary>
         internal static string LJointComplete {
@@ -1661,6 +1670,15 @@ namespace FendaNor.Languages {
         internal static string LProjectWeldNo {
             get {
                 return ResourceManager.GetString("LProjectWeldNo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Dorrivio.
+        /// </summary>
+        internal static string LDorrivio {
+            get {
+                return ResourceManager.GetString("LDorrivio", resourceCulture);
             }
         }
         

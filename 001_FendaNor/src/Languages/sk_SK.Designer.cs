@@ -1149,6 +1149,15 @@ namespace FendaNor.Languages {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Joint Date.
+        /// </summary>
+        internal static string LJointDateTime {
+            get {
+                return ResourceManager.GetString("LJointDateTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Joint Complete.
         /// </summary>
         internal static string LJointComplete {

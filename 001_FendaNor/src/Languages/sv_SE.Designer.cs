@@ -123,6 +123,15 @@ namespace FendaNor.Languages {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to العربية.
+        /// </summary>
+        internal static string lang_arSA2 {
+            get {
+                return ResourceManager.GetString("lang_arSA2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Bulgariska.
         /// </summary>
         internal static string lang_bgBG {
@@ -218,6 +227,15 @@ namespace FendaNor.Languages {
         internal static string lang_faIR {
             get {
                 return ResourceManager.GetString("lang_faIR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Persian.
+        /// </summary>
+        internal static string lang_faIR2 {
+            get {
+                return ResourceManager.GetString("lang_faIR2", resourceCulture);
             }
         }
         

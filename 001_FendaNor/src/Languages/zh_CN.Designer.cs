@@ -701,6 +701,12 @@ namespace FendaNor.Languages {
             }
         }
         
+        internal static string LGoodWeld {
+            get {
+                return ResourceManager.GetString("LGoodWeld", resourceCulture);
+            }
+        }
+        
         internal static string LGPSDataUpdated {
             get {
                 return ResourceManager.GetString("LGPSDataUpdated", resourceCulture);

@@ -1104,10 +1104,7 @@ namespace FendaNor.Model
 						int codebase62Component = Base62.FromBase62ToString(dictTraceabilityInfo[part]);
 						//minus 1 to prevent off-by-1 error at edge
 						codebase62Component -= 1;
-						// Math.Round rounds to the nearest whole number. When the remainder is 189
-						// or more, the quotient therefore comes out one higher than integer
-						// division would give.
-						int quotient = (int)Math.Round(((double)codebase62Component / 378));
+						int quotient = codebase62Component / 378;
 						int reminder = codebase62Component % 378;
 
 						// Both indexes must fall in 1 to 92, the keys shared by the four size

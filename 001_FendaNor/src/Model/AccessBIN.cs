@@ -149,7 +149,8 @@ namespace FendaNor.Model
             long record_id = _ReadRecordID(0, 4);                       // first four bytes
             while (record_id == 0xFFFFFF || record_id == 0xFFFF)        // looks blank?
             {
-                NextRecord();
+                if (!NextRecord())
+                    return "";                                          // file ends in blank records
                 record_id = _ReadRecordID(0, 4);                       // first four bytes
             }
 

@@ -302,7 +302,7 @@ namespace FendaNor.Model
             // the dictionary and coordinates from an earlier one.
             foreach (string f in Directory.GetFiles(_unpackdir, "*.cmeta").ToList())
             {
-                if (!f.StartsWith("UpdateGPS_"))
+                if (!Path.GetFileName(f).StartsWith("UpdatedGPS_"))
                 {
                     StreamReader file = new StreamReader(f);
                     try

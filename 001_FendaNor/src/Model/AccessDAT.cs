@@ -696,6 +696,8 @@ namespace FendaNor.Model
                     {
                         switch (offset)
                         {
+                            case 0:  // not in the file: keeps its preset
+                                break;
                             case -1: // UnitType
                                 {
                                     data[i] = _unittype;

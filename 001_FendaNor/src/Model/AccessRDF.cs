@@ -186,7 +186,7 @@ namespace FendaNor.Model
 				_plantdata = new List<object>(ReadLine().Split(new char[] { ',' }));
                 _plantdata.Add(_filetype);
                 _plantdata.Add(Path.GetFileName(_sourcefile));
-                while(_plantdata.Count > datacount) _plantdata.RemoveAt(datacount--);
+                while(_plantdata.Count > datacount) _plantdata.RemoveAt(datacount - 2);   // extra row items sit before the two added above
                 // A value row with fewer items than there are plant names is rejected.
                 if (_plantdata.Count < datacount) {
 					throw new NumberedException(106, "RDF file: Insufficient data items in row");
@@ -225,9 +225,8 @@ namespace FendaNor.Model
 		}
 
 		public object PlantGetField(string name)
-		{ int i;
-		  try { i = _plantnames.IndexOf(name); }
-		  catch { return null; }
+		{ int i = _plantnames.IndexOf(name);
+		  if (i < 0) { return null; }
 		  return _plantdata[i]; 
 		}
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FendaNor.EventArguments;
 using FendaNor.Common;
 using System.Linq.Expressions;
 

@@ -100,7 +100,7 @@ namespace FendaNor.Model
             bool isSabug = false;
 
             offset = 0x04;
-            dat.Log[recordNumber - 1].WeldNumber = GetUInt32(Buffer, offset);
+            dat.Log[recordNumber - 1].WeldNumber = (int)GetUInt32(Buffer, offset);
 
             offset = 0x08;
             dat.Log[recordNumber - 1].RecordNumber = GetUInt32(Buffer, offset);

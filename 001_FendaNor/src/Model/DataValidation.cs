@@ -1,5 +1,4 @@
 using FendaNor.Common;
-using GMap.NET;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -2144,14 +2143,17 @@ namespace FendaNor.Model
                 switch (currentTraceDetails.TraceType)
                 {
                     case TraceType.ISO:
-                        // The decoder returns a new object, so the TraceType and ISOIsPipe set
-                        // above do not carry over. The barcode drawing below works from whatever
-                        // the decoder sets.
+                        // The decoder returns a new object (it sets ISOIsPipe itself), so the
+                        // TraceType is set again on it, and a code it decodes is valid.
                         currentTraceDetails = ISOTraceDecoder.ISODecode(traceCode);
+                        currentTraceDetails.TraceType = TraceType.ISO;
+                        currentTraceDetails.IsValid = true;
                         GenerateCode128Barcode(currentTraceDetails);
                         break;
                     case TraceType.ASTM:
                         currentTraceDetails = ASTMDecoder.ASTMDecode(traceCode);
+                        currentTraceDetails.TraceType = TraceType.ASTM;
+                        currentTraceDetails.IsValid = true;
                         GenerateCode128Barcode(currentTraceDetails);
                         break;
                     case TraceType.None:
@@ -2361,7 +2363,7 @@ namespace FendaNor.Model
         /// "AB\0\0" gives "AB" and "\0\0" gives "-". When a NUL is found, the kept part is rebuilt
         /// from ASCII, so any non-ASCII character in it becomes '?'.
         /// </summary>
-        public static string RemoveInvalidChars(string str)
+        public static string RemoveInvalidChars(this string str)
         {
             str = str.Trim();
             List<byte> bytes = Encoding.ASCII.GetBytes(str).ToList();

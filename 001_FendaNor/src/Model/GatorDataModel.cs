@@ -1,12 +1,9 @@
 using FendaNor.Common;
-using FendaNor.Service;
-using GMap.NET;
 using System;
 using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Windows;
 using System.Collections.ObjectModel;
-using MahApps.Metro.Controls.Dialogs;
 
 namespace FendaNor.Model
 {

@@ -1,5 +1,4 @@
 using FendaNor.Common;
-using FendaNor.Common.LanguagesManager;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -605,11 +604,11 @@ namespace FendaNor.Model
             {
                 // Once any date filter is active, a staged date of either kind is rejected. The
                 // active dates must be cleared before new ones are set.
-                filterErrorList.Add(LabelsProvider.GetLabelTranslation("TErrorDateFilterActive", "Date(s) filter already active!"));
+                filterErrorList.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("TErrorDateFilterActive", "Date(s) filter already active!"));
             }
             else if (!hasStartDateStaged && hasEndDateStaged)
             {
-                filterErrorList.Add(LabelsProvider.GetLabelTranslation("TErrorEndDateHasNoStart", "End date filter has no accompanying start date!"));
+                filterErrorList.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("TErrorEndDateHasNoStart", "End date filter has no accompanying start date!"));
             }
             else if (hasStartDateStaged && hasEndDateStaged)
             {
@@ -617,7 +616,7 @@ namespace FendaNor.Model
                 // rejected.
                 if (stFilterDate > edFilterDate)
                 {
-                    filterErrorList.Add(LabelsProvider.GetLabelTranslation("TErrorEndDateBeforeStart", "End date is before start date!"));
+                    filterErrorList.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("TErrorEndDateBeforeStart", "End date is before start date!"));
                 }
                 else
                 {
@@ -641,7 +640,7 @@ namespace FendaNor.Model
                     // skipped here, and only a checked box becomes a filter.
                     if (Convert.ToBoolean(StagedFilters[compJointIndex].Value))
                     {
-                        tmpFilters.Add(new FilterContainer(StagedFilters[compJointIndex].Name, StagedFilters[compJointIndex].Type, StagedFilters[compJointIndex].Value,LabelsProvider.GetLabelTranslation("LJointComplete", "Complete Joint") + " ☑" ));
+                        tmpFilters.Add(new FilterContainer(StagedFilters[compJointIndex].Name, StagedFilters[compJointIndex].Type, StagedFilters[compJointIndex].Value,LanguagesManager.LabelsProvider.GetLabelTranslation("LJointComplete", "Complete Joint") + " ☑" ));
                     }
                 }
             }
@@ -652,7 +651,7 @@ namespace FendaNor.Model
                     int inCompJointIndex = StagedFilters.IndexOf(StagedFilters.Where(f => f.Name == "IncompleteJoint").FirstOrDefault());
                     if (Convert.ToBoolean(StagedFilters[inCompJointIndex].Value))
                     {
-                        tmpFilters.Add(new FilterContainer(StagedFilters[inCompJointIndex].Name, StagedFilters[inCompJointIndex].Type, StagedFilters[inCompJointIndex].Value, LabelsProvider.GetLabelTranslation("LIncompleteJoint", "Incomplete Joint") + " ☑"));
+                        tmpFilters.Add(new FilterContainer(StagedFilters[inCompJointIndex].Name, StagedFilters[inCompJointIndex].Type, StagedFilters[inCompJointIndex].Value, LanguagesManager.LabelsProvider.GetLabelTranslation("LIncompleteJoint", "Incomplete Joint") + " ☑"));
                     }
                 }
             }
@@ -663,7 +662,7 @@ namespace FendaNor.Model
                     int dummyJointIndex = StagedFilters.IndexOf(StagedFilters.Where(f => f.Name == "DummyJoint").FirstOrDefault());
                     if (Convert.ToBoolean(StagedFilters[dummyJointIndex].Value))
                     {
-                        tmpFilters.Add(new FilterContainer(StagedFilters[dummyJointIndex].Name, StagedFilters[dummyJointIndex].Type, StagedFilters[dummyJointIndex].Value, LabelsProvider.GetLabelTranslation("LDummyJoint", "Dummy Joint") + " ☑"));
+                        tmpFilters.Add(new FilterContainer(StagedFilters[dummyJointIndex].Name, StagedFilters[dummyJointIndex].Type, StagedFilters[dummyJointIndex].Value, LanguagesManager.LabelsProvider.GetLabelTranslation("LDummyJoint", "Dummy Joint") + " ☑"));
                     }
                 }
             }

@@ -1,5 +1,4 @@
 using FendaNor.Common;
-using GMap.NET;
 using Ionic.Zip;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;

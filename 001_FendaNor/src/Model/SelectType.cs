@@ -16,6 +16,8 @@ namespace FendaNor.Model
         AllRecordInfo,
         RecordSummarySolnorix,
         RecordSummarySbox,
-        RecordSummaryGator
+        RecordSummaryGator,
+        JointInfo,
+        AllJointInfo
     }
 }

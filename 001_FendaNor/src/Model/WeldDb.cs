@@ -11,7 +11,7 @@ namespace FendaNor.Model
         private Dictionary<string, string> _dbvercolumns;
         private Dictionary<string, string> _plantcolumns;
         private Dictionary<string, string> _calibrationcolumns;
-        private Dictionary<string, string> _gatorweldcolumns;
+        internal Dictionary<string, string> _gatorweldcolumns;    // GatorViewModel writes its Excel columns in this order
         private Dictionary<string, string> _csweldcolumns;
         private Dictionary<string, string> _sboxweldcolumns;
         // names and types from schema
@@ -199,7 +199,7 @@ namespace FendaNor.Model
         public SQLiteDataReader CalibrationSelectUnitDetails(string SerialNumber)
         {
             return Selector("SELECT * FROM Calibration WHERE SerialNumber = '"
-                               + SerialNumber?.Replace("'", "''") + "' ORDER BY UnitType, CalibrationDate");
+                               + SerialNumber?.Replace("'", "''") + "' ORDER BY UnitType, CalibrationDone");
         }
 
         #endregion database selectors and row reader
@@ -766,8 +766,8 @@ namespace FendaNor.Model
                 major = Convert.ToInt32(sqrv["Major"]);
                 minor = Convert.ToInt32(sqrv["Minor"]);
                 dbver = double.Parse(string.Format("{0}.{1}", major, minor), System.Globalization.CultureInfo.InvariantCulture);
-                if (Common.Globals.SQL_DB_VER_MIN > minor) dbUpdate = true;
-                else if (Common.Globals.SQL_DB_VER_MAJ > major) dbUpdate = true;
+                if (Common.Globals.SQL_DB_VER_MAJ > major) dbUpdate = true;
+                else if (Common.Globals.SQL_DB_VER_MAJ == major && Common.Globals.SQL_DB_VER_MIN > minor) dbUpdate = true;
                 else dbUpdate = false;
                 sqrv.Close();
             }

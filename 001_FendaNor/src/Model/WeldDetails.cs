@@ -1,5 +1,6 @@
 using FendaNor.Common;
 using FendaNor.Controls;
+using Range = FendaNor.Controls.Range;
 using System;
 using System.Collections.ObjectModel;
 

@@ -8,10 +8,9 @@ namespace FendaNor.Model
     /// below are the ones the user interface binds to and are told about through
     /// BaseModel.OnPropertyChanged.
     /// </summary>
-    public class WeldRecord : BaseModel
+    public partial class WeldRecord : BaseModel
     {       
         public uint blob;
-        public uint WeldNumber;
         public uint RecordNumber;
         public string fitting_resistance;
         public string WeldEnergy;

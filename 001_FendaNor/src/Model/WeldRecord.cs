@@ -54,7 +54,7 @@ namespace FendaNor.Model
         #endregion
     }
 
-    public class WeldRecord : BaseModel
+    public partial class WeldRecord : BaseModel
     {
         #region -Private Members-
 

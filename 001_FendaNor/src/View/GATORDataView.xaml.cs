@@ -3,7 +3,7 @@ using GMap.NET.MapProviders;
 using GMap.NET.WindowsForms;
 using GMap.NET.WindowsForms.Markers;
 using FendaNor.Common;
-using FendaNor.Models;
+using FendaNor.Model;
 using FendaNor.ViewModel;
 using System;
 using System.Windows.Controls;

@@ -4,9 +4,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using FendaNor.Channel;
 using FendaNor.Common;
 using FendaNor.Model;
+using FendaNor.ViewModel;
 
 namespace FendaNor.View
 {
@@ -41,6 +41,14 @@ namespace FendaNor.View
                 SelectedRecord.SourceFile = selctedWeldData.SourceFile;
                 SelectedRecord.SeqNo = selctedWeldData.SeqNo;
             }
+        }
+
+        /// <summary>
+        /// Fills the record tree once the window is shown (App sets the ShellViewModel before Show).
+        /// </summary>
+        private void MainWindow_ContentRendered(object sender, EventArgs e)
+        {
+            (DataContext as ShellViewModel).MainWindowShownCommand.Execute(null);
         }
 
         private void LanguagesManager_UILanguageChanged(object sender, EventArgs e)

@@ -1,6 +1,5 @@
 using GMap.NET.WindowsForms;
 using System.Windows.Threading;
-using FendaNor.Channel;
 using FendaNor.Common;
 using FendaNor.Model;
 using FendaNor.Controls;

@@ -132,6 +132,22 @@ namespace FendaNor.ViewModel
             DataModel = DataValidation.ParseDatabaseData_Gator(SelectedRecord.SeqNo, SelectedRecord.SerialNumber);
         }
 
+        /// <summary>
+        /// Detached from the old model in the DataModel setter; it takes no action.
+        /// </summary>
+        private void DataModel_FileNameChanged(object sender, System.EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Detached from the old model in the DataModel setter; reloads the details for the new
+        /// selection.
+        /// </summary>
+        private void DataModel_SelectedRecordChanged(object sender, System.EventArgs e)
+        {
+            FillDetails();
+        }
+
         public void ResetDetailsView()
         {
             // Index 0 is the first details tab; no change notice is raised if that tab is already

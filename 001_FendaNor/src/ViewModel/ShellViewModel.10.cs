@@ -39,7 +39,7 @@ namespace FendaNor.ViewModel
             Bitmap gMapBitmap = null;
 
             //temporary backup for display and back again after making gMapBitmap
-            var selectedImage = CurrentDataViewModel.DataModel; //multi-image selection has a few nulls in here somewhere - encountered once
+            var selectedImage = ((dynamic)CurrentDataViewModel).DataModel; //multi-image selection has a few nulls in here somewhere - encountered once
             // The current size and zoom are saved so the on-screen map can be put back after it is
             // resized and zoomed for capture.
             var size = ((Control)CurrentDataViewModel.GMap).Size;

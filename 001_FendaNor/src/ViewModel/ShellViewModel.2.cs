@@ -33,11 +33,9 @@ using WinFormColumnHeader = System.Windows.Forms.ColumnHeader;
 using WinFormHorizontalAlignment = System.Windows.Forms.HorizontalAlignment;
 using WinFormView = System.Windows.Forms.View;
 using Color = System.Windows.Media.Color;
-using LabelsProvider = FendaNor.Common.LanguagesManager.LabelsProvider;
 using System.Security.Policy;
-using FendaNor.Converter;
+using FendaNor.Converters;
 using System.Windows.Input;
-using static FendaNor.Common.Enums;
 
 namespace FendaNor.ViewModel
 {
@@ -76,7 +74,7 @@ namespace FendaNor.ViewModel
                 //add printoptions
                 PrintOptions.Add(new PrintOption
                 {
-                    PrintOptionName = LabelsProvider.GetLabelTranslation("LDetailsOfCurrentWeld", "Details of Current Weld"),
+                    PrintOptionName = LanguagesManager.LabelsProvider.GetLabelTranslation("LDetailsOfCurrentWeld", "Details of Current Weld"),
                     PrintType = PrintType.Details
                 });
             }
@@ -84,7 +82,7 @@ namespace FendaNor.ViewModel
             //add print options
             PrintOptions.Add(new PrintOption
             {
-                PrintOptionName = LabelsProvider.GetLabelTranslation("LSummaryOfAllWelds", "Summary of All Welds"),
+                PrintOptionName = LanguagesManager.LabelsProvider.GetLabelTranslation("LSummaryOfAllWelds", "Summary of All Welds"),
                 PrintType = PrintType.SummaryFull
             });
             // dynamic resolves DataModel.IsFittingBarcodeAvailable at run time, so both view
@@ -97,7 +95,7 @@ namespace FendaNor.ViewModel
                 {
                     PrintOptions.Add(new PrintOption
                     {
-                        PrintOptionName = LabelsProvider.GetLabelTranslation("LScannedBarcodesDatasheet", "Scanned Barcodes Datasheet"),
+                        PrintOptionName = LanguagesManager.LabelsProvider.GetLabelTranslation("LScannedBarcodesDatasheet", "Scanned Barcodes Datasheet"),
                         PrintType = PrintType.Barcodes
                     });
                 }
@@ -175,7 +173,7 @@ namespace FendaNor.ViewModel
                                 // thread.
                                 Dispatcher.Invoke(() =>
                                 {
-                                    Globals.ShowMessage_Warning(LabelsProvider.GetLabelTranslation("TRecordSelect", "Please select a record"));
+                                    Globals.ShowMessage_Warning(LanguagesManager.LabelsProvider.GetLabelTranslation("TRecordSelect", "Please select a record"));
                                 });
                             }
                             break;
@@ -357,7 +355,7 @@ namespace FendaNor.ViewModel
                         {
                             Dispatcher.Invoke(() =>
                             {
-                                Globals.ShowMessage_Warning(LabelsProvider.GetLabelTranslation("TRecordSelect", "Please select a record"));
+                                Globals.ShowMessage_Warning(LanguagesManager.LabelsProvider.GetLabelTranslation("TRecordSelect", "Please select a record"));
                             });
                         }
                         break;
@@ -862,7 +860,7 @@ namespace FendaNor.ViewModel
                     Globals.LogError($"Could not copy owner logo. {ex.Message}");
                     Dispatcher.Invoke(() =>
                     {
-                        Globals.ShowMessage_Error(LabelsProvider.GetLabelTranslation("TErrorLogoCopy", "Could not copy owner logo."));
+                        Globals.ShowMessage_Error(LanguagesManager.LabelsProvider.GetLabelTranslation("TErrorLogoCopy", "Could not copy owner logo."));
                     });
                 }
             }
@@ -871,7 +869,7 @@ namespace FendaNor.ViewModel
             XMLHelpers.ExportToXML(this.AppSettings, Globals.APP_SETTINGS);
             Dispatcher.Invoke(() =>
             {
-                Globals.ShowMessage_Info(LabelsProvider.GetLabelTranslation("TDetailsSaved", "Details saved!"));
+                Globals.ShowMessage_Info(LanguagesManager.LabelsProvider.GetLabelTranslation("TDetailsSaved", "Details saved!"));
             });
             // The dialog closes after saving even if the logo copy failed.
             this.IsOwnerDetailsDialogOpen = false;
@@ -919,7 +917,7 @@ namespace FendaNor.ViewModel
             //opens the file dialog
             Microsoft.Win32.OpenFileDialog ofd = new Microsoft.Win32.OpenFileDialog();
             ofd.Filter = "Images (*.jpg,*.jpeg,*.png)|*.jpg;*.jpeg;*.png;|Jpeg Files (*.jpg;*.jpeg)|*.jpg;*.jpg|Png Files (*.png)|*.png";
-            ofd.Title = LabelsProvider.GetLabelTranslation("LImportImage", "Import an image for owner representation");
+            ofd.Title = LanguagesManager.LabelsProvider.GetLabelTranslation("LImportImage", "Import an image for owner representation");
             ofd.FilterIndex = 0;
             ofd.Multiselect = false;
             ofd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
@@ -977,7 +975,7 @@ namespace FendaNor.ViewModel
             XMLHelpers.ExportToXML(this.AppSettings, Globals.APP_SETTINGS);
             Dispatcher.Invoke(() =>
             {
-                Globals.ShowMessage_Info(LabelsProvider.GetLabelTranslation("TDetailsCleared", "Details cleared!"));
+                Globals.ShowMessage_Info(LanguagesManager.LabelsProvider.GetLabelTranslation("TDetailsCleared", "Details cleared!"));
             });
 
             //close dialog
@@ -1026,7 +1024,7 @@ namespace FendaNor.ViewModel
                 File.WriteAllBytes(openPDFFile.FullName, FendaNor.Properties.Resources.FendaNor_Manual200);
 
                 //start the process
-                Process p = System.Diagnostics.Process.Start(openPDFFile.FullName);
+                Process p = System.Diagnostics.Process.Start(new ProcessStartInfo(openPDFFile.FullName) { UseShellExecute = true });
 
                 //do not do this continuously , try while exiting! otherwise not accessible
                 if (p != null)

@@ -121,6 +121,8 @@ namespace FendaNor.ViewModel
 			WindowTitle = string.Format(Common.Globals.WindowTitleFormat, Common.Globals.AppName, Common.Globals.Version);
 
 			SetAppDataDirectories();
+			// The settings messages below and the first language selection read the provider.
+			Common.LanguagesManager.LabelsProvider = new Common.LabelsProvider();
 			_DATABASE_FILEPATH = Path.Combine(Common.Globals.SQL_FOLDER, Common.Globals.SQL_DB_NAME);
 			
 			// _WeldDB is created only for a valid database. Otherwise it stays unset and

@@ -1,11 +1,7 @@
-using FendaNor.BarCodeScanner;
 using FendaNor.Common;
 using FendaNor.Model;
-using FendaNor.Templates;
 using GMap.NET;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Dialogs.Controls;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;

@@ -1,6 +1,5 @@
 using FendaNor.Common;
 using FendaNor.View;
-using Telviria.MVVM.Command;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
-using MahApps.Metro.Controls.Dialogs;
 using System.Data;
 using System.Windows;
 using System.Windows.Controls;
@@ -225,6 +224,215 @@ namespace FendaNor.ViewModel
                 else
                 {
                     // add to list of failures to get processed by calling function
+                    _FileImportBulkFailures.Add(filename);
+                }
+            }
+        }
+        #endregion
+
+        // Handle data read from a .dat file (one WelteRix weld record, same layout as a BIN record)
+        #region DAT
+        private void _HandleDAT(bool isBulk)
+        {
+            string serialnumber = "";
+            string weldnumber = "";
+            int newseqno = 0;
+
+            try
+            {
+                FileImportCurrentSerial = serialnumber = DataValidation.VALIDATE_SolnorixSerial(_AccessDAT.WeldGetField("SerialNumber").ToString());
+                FileImportCurrentWeld = weldnumber = _AccessDAT.WeldGetField("WeldNumber").ToString();
+                string sourcefile = _AccessDAT.WeldGetField("SourceFile").ToString();
+
+                // Same duplicate rule as BIN: serial, weld number and weld date/time.
+                Dictionary<string, object> whereclause = new Dictionary<string, object>()
+                {
+                    {"SerialNumber", serialnumber },
+                    {"WeldNumber", weldnumber },
+                    {"WeldDateTime", _AccessDAT.WeldGetField("WeldDateTime") }
+                };
+
+                SQLiteDataReader alreadyexists = _WeldDB.FindRow("WelteRix", whereclause);
+                if (!alreadyexists.HasRows)
+                {
+                    _AccessDAT.WeldSetField("UnitType", DataValidation.VALIDATE_SolnorixUnitCode(_AccessDAT.WeldGetField("UnitType").ToString(), out bool m));
+                    _AccessDAT.WeldSetField("SerialNumber", serialnumber);
+                    _AccessDAT.WeldSetField("FittingResistance", DataValidation.CONVERT_DoubleDiv1000((Convert.ToInt32(_AccessDAT.WeldGetField("FittingResistance")))));
+                    _AccessDAT.WeldSetField("WeldEnergy", DataValidation.CONVERT_DoubleDiv1000((Convert.ToInt32(_AccessDAT.WeldGetField("WeldEnergy")))));
+                    _AccessDAT.WeldSetField("AmbientTemperature", DataValidation.CONVERT_DoubleDiv10((Convert.ToInt32(_AccessDAT.WeldGetField("AmbientTemperature")))));
+                    _AccessDAT.WeldSetField("WeldVoltage", DataValidation.CONVERT_DoubleDiv10((Convert.ToInt32(_AccessDAT.WeldGetField("WeldVoltage")))));
+                    foreach (string field in new[] { "Operator", "Location", "JobRef", "Barcode", "Trace1", "Trace2" })
+                    {
+                        _AccessDAT.WeldSetField(field, DataValidation.RemoveInvalidChars(_AccessDAT.WeldGetField(field).ToString()));
+                    }
+                    if (_AccessDAT.WeldGetField("Manufacturer").ToString() == "")
+                    {
+                        _AccessDAT.WeldSetField("Manufacturer", "-");
+                    }
+                    if (_AccessDAT.WeldGetField("Manufacturer").ToString() == "SABUG")
+                    {
+                        string sabugvolts = DataValidation.VALIDATE_SABUGVoltages((byte[])_AccessDAT.WeldGetField("Trace3"), out bool issabug);
+                        if (issabug)
+                        {
+                            _AccessDAT.WeldSetField("SABUGVoltages", sabugvolts);
+                            _AccessDAT.WeldSetField("IsSABUGWeld", Convert.ToInt16(issabug));
+                            _AccessDAT.WeldSetField("Trace3", "-");
+                        }
+                    }
+                    else
+                    {
+                        _AccessDAT.WeldSetField("SABUGVoltages", null);
+                        _AccessDAT.WeldSetField("IsSABUGWeld", false);
+                        string traceincode = DataValidation.RemoveInvalidChars(System.Text.Encoding.ASCII.GetString((byte[])_AccessDAT.WeldGetField("Trace3"))).Replace("?", "").Replace(" ", "");
+                        _AccessDAT.WeldSetField("Trace3", traceincode == "" ? "-" : traceincode);
+                    }
+                    _AccessDAT.WeldSetField("Latitude", DataValidation.VALIDATE_Latitude(_AccessDAT.WeldGetField("Latitude").ToString(), out bool latisvalid));
+                    _AccessDAT.WeldSetField("Longitude", DataValidation.VALIDATE_Longitude(_AccessDAT.WeldGetField("Longitude").ToString(), out bool longisvalid));
+                    if (_AccessDAT.WeldGetField("CalibrationDone").ToString() == "")
+                    {
+                        _AccessDAT.WeldSetField("CalibrationDone", _AccessDAT.CalibrationGetField("CalibrationDone").ToString());
+                        _AccessDAT.WeldSetField("CalibrationDue", _AccessDAT.CalibrationGetField("CalibrationDue").ToString());
+                    }
+
+                    Console.WriteLine("Adding to WelteRix...");
+                    newseqno = _WeldDB.AddRow("WelteRix", _AccessDAT.WeldNames, _AccessDAT.WeldData, _AccessDAT.WeldSqlTypes);
+
+                    // A DAT file holds one weld: select it, as BIN does for a single new record.
+                    SelectedRecord.SerialNumber = serialnumber;
+                    SelectedRecord.WeldNumber = Convert.ToInt32(weldnumber);
+                    SelectedRecord.DBTable = DBTable.WelteRix;
+                    SelectedRecord.SourceFile = sourcefile;
+                    SelectedRecord.SeqNo = newseqno;
+                    if (isBulk)
+                    {
+                        _FileImportBulkSuccesses.Add(Helpers.SerialAndWeldFormattedString(serialnumber, weldnumber));
+                    }
+                }
+                else if (!isBulk)
+                {
+                    Dispatcher.Invoke((System.Action)(() => { Globals.ShowMessage_Info(LanguagesManager.LabelsProvider.GetLabelTranslation("TRecordsAlreadyImported", "All records already imported")); ShellResetDetailsView(); }));
+                }
+            }
+            catch (Exception ex)
+            {
+                string filename = _AccessDAT.SourceFile.ToString();
+                Globals.LogError(string.Format("Adding record {0} to database failed. Error: " + ex.ToString(), filename));
+                string tmpmsg = LanguagesManager.LabelsProvider.GetLabelTranslation("TRecordImportFail", "Adding record {0} to database failed.\nThe CZIP file is invalid or corrupted.\nError: {1}");
+                string usererrormsg = string.Format(tmpmsg, filename, ex.Message);
+                if (!isBulk)
+                {
+                    Dispatcher.Invoke((System.Action)(() => { Globals.ShowMessage_Error(usererrormsg); ShellResetDetailsView(); }));
+                }
+                else
+                {
+                    _FileImportBulkFailures.Add(filename);
+                }
+            }
+        }
+        #endregion
+
+        // Handle data read from a .rdf file (GATOR or SBOX welds, from a CZIP package or on its own)
+        #region RDF
+        private void _HandleRDF(bool isBulk)
+        {
+            List<string> addedrecordnos = new List<string>();
+            string serialnumber = _AccessRDF.SerialNumber;
+            int newseqno = 0;
+            bool recordexists = false;
+            // SBOX records go to their own table. Every other RDF type goes to GatorWeld.
+            string sqltable = (_AccessRDF.FileType == "SBOX") ? "SboxWeld" : "GatorWeld";
+            var weldnames = new List<string>(_AccessRDF.WeldNames);
+            var weldtypes = new List<string>(_AccessRDF.WeldSqlTypes);
+            // A CZIP package carries the position of its welds.
+            if (_AccessCZIP != null)
+            {
+                weldnames.Add("Latitude");
+                weldnames.Add("Longitude");
+                weldtypes.Add("TEXT");
+                weldtypes.Add("TEXT");
+            }
+
+            try
+            {
+                for (int index = 0; index < _AccessRDF.Count; ++index)
+                {
+                    var row = new List<object>(_AccessRDF.ReadNextWeld());
+                    if (_AccessCZIP != null)
+                    {
+                        row.Add(_AccessCZIP.Latitude);
+                        row.Add(_AccessCZIP.Longitude);
+                    }
+                    FileImportCurrentSerial = serialnumber;
+                    FileImportCurrentWeld = _AccessRDF.WeldGetField("WeldNumber").ToString();
+
+                    Dictionary<string, object> whereclause = new Dictionary<string, object>()
+                    {
+                        {"SerialNumber", serialnumber },
+                        {"WeldNumber", _AccessRDF.WeldGetField("WeldNumber") },
+                        {"WeldDateTime", _AccessRDF.WeldGetField("WeldDateTime") }
+                    };
+                    SQLiteDataReader alreadyexists = _WeldDB.FindRow(sqltable, whereclause);
+                    if (!alreadyexists.HasRows)
+                    {
+                        Console.WriteLine("Adding to " + sqltable + "...");
+                        newseqno = _WeldDB.AddRow(sqltable, weldnames, row, weldtypes);
+                        addedrecordnos.Add(FileImportCurrentWeld);
+                    }
+                    else
+                    {
+                        recordexists = true;
+                    }
+                }
+
+                if (addedrecordnos.Count == 1)
+                {
+                    // just one record added, select it.
+                    SelectedRecord.SerialNumber = serialnumber;
+                    SelectedRecord.WeldNumber = Convert.ToInt32(addedrecordnos.First());
+                    SelectedRecord.DBTable = (sqltable == "SboxWeld") ? DBTable.SboxWeld : DBTable.GatorWeld;
+                    SelectedRecord.SourceFile = _AccessRDF.SourceFile;
+                    SelectedRecord.SeqNo = newseqno;
+                    if (isBulk)
+                    {
+                        _FileImportBulkSuccesses.Add(Helpers.SerialAndWeldFormattedString(serialnumber, addedrecordnos.First()));
+                    }
+                }
+                else if (addedrecordnos.Count > 1)
+                {
+                    string usersuccessmsg = LanguagesManager.LabelsProvider.GetLabelTranslation("TRecordImportSuccess", "Record successfully imported!") + "\n" + Helpers.SerialAndWeldFormattedString(serialnumber, addedrecordnos.First(), addedrecordnos.Last());
+                    if (!isBulk)
+                    {
+                        Dispatcher.Invoke((System.Action)(() => { Globals.ShowMessage_Info(usersuccessmsg); ShellResetDetailsView(); }));
+                    }
+                    else
+                    {
+                        _FileImportBulkSuccesses.Add(Helpers.SerialAndWeldFormattedString(serialnumber, addedrecordnos.First(), addedrecordnos.Last()));
+                    }
+                }
+                else if (recordexists)
+                {
+                    if (!isBulk)
+                    {
+                        Dispatcher.Invoke((System.Action)(() => { Globals.ShowMessage_Info(LanguagesManager.LabelsProvider.GetLabelTranslation("TRecordsAlreadyImported", "All records already imported")); ShellResetDetailsView(); }));
+                    }
+                }
+                else
+                {
+                    throw new Exception("No record in file");
+                }
+            }
+            catch (Exception ex)
+            {
+                string filename = _AccessRDF.SourceFile.ToString();
+                Globals.LogError(string.Format("Adding record {0} to database failed. Error: " + ex.ToString(), filename));
+                string tmpmsg = LanguagesManager.LabelsProvider.GetLabelTranslation("TRecordImportFail", "Adding record {0} to database failed.\nThe CZIP file is invalid or corrupted.\nError: {1}");
+                string usererrormsg = string.Format(tmpmsg, filename, ex.Message);
+                if (!isBulk)
+                {
+                    Dispatcher.Invoke((System.Action)(() => { Globals.ShowMessage_Error(usererrormsg); ShellResetDetailsView(); }));
+                }
+                else
+                {
                     _FileImportBulkFailures.Add(filename);
                 }
             }

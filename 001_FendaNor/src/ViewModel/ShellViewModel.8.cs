@@ -1,6 +1,5 @@
 using FendaNor.Common;
 using FendaNor.Model;
-using MahApps.Metro.IconPacks;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using FendaNor.Common;
 using FendaNor.Model;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
 using System.Collections.Generic;

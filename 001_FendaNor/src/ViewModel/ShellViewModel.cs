@@ -4,7 +4,6 @@ using FendaNor.Model;
 using GMap.NET.WindowsForms;
 using GMap.NET.WindowsForms.Markers;
 using Ionic.Zip;
-using MahApps.Metro.Controls.Dialogs;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
 using System.Collections.Generic;
@@ -23,7 +22,7 @@ namespace FendaNor.ViewModel
         #region Fields
 
         // Static data
-        private static object _inputFile;
+        private static dynamic _inputFile;
 
         private bool _IsGator;
         private string _GatorFilename;

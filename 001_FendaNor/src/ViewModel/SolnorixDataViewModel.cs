@@ -9,7 +9,7 @@ using System.Windows.Threading;
 using FendaNor.Common;
 using FendaNor.Model;
 using FendaNor.Controls;
-using FendaNor.Channel;
+using Range = FendaNor.Controls.Range;
 
 namespace FendaNor.ViewModel
 {

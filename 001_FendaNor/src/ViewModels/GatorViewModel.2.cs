@@ -11,6 +11,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 
 using FendaNor.Common;
+using static FendaNor.Common.MessageBoxCommon;
 using FendaNor.Dialogs;
 using FendaNor.Model;
 
@@ -346,7 +347,7 @@ namespace FendaNor.ViewModels
                     // The data model, the record collection and the filter are all created before
                     // _FillTreeView runs. When the database check fails, none of them is assigned.
                     GatorData = new GatorDataModel();
-                    AvailableGatorCollection = new ObservableCollection<GatorRecordCollection>();
+                    AvailableGatorCollection = new ObservableCollection<WeldRecordCollection>();
                     GatorFilter = new GatorFilter();
                     // Load the settings
                     LoadSettings();
@@ -387,7 +388,7 @@ namespace FendaNor.ViewModels
             // This subscription sits after the try/catch, so it runs even when the database check
             // fails or an exception was caught. Close removes it. The file-loading constructor
             // subscribes only when the load succeeded.
-            GatorSelectedRecord.OnRecordSelected += GatorSelectedRecord_OnRecordSelected;
+            SelectedRecord.OnRecordSelected += GatorSelectedRecord_OnRecordSelected;
         }
 
         public GatorViewModel(Dispatcher dispatcher, GatorViewModel gatVM, string gatorfilename) : base(dispatcher, gatVM)
@@ -399,7 +400,7 @@ namespace FendaNor.ViewModels
                 if (Helpers.IsWeldRecordsDBValid())
                 {
                     GatorData = new GatorDataModel();
-                    AvailableGatorCollection = new ObservableCollection<GatorRecordCollection>();
+                    AvailableGatorCollection = new ObservableCollection<WeldRecordCollection>();
                     GatorFilter = new GatorFilter();
                     // Load the settings
                     LoadSettings();
@@ -415,7 +416,7 @@ namespace FendaNor.ViewModels
                         // A failed file load leaves the tree unfilled and the record handler
                         // unsubscribed. Close still unsubscribes it; removing a delegate that was
                         // never added does nothing.
-                        GatorSelectedRecord.OnRecordSelected += GatorSelectedRecord_OnRecordSelected;
+                        SelectedRecord.OnRecordSelected += GatorSelectedRecord_OnRecordSelected;
                     }
 
                     // The title is set whether or not the file loaded. It runs after FileName is
@@ -454,7 +455,7 @@ namespace FendaNor.ViewModels
             // Set saved path to URI to ensure any subsequent files with the same name in a different folder get saved to the correct location
             FileName = "";
             // This pairs with the subscription made in the constructors.
-            GatorSelectedRecord.OnRecordSelected -= GatorSelectedRecord_OnRecordSelected;
+            SelectedRecord.OnRecordSelected -= GatorSelectedRecord_OnRecordSelected;
             // This makes WPF re-query CanExecute on all commands, so buttons reflect the cleared
             // state without waiting for the next input event.
             CommandManager.InvalidateRequerySuggested();

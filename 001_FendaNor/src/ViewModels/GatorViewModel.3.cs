@@ -1,4 +1,5 @@
 using FendaNor.Common;
+using static FendaNor.Common.MessageBoxCommon;
 using FendaNor.Dialogs;
 using FendaNor.Model;
 using System;
@@ -7,7 +8,6 @@ using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls.DataVisualization.Charting;
 
 namespace FendaNor.ViewModels
 {
@@ -32,7 +32,7 @@ namespace FendaNor.ViewModels
                 if (_inputFile.GetType() == typeof(AccessCZIP))
                 {
                     _AccessCZIP = _inputFile as AccessCZIP;
-                    _AccessCZIP.open(compra, null, null);
+                    _AccessCZIP.open(compra, _AccessCZIP.GatorCheck(compra));
                     // The bundle is swapped for an unopened reader of the type it contains, and
                     // the path moves to the extracted data file. _sourceFile keeps the bundle's
                     // own name for the import.
@@ -53,13 +53,13 @@ namespace FendaNor.ViewModels
                     _HandleRDF();
                     // This runs after _HandleRDF has stepped through every weld, so the weld
                     // fields come from the last weld read.
-                    GatorSelectedRecord.SerialNumber = _AccessRDF.PlantGetField("SerialNumber") as string;
-                    GatorSelectedRecord.JointNumber = Convert.ToInt32(_AccessRDF.WeldGetField("WeldNumber"));
+                    SelectedRecord.SerialNumber = _AccessRDF.PlantGetField("SerialNumber") as string;
+                    SelectedRecord.WeldNumber = Convert.ToInt32(_AccessRDF.WeldGetField("WeldNumber"));
                     // Quotes in the serial number are doubled so it stays inside the SQL literal.
                     // A null serial is matched as an empty string.
-                    var silentcmd = (DbDataReader)_WeldDb.Selector("SELECT SEQNO FROM GatorWeld WHERE SerialNumber = '" + (GatorSelectedRecord.SerialNumber ?? "").Replace("'", "''") + "' AND WeldNumber = '" + GatorSelectedRecord.JointNumber + "'");
+                    var silentcmd = (DbDataReader)_WeldDb.Selector("SELECT SEQNO FROM GatorWeld WHERE SerialNumber = '" + (SelectedRecord.SerialNumber ?? "").Replace("'", "''") + "' AND WeldNumber = '" + SelectedRecord.WeldNumber + "'");
                     silentcmd.Read();
-                    GatorSelectedRecord.SeqNo_Silent = Convert.ToInt32(silentcmd["SEQNO"]);
+                    SelectedRecord.SeqNo_Silent = Convert.ToInt32(silentcmd["SEQNO"]);
                     silentcmd.Close();
                     _AccessRDF.close();
                 }
@@ -98,8 +98,8 @@ namespace FendaNor.ViewModels
         void _SetWindowTitle()
         {
             // For a SourceFile of "C:\data\Weld12.czip", " - [Weld12]" is appended to the title.
-            if (!String.IsNullOrWhiteSpace(GatorSelectedRecord.SourceFile))
-                WindowTitle = String.Format(Globals.WindowTitleFormat, Globals.AppName, Globals.Version) + " - [" + Path.GetFileNameWithoutExtension(GatorSelectedRecord.SourceFile) + "]";
+            if (!String.IsNullOrWhiteSpace(SelectedRecord.SourceFile))
+                WindowTitle = String.Format(Globals.WindowTitleFormat, Globals.AppName, Globals.Version) + " - [" + Path.GetFileNameWithoutExtension(SelectedRecord.SourceFile) + "]";
             else
                 WindowTitle = String.Format(Globals.WindowTitleFormat, Globals.AppName, Globals.Version);
         }

@@ -47,21 +47,21 @@ namespace FendaNor.ViewModels
 
                 // Nulls are not changed
 
-                if (_inputFile.UnitType != "" && dyPlantData.GetValue(_WeldDb.PlantNames, "UnitType").ToString() == "")
+                if (_inputFile.UnitType != "" && ValnoRen.GetValue(dyPlantData, _WeldDb.PlantNames, "UnitType").ToString() == "")
                 {
                     lslMerge.Add("UnitType");
                     ldyMerge.Add(_inputFile.UnitType);
                 }
 
-                String dySoftwareVersion = dyPlantData.GetValue(_WeldDb.PlantNames, "SoftwareVersion").ToString();
+                String dySoftwareVersion = ValnoRen.GetValue(dyPlantData, _WeldDb.PlantNames, "SoftwareVersion").ToString();
                 String dyFile = _inputFile.PlantGetField("SoftwareVersion").ToString();
 
                 Double ldFile;
                 // If the file's version does not parse, the stored version is left as it is.
-                if (Double.TryParse(dyFile.VersionBase(), out ldFile))
+                if (Double.TryParse(ValnoRen.VersionBase(dyFile), out ldFile))
                 {
                     Double ldWeldDB;
-                    if (!Double.TryParse(dySoftwareVersion.VersionBase(), out ldWeldDB))
+                    if (!Double.TryParse(ValnoRen.VersionBase(dySoftwareVersion), out ldWeldDB))
                     {
                         // An unreadable stored version counts as older, so any file version that
                         // parses replaces it.

@@ -8,6 +8,7 @@ using System.Windows.Threading;
 using System.Collections.ObjectModel;
 
 using FendaNor.Common;
+using static FendaNor.Common.MessageBoxCommon;
 using FendaNor.Model;
 using FendaNor.Dialogs;
 using System.Globalization;
@@ -21,8 +22,8 @@ namespace FendaNor.ViewModels
         {
             // Each entry of AllGPSInfo lands in exactly one of these lists: a failure when no row
             // matches or the update throws, and a success otherwise.
-            List<GatorRecord> GPSWriteSucccesses = new List<GatorRecord>();
-            List<GatorRecord> GPSWriteFailures = new List<GatorRecord>();
+            List<WeldRecord> GPSWriteSucccesses = new List<WeldRecord>();
+            List<WeldRecord> GPSWriteFailures = new List<WeldRecord>();
 
             // All records share one connection, and no transaction is opened. Each UPDATE commits
             // by itself, so a failure partway through leaves earlier records updated.
@@ -30,9 +31,9 @@ namespace FendaNor.ViewModels
             {
                 conn.Open();
 
-                foreach (GatorRecord gpsRecord in _AccessGPS.AllGPSInfo)
+                foreach (WeldRecord gpsRecord in _AccessGPS.AllGPSInfo)
                 {
-                    GatorRecord matchingGatorRecord = null;
+                    WeldRecord matchingGatorRecord = null;
 
                     // Does the record already hold its original GPS coordinates?
                     bool record_in_table = false;
@@ -64,7 +65,7 @@ namespace FendaNor.ViewModels
                                 // corrected.
                                 reader.Read();
 
-                                matchingGatorRecord = new GatorRecord();
+                                matchingGatorRecord = new WeldRecord();
 
                                 matchingGatorRecord.SeqNo = Convert.ToInt32(reader["SEQNO"]);
                                 matchingGatorRecord.GPSLocation = new GMapPoint(Convert.ToDouble(reader["Latitude"]), Convert.ToDouble(reader["Longitude"]));
@@ -155,7 +156,7 @@ namespace FendaNor.ViewModels
             {
                 messagestring += LanguagesManager.LabelsProvider.GetLabelTranslation("TGPSUpdateSuccess", "Successful record GPS updates:");
 
-                foreach (GatorRecord record in GPSWriteSucccesses)
+                foreach (WeldRecord record in GPSWriteSucccesses)
                 {
                     // WeldDateTime is shown in the current culture's default format here, not the
                     // database format used for the lookup.
@@ -167,7 +168,7 @@ namespace FendaNor.ViewModels
             {
                 messagestring += LanguagesManager.LabelsProvider.GetLabelTranslation("TGPSUpdateFailure", "Failed record GPS updates (original record not found):");
 
-                foreach (GatorRecord record in GPSWriteFailures)
+                foreach (WeldRecord record in GPSWriteFailures)
                 {
                     messagestring += "\n" + record.SerialNumber + " " + record.WeldNumber + " " + record.WeldDateTime.ToString();
                 }
@@ -189,7 +190,7 @@ namespace FendaNor.ViewModels
         private void _FillTreeView()
         {
             WeldDb db_conn = new WeldDb(null);
-            List<GatorRecordCollection> tempList = new List<GatorRecordCollection>();
+            List<WeldRecordCollection> tempList = new List<WeldRecordCollection>();
 
             try
             {
@@ -225,7 +226,7 @@ namespace FendaNor.ViewModels
             {
                 for (int i = 0; i < num_rows; i++)
                 {
-                    GatorRecordCollection records = new GatorRecordCollection();
+                    WeldRecordCollection records = new WeldRecordCollection();
                     r.Read();
                     records.SerialNumber = r["SerialNumber"].ToString();
                     
@@ -254,7 +255,7 @@ namespace FendaNor.ViewModels
                 {
                     // Each joint row is matched against every serial by exact string comparison. A
                     // row whose serial is not in tempList is dropped.
-                    foreach (GatorRecordCollection collection in tempList)
+                    foreach (WeldRecordCollection collection in tempList)
                     {
                         if (collection.SerialNumber == r3["SerialNumber"].ToString())
                         {
@@ -283,7 +284,7 @@ namespace FendaNor.ViewModels
                                 GPSLocation = new GMapPoint(Convert.ToDouble(r3["Latitude"], CultureInfo.InvariantCulture), Convert.ToDouble(r3["Longitude"], CultureInfo.InvariantCulture));
                             }
 
-                            GatorRecord record = new GatorRecord
+                            WeldRecord record = new WeldRecord
                             {
                                 SeqNo = Convert.ToInt32(r3["SEQNO"]),
                                 WeldNumber = Convert.ToInt32(r3["WeldNumber"]),
@@ -309,7 +310,7 @@ namespace FendaNor.ViewModels
                                 record.StatusIcon = 0;
                             }
 
-                            collection.JointInfo.Add(record);
+                            collection.WeldInfo.Add(record);
                         }
                     }
                 }
@@ -318,11 +319,11 @@ namespace FendaNor.ViewModels
 
             // This drops serials that matched the serial query but had no joint rows, so the tree
             // never shows an empty machine node.
-            tempList = tempList.Except(tempList.Where(coll => coll.JointInfo.Count == 0)).ToList();
+            tempList = tempList.Except(tempList.Where(coll => coll.WeldInfo.Count == 0)).ToList();
 
             db_conn.close();
 
-            AvailableGatorCollection = new ObservableCollection<GatorRecordCollection>(tempList);
+            AvailableGatorCollection = new ObservableCollection<WeldRecordCollection>(tempList);
         }
 
         private void _FillDetails()
@@ -335,9 +336,9 @@ namespace FendaNor.ViewModels
 
             // Single quotes in the serial are doubled so that a serial like O'X stays inside the
             // SQL string literal.
-            SQLiteDataReader recordData = db_conn.Selector("SELECT * FROM Plant WHERE SerialNumber = '" + GatorSelectedRecord.SerialNumber.Replace("'", "''") + "'");
+            SQLiteDataReader recordData = db_conn.Selector("SELECT * FROM Plant WHERE SerialNumber = '" + SelectedRecord.SerialNumber.Replace("'", "''") + "'");
 
-            db_conn.PlantSelectUnitDetails(GatorSelectedRecord.SerialNumber);
+            db_conn.PlantSelectUnitDetails(SelectedRecord.SerialNumber);
 
             List<object> Info = new List<object>();
 
@@ -350,14 +351,14 @@ namespace FendaNor.ViewModels
             
             db_record.Voltage = Convert.ToInt32(Info[6]);
 
-            recordData = db_conn.Selector("SELECT * FROM GatorWeld WHERE SEQNO = '" + GatorSelectedRecord.SeqNo.ToString() + "'");
+            recordData = db_conn.Selector("SELECT * FROM GatorWeld WHERE SEQNO = '" + SelectedRecord.SeqNo.ToString() + "'");
             List<object> recordInfo = new List<object>(); 
 
             recordInfo = db_conn.GatorReadRow();
 
             // SourceFile is written back onto the selected record because the image lookup below
             // uses it.
-            GatorSelectedRecord.SourceFile = recordData["SourceFile"].ToString();
+            SelectedRecord.SourceFile = recordData["SourceFile"].ToString();
 
             db_record.SoftwareVersion = recordData["SoftwareVersion"].ToString();
 
@@ -389,7 +390,7 @@ namespace FendaNor.ViewModels
             db_record.ServiceDueJoint = Convert.ToInt32(recordData["ServiceDueJoint"]);
 
 
-            db_record.ServiceFlag = Convert.ToBoolean(recordData["ServiceFlag"]);
+            db_record.IsServiceFlagged = Convert.ToBoolean(recordData["ServiceFlag"]);
             db_record.PowerFail = Convert.ToBoolean(recordData["PowerFail"]);
             db_record.ISOOperator = Convert.ToBoolean(recordData["ISO12176Operator"]);
             db_record.ISOTraceability = Convert.ToBoolean(recordData["ISO12176Traceability"]);
@@ -471,7 +472,7 @@ namespace FendaNor.ViewModels
             db_record.Project = _fieldFormat(recordData["Project"].ToString());
             db_record.ProjectJointNumber = _fieldFormat(recordData["ProjectJointNumber"].ToString());
 
-            db_record.JointNumber = Convert.ToInt32(recordData["WeldNumber"]);
+            db_record.WeldNumber = Convert.ToInt32(recordData["WeldNumber"]);
 
             db_record.JointStatus = _fieldFormat(recordData["JointStatus"].ToString());
             db_record.JointStatus.ToCharArray();
@@ -499,7 +500,7 @@ namespace FendaNor.ViewModels
                     .ToString(CultureInfo.CurrentCulture);
             }
 
-            db_record.JointDateTime = jointDateTime;
+            db_record.WeldDateTime = jointDateTime;
 
             db_record.Latitude = _fieldFormat(recordData["Latitude"].ToString());
             db_record.Longitude = _fieldFormat(recordData["Longitude"].ToString());
@@ -520,7 +521,7 @@ namespace FendaNor.ViewModels
             // Check whether the record's GPS coordinates have been updated.
             if(db_record.HasGPS)
             {
-                db_record.HasUpdatedGPS = AccessGPS.UpdatedGPSCheck(GatorSelectedRecord.SeqNo);
+                db_record.HasUpdatedGPS = AccessGPS.UpdatedGPSCheck(SelectedRecord.SeqNo);
             }
 
 
@@ -535,9 +536,9 @@ namespace FendaNor.ViewModels
             // Only .czip sources have an image folder, and ToLower makes the extension check
             // case-insensitive. If the folder named after the source file is absent,
             // Directory.GetFiles throws.
-            if ((Path.GetExtension(GatorSelectedRecord.SourceFile).ToLower() == ".czip"))
+            if ((Path.GetExtension(SelectedRecord.SourceFile).ToLower() == ".czip"))
             {
-                tempImages = new List<string>(Directory.GetFiles(Path.Combine(Globals.DB_RECORD_IMAGES_FOLDER, Path.GetFileNameWithoutExtension(GatorSelectedRecord.SourceFile)), "*.png"));
+                tempImages = new List<string>(Directory.GetFiles(Path.Combine(Globals.DB_RECORD_IMAGES_FOLDER, Path.GetFileNameWithoutExtension(SelectedRecord.SourceFile)), "*.png"));
 
                 // Zero-length files are dropped so the view does not try to show empty images.
                 tempImages.RemoveAll(imageStr => new FileInfo(imageStr).Length == 0);

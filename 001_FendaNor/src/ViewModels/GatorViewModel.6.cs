@@ -1,4 +1,5 @@
 using FendaNor.Common;
+using static FendaNor.Common.MessageBoxCommon;
 using FendaNor.Model;
 using FendaNor.Dialogs;
 using System;
@@ -11,7 +12,6 @@ using System.Windows.Documents;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using System.Windows.Controls.DataVisualization.Charting;
 using PdfSharp.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Media.Media3D;
@@ -207,7 +207,7 @@ namespace FendaNor.ViewModels
             {   //for details print individual jointid filename
                 // E.g. source file "ABC.rdf" gives "ABC_WeldDetails.pdf". Summaries are named
                 // "_Summary.pdf".
-                saveFileDialog.FileName = Path.GetFileNameWithoutExtension(GatorSelectedRecord.SourceFile) + outputFileName + ".pdf";
+                saveFileDialog.FileName = Path.GetFileNameWithoutExtension(SelectedRecord.SourceFile) + outputFileName + ".pdf";
             } else 
             {
                 saveFileDialog.FileName = outputFileName + ".pdf";
@@ -261,7 +261,7 @@ namespace FendaNor.ViewModels
                         Globals.LogError("PDF generation failed. Error: " + e.Message);
                         this.Dispatcher.Invoke(() => { 
                             Globals.MessageBox.ShowDialog(LanguagesManager.LabelsProvider.GetLabelTranslation("TErrorPDF","Error: PDF generation failed"), 
-                            LanguagesManager.LabelsProvider.GetLabelTranslation("TError","Error"), MessageButton.Cancel, MessageBoxPageImage.Error);
+                            LanguagesManager.LabelsProvider.GetLabelTranslation("TError","Error"), new MessageButton[] { MessageButton.Cancel }, MessageBoxPageImage.Error);
                         });
                     }
                 }
@@ -284,7 +284,7 @@ namespace FendaNor.ViewModels
                 this.Dispatcher.Invoke(() => { IsBusy = false; });
 
                 //open the document
-                System.Diagnostics.Process.Start(outputFile);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(outputFile) { UseShellExecute = true });
             }
         }
 
@@ -439,7 +439,7 @@ namespace FendaNor.ViewModels
                 } catch (Exception e) { 
                     Globals.LogError("Image saving failed. Error: " + e.Message);
                     this.Dispatcher.Invoke(() => { Globals.MessageBox.ShowDialog("Error: Image generation failed", 
-                        LanguagesManager.LabelsProvider.GetLabelTranslation("TError","Error"), MessageButton.Cancel, MessageBoxPageImage.Error);}); 
+                        LanguagesManager.LabelsProvider.GetLabelTranslation("TError","Error"), new MessageButton[] { MessageButton.Cancel }, MessageBoxPageImage.Error);}); 
                 }
 			}
 

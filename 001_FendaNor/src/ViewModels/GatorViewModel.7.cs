@@ -1,5 +1,4 @@
 using FendaNor.Common;
-using FendaNor.Common.LanguagesManager;
 using FendaNor.Model;
 using GMap.NET;
 using GMap.NET.WindowsForms;
@@ -39,14 +38,14 @@ namespace FendaNor.ViewModels
                 // page of its own.
                 bool jointPhotosWithinPage = false;
                 int jointPhotosY = 0;
-                int jointPhotosX = Globals.A4_LEFT_MARGIN;
-                int jointPhotosWidth = Globals.A4_PRINT_WIDTH;
-                int jointPhotosHeight = Globals.A4_PRINT_HEIGHT;
+                int jointPhotosX = Globals.A4PORTRAIT_LEFT_MARGIN;
+                int jointPhotosWidth = Globals.A4PORTRAIT_PRINT_WIDTH;
+                int jointPhotosHeight = Globals.A4PORTRAIT_PRINT_HEIGHT;
 
-                jointPhotosY = Globals.A4_TOP_MARGIN + 50;
-                jointPhotosX = Globals.A4_LEFT_MARGIN;
-                jointPhotosWidth = Globals.A4_PRINT_WIDTH;
-                jointPhotosHeight = Globals.A4_PRINT_HEIGHT;
+                jointPhotosY = Globals.A4PORTRAIT_TOP_MARGIN + 50;
+                jointPhotosX = Globals.A4PORTRAIT_LEFT_MARGIN;
+                jointPhotosWidth = Globals.A4PORTRAIT_PRINT_WIDTH;
+                jointPhotosHeight = Globals.A4PORTRAIT_PRINT_HEIGHT;
 
                 HeaderFooter(g, false);
 
@@ -192,9 +191,9 @@ namespace FendaNor.ViewModels
                 int plMapX = 0;
                 int plMapWidth = 0;
 
-                plMapY = Globals.A4_TOP_MARGIN + 50;
-                plMapX = Globals.A4_LEFT_MARGIN;
-                plMapWidth = Globals.A4_PRINT_WIDTH;
+                plMapY = Globals.A4PORTRAIT_TOP_MARGIN + 50;
+                plMapX = Globals.A4PORTRAIT_LEFT_MARGIN;
+                plMapWidth = Globals.A4PORTRAIT_PRINT_WIDTH;
 
                 // Header/Footer Bars
                 HeaderFooter(g, false);
@@ -286,7 +285,7 @@ namespace FendaNor.ViewModels
 
             #region Title
 
-            g.DrawString(LabelsProvider.GetLabelTranslation("LButtFusionJointDetails", "Butt Fusion Joint Details"), new Font("Lucia Sans", 24, FontStyle.Regular), Brushes.Black, new Rectangle(22, 140, 773, 55), Align_Centre);
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LButtFusionJointDetails", "Butt Fusion Joint Details"), new Font("Lucia Sans", 24, FontStyle.Regular), Brushes.Black, new Rectangle(22, 140, 773, 55), Align_Centre);
 
             #endregion
 
@@ -297,25 +296,25 @@ namespace FendaNor.ViewModels
             // Captions end in ":\n" and are joined with no separator, so each caption takes
             // exactly one line. The value column beside them must add its items in the same order
             // and count, or rows drift apart.
-            infoheadings.Add(LabelsProvider.GetLabelTranslation("LSerialNumber", "Serial Number") + ":\n");
-            infoheadings.Add(LabelsProvider.GetLabelTranslation("LPlantNumber", "Plant Number") + ":\n");
-            infoheadings.Add(LabelsProvider.GetLabelTranslation("LOwner", "Owner") + ":\n");
+            infoheadings.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("LSerialNumber", "Serial Number") + ":\n");
+            infoheadings.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("LPlantNumber", "Plant Number") + ":\n");
+            infoheadings.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("LOwner", "Owner") + ":\n");
             // A ServiceDueJoint of zero hides both the service joint and service date rows in all
             // four columns.
             if (thisGD.ServiceDueJoint != 0)
             {
-                infoheadings.Add(LabelsProvider.GetLabelTranslation("LServiceDueJoint", "Service Due Joint") + ":\n");
+                infoheadings.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("LServiceDueJoint", "Service Due Joint") + ":\n");
             }
 
             g.DrawString(string.Join("", infoheadings.ToArray()), ar_8_bol, Brushes.Black, new Rectangle(upperLeft[0], upperLeft[4], upperLeft[1], upperLeft[5]), Align_Far);
-            info.Add(LabelsProvider.GetLabelTranslation("LOperatingVoltage", "Operating Voltage") + ":\n");
-            info.Add(LabelsProvider.GetLabelTranslation("LSoftwareVersion", "Software Version") + ":\n");
+            info.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("LOperatingVoltage", "Operating Voltage") + ":\n");
+            info.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("LSoftwareVersion", "Software Version") + ":\n");
             // Blank third row, so the service due date lines up with the service due joint on row
             // four.
             info.Add("\n");
             if (thisGD.ServiceDueJoint != 0)
             {
-                info.Add(LabelsProvider.GetLabelTranslation("LServiceDueDate", "Service Due Date") + ":\n");
+                info.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("LServiceDueDate", "Service Due Date") + ":\n");
             }
 
             g.DrawString(string.Join("", info.ToArray()), ar_8_bol, Brushes.Black, new Rectangle(upperRight[0], upperRight[4], upperRight[1], upperRight[5]), Align_Far);
@@ -344,24 +343,24 @@ namespace FendaNor.ViewModels
 
             #region Centre Info
 
-            g.DrawString($"{LabelsProvider.GetLabelTranslation("LJointStatus", "Joint Status")}: {thisGD.JointStatus}", new Font("Arial", 16, FontStyle.Regular), Brushes.Black, new Rectangle(22, 260, 773, 30), Align_Centre);
+            g.DrawString($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LJointStatus", "Joint Status")}: {thisGD.JointStatus}", new Font("Arial", 16, FontStyle.Regular), Brushes.Black, new Rectangle(22, 260, 773, 30), Align_Centre);
 
             List<string> _StatusIconsAndLabel = new List<string>();
             // Final Bead OK always appears, with a tick or an empty box. The other flags are
             // listed only when set.
             if (thisGD.FinalBeadOK)
-                _StatusIconsAndLabel.Add($"{LabelsProvider.GetLabelTranslation("LFinalBeadOK", "Final Bead OK")} {tickBox}");
+                _StatusIconsAndLabel.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LFinalBeadOK", "Final Bead OK")} {tickBox}");
             else
-                _StatusIconsAndLabel.Add($"{LabelsProvider.GetLabelTranslation("LFinalBeadOK", "Final Bead OK")} {emptyBox}");
+                _StatusIconsAndLabel.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LFinalBeadOK", "Final Bead OK")} {emptyBox}");
 
             if (thisGD.PowerFail)
-                _StatusIconsAndLabel.Add($"{LabelsProvider.GetLabelTranslation("LPowerFailed", "Power Failed")} {tickBox}");
+                _StatusIconsAndLabel.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LPowerFailed", "Power Failed")} {tickBox}");
             if (thisGD.DummyJoint)
-                _StatusIconsAndLabel.Add($"{LabelsProvider.GetLabelTranslation("LDummyJoint", "Dummy Joint")} {tickBox}");
+                _StatusIconsAndLabel.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LDummyJoint", "Dummy Joint")} {tickBox}");
             if (thisGD.ISOTraceability)
                 _StatusIconsAndLabel.Add($"ISO12176 {tickBox}");
             if (thisGD.HasUpdatedGPS)
-                _StatusIconsAndLabel.Add($"{LabelsProvider.GetLabelTranslation("LGPSDataUpdated", "GPS Data Updated")} {tickBox}");
+                _StatusIconsAndLabel.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LGPSDataUpdated", "GPS Data Updated")} {tickBox}");
 
             // A single 12-high line, so a long set of joined flags is clipped rather than wrapped.
             g.DrawString(string.Join(" | ", _StatusIconsAndLabel.ToArray()), ar_8_reg, Brushes.Black, new Rectangle(400 - divider / 2, 290, divider, 12), Align_Centre);
@@ -372,25 +371,25 @@ namespace FendaNor.ViewModels
             List<string> string_Left_Label = new List<string>();
             // Captions and values are drawn as two separate strings. Every Add on one list needs a
             // matching Add on the other, including the "\n" spacers.
-            string_left.Add($"{LabelsProvider.GetLabelTranslation("LJointNumber", "Joint Number")}:");
-            string_right.Add(thisGD.JointNumber.ToString());
-            string_left.Add($"{LabelsProvider.GetLabelTranslation("LJointDate", "Joint Date/Time")}:");
-            string_right.Add(thisGD.JointDateTime);
+            string_left.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LJointNumber", "Joint Number")}:");
+            string_right.Add(thisGD.WeldNumber.ToString());
+            string_left.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LJointDate", "Joint Date/Time")}:");
+            string_right.Add(thisGD.WeldDateTime);
 
             // Each "\n" item joined with "\n" gives two blank lines, not one.
             string_left.Add("\n");
             string_right.Add("\n");
 
-            string_left.Add($"{LabelsProvider.GetLabelTranslation("LProject", "Project")}:");
+            string_left.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LProject", "Project")}:");
             string_right.Add(thisGD.Project);
 
             string_left.Add("\n");
             string_right.Add("\n");
 
-            string_left.Add($"{LabelsProvider.GetLabelTranslation("LLatitude", "Latitude")}:");
+            string_left.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LLatitude", "Latitude")}:");
             string_right.Add(thisGD.Latitude);
 
-            string_left.Add($"{LabelsProvider.GetLabelTranslation("LLongitude", "Longitude")}:");
+            string_left.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LLongitude", "Longitude")}:");
             string_right.Add(thisGD.Longitude);
 
             g.DrawString(string.Join("\n", string_left.ToArray()), ar_8_bol, Brushes.Black, new Rectangle(centreLeft[0], centreLeft[4], centreLeft[1], centreLeft[5]), Align_Far);
@@ -398,15 +397,15 @@ namespace FendaNor.ViewModels
 
             // string_Right_Label holds the captions, drawn bold and right-aligned.
             // string_Left_Label holds the matching values.
-            string_Right_Label.Add($"{LabelsProvider.GetLabelTranslation("LOperator", "Operator")}:");
+            string_Right_Label.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LOperator", "Operator")}:");
             string_Left_Label.Add(thisGD.Operator);
-            string_Right_Label.Add($"{LabelsProvider.GetLabelTranslation("LLocation", "Location")}:");
+            string_Right_Label.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LLocation", "Location")}:");
             string_Left_Label.Add(thisGD.Location);
 
             string_Right_Label.Add("\n");
             string_Left_Label.Add("\n");
 
-            string_Right_Label.Add($"{LabelsProvider.GetLabelTranslation("LProjectWeldNo", "Project Joint Number")}:");
+            string_Right_Label.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LProjectWeldNo", "Project Joint Number")}:");
             string_Left_Label.Add(thisGD.ProjectJointNumber);
 
             string_Right_Label.Add("\n");
@@ -416,19 +415,19 @@ namespace FendaNor.ViewModels
             // caption as well as the value.
             if (thisGD.Optional1 != null && thisGD.Optional1 != "")
             {
-                string_Right_Label.Add($"{LabelsProvider.GetLabelTranslation("LOptional1", "Optional 1")}:");
+                string_Right_Label.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LOptional1", "Optional 1")}:");
                 string_Left_Label.Add(thisGD.Optional1);
             }
 
             if (thisGD.Optional2 != null && thisGD.Optional2 != "")
             {
-                string_Right_Label.Add($"{LabelsProvider.GetLabelTranslation("LOptional2", "Optional 2")}:");
+                string_Right_Label.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LOptional2", "Optional 2")}:");
                 string_Left_Label.Add(thisGD.Optional2);
             }
 
             if (thisGD.Optional3 != null && thisGD.Optional3 != "")
             {
-                string_Right_Label.Add($"{LabelsProvider.GetLabelTranslation("LOptional3", "Optional 3")}:");
+                string_Right_Label.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LOptional3", "Optional 3")}:");
                 string_Left_Label.Add(thisGD.Optional3);
             }
 
@@ -446,9 +445,9 @@ namespace FendaNor.ViewModels
             List<string> _Values = new List<string>();
             List<string> _Values2 = new List<string>();
 
-            _ParameterHeadings.Add($"{LabelsProvider.GetLabelTranslation("LWeldStandard", "Welding Standard")}:");
+            _ParameterHeadings.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LWeldStandard", "Welding Standard")}:");
             _Values.Add(thisGD.WeldingStandard);
-            _ParameterHeadings2.Add($"{LabelsProvider.GetLabelTranslation("LChassisType", "Chassis Type")}:");
+            _ParameterHeadings2.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LChassisType", "Chassis Type")}:");
             _Values2.Add(thisGD.ChassisType);
 
             _ParameterHeadings.Add("\n");
@@ -456,47 +455,47 @@ namespace FendaNor.ViewModels
             _ParameterHeadings2.Add("\n");
             _Values2.Add("\n");
 
-            _ParameterHeadings.Add($"{LabelsProvider.GetLabelTranslation("LCompMaterial", "Material")}:");
+            _ParameterHeadings.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LCompMaterial", "Material")}:");
             _Values.Add(thisGD.Pipe1Material);
-            _ParameterHeadings.Add($"{LabelsProvider.GetLabelTranslation("LDiameter", "Diameter")}:");
+            _ParameterHeadings.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LDiameter", "Diameter")}:");
             _Values.Add(thisGD.Pipe1Diameter);
-            _ParameterHeadings.Add($"{LabelsProvider.GetLabelTranslation("LSDR", "SDR")}:");
+            _ParameterHeadings.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LSDR", "SDR")}:");
             _Values.Add(thisGD.Pipe1SDR);
-            _ParameterHeadings.Add($"{LabelsProvider.GetLabelTranslation("LColour", "Colour")}:");
+            _ParameterHeadings.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LColour", "Colour")}:");
             _Values.Add(thisGD.Pipe1Colour);
 
             // ISO traceability adds component and length for both pipes and a second set of pipe
             // data. Without it, only pipe one's material, diameter, SDR and colour are shown.
             if (thisGD.ISOTraceability)
             {
-                _ParameterHeadings2.Add($"{LabelsProvider.GetLabelTranslation("LComponent", "Component")}:");
+                _ParameterHeadings2.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LComponent", "Component")}:");
                 _Values2.Add(thisGD.Pipe1Component);
-                _ParameterHeadings2.Add($"{LabelsProvider.GetLabelTranslation("LLength", "Length")}:");
+                _ParameterHeadings2.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LLength", "Length")}:");
                 _Values2.Add(thisGD.Pipe1Length.ToString());
                 _ParameterHeadings.Add("\n");
                 _Values.Add("\n");
 
-                _ParameterHeadings.Add($"{LabelsProvider.GetLabelTranslation("LCompMaterial", "Material")}:");
+                _ParameterHeadings.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LCompMaterial", "Material")}:");
                 _Values.Add(thisGD.Pipe2Material);
-                _ParameterHeadings.Add($"{LabelsProvider.GetLabelTranslation("LDiameter", "Diameter")}:");
+                _ParameterHeadings.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LDiameter", "Diameter")}:");
                 _Values.Add(thisGD.Pipe2Diameter);
-                _ParameterHeadings.Add($"{LabelsProvider.GetLabelTranslation("LSDR", "SDR")}:");
+                _ParameterHeadings.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LSDR", "SDR")}:");
                 _Values.Add(thisGD.Pipe2SDR);
-                _ParameterHeadings.Add($"{LabelsProvider.GetLabelTranslation("LColour", "Colour")}:");
+                _ParameterHeadings.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LColour", "Colour")}:");
                 _Values.Add(thisGD.Pipe2Colour);
 
                 _ParameterHeadings2.Add("\n\n\n");
                 _Values2.Add("\n\n\n");
 
-                _ParameterHeadings2.Add($"{LabelsProvider.GetLabelTranslation("LComponent", "Component")}:");
+                _ParameterHeadings2.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LComponent", "Component")}:");
                 _Values2.Add(thisGD.Pipe2Component);
-                _ParameterHeadings2.Add($"{LabelsProvider.GetLabelTranslation("LLength", "Length")}:");
+                _ParameterHeadings2.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LLength", "Length")}:");
                 _Values2.Add(thisGD.Pipe2Length.ToString());
 
                 // Pipe captions sit 30 left of the right-hand block, 40 and 120 below its top,
                 // beside the two pipe groups.
-                g.DrawString("-- " + LabelsProvider.GetLabelTranslation("LPipe1", "Pipe 1") + " --", new Font("Arial", 10, FontStyle.Regular), Brushes.Black, new Rectangle(lowerRight[0] - 30, lowerRight[4] + 40, 200, 20));
-                g.DrawString("-- " + LabelsProvider.GetLabelTranslation("LPipe2", "Pipe 2") + " --", new Font("Arial", 10, FontStyle.Regular), Brushes.Black, new Rectangle(lowerRight[0] - 30, (lowerRight[4] + 120), 200, 20));
+                g.DrawString("-- " + LanguagesManager.LabelsProvider.GetLabelTranslation("LPipe1", "Pipe 1") + " --", new Font("Arial", 10, FontStyle.Regular), Brushes.Black, new Rectangle(lowerRight[0] - 30, lowerRight[4] + 40, 200, 20));
+                g.DrawString("-- " + LanguagesManager.LabelsProvider.GetLabelTranslation("LPipe2", "Pipe 2") + " --", new Font("Arial", 10, FontStyle.Regular), Brushes.Black, new Rectangle(lowerRight[0] - 30, (lowerRight[4] + 120), 200, 20));
             }
 
             g.DrawString(string.Join("\n", _ParameterHeadings.ToArray()), ar_8_bol, Brushes.Black, new Rectangle(lowerLeft[0], lowerLeft[4], lowerLeft[1], lowerLeft[5]), Align_Far);
@@ -513,17 +512,17 @@ namespace FendaNor.ViewModels
             int nextLine = 0;
             if (thisGD.ExtrapolatedData)
             {
-                statuses.Add(LabelsProvider.GetLabelTranslation("LExtrapolatedData", "Extrapolated Data") + " " + tickBox);
+                statuses.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("LExtrapolatedData", "Extrapolated Data") + " " + tickBox);
                 extraData = true;
             }
             if (thisGD.CoilPipe)
             {
-                statuses.Add(LabelsProvider.GetLabelTranslation("LCoilPipe", "Coil Pipe") + " " + tickBox);
+                statuses.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("LCoilPipe", "Coil Pipe") + " " + tickBox);
                 extraData = true;
             }
             if (thisGD.DualPressure)
             {
-                statuses.Add(LabelsProvider.GetLabelTranslation("LDualPressure", "Dual Pressure") + " " + tickBox);
+                statuses.Add(LanguagesManager.LabelsProvider.GetLabelTranslation("LDualPressure", "Dual Pressure") + " " + tickBox);
                 extraData = true;
             }
 
@@ -543,16 +542,16 @@ namespace FendaNor.ViewModels
             g.DrawRectangle(new Pen(Brushes.LightGray, 2), 410 - divider / 2, (col_3_width + lowerLeft[5] + 50) - nextLine, divider, 1);
 
             // Column headers sit 20 above the row they name and move with nextLine.
-            g.DrawString(LabelsProvider.GetLabelTranslation("LPeak", "Peak"), ar_8_bol, Brushes.Black, new Rectangle(dragTable[2], dragTable[6] - 20 - nextLine, dragTable[3], 20), Align_Far);
-            g.DrawString(LabelsProvider.GetLabelTranslation("LDynamic", "Dynamic"), ar_8_bol, Brushes.Black, new Rectangle(dragTable[4], dragTable[6] - 20 - nextLine, dragTable[5], 20), Align_Far);
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LPeak", "Peak"), ar_8_bol, Brushes.Black, new Rectangle(dragTable[2], dragTable[6] - 20 - nextLine, dragTable[3], 20), Align_Far);
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LDynamic", "Dynamic"), ar_8_bol, Brushes.Black, new Rectangle(dragTable[4], dragTable[6] - 20 - nextLine, dragTable[5], 20), Align_Far);
 
-            g.DrawString($"{LabelsProvider.GetLabelTranslation("LDrag", "Drag")}:", ar_8_bol, Brushes.Black, new Rectangle(dragTable[0], dragTable[6] - nextLine, dragTable[1], dragTable[7]), Align_Far);
+            g.DrawString($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LDrag", "Drag")}:", ar_8_bol, Brushes.Black, new Rectangle(dragTable[0], dragTable[6] - nextLine, dragTable[1], dragTable[7]), Align_Far);
             g.DrawString(thisGD.PeakDrag.ToString(), ar_8_reg, Brushes.Black, new Rectangle(dragTable[2], dragTable[6] - nextLine, dragTable[3], dragTable[7]), Align_Far);
             g.DrawString(thisGD.DynamicDrag.ToString(), ar_8_reg, Brushes.Black, new Rectangle(dragTable[4], dragTable[6] - nextLine, dragTable[5], dragTable[7]), Align_Far);
             g.DrawString(unitBar, ar_8_reg, Brushes.Black, new Rectangle(dragTable[4] + dragTable[5] + 10, dragTable[6] - nextLine, dragTable[5], dragTable[7]), Align_Near);
 
-            g.DrawString(LabelsProvider.GetLabelTranslation("LTarget", "Target"), ar_8_bol, Brushes.Black, new Rectangle(paramTable[2], paramTable[6] - 20 - nextLine, paramTable[3], 20), Align_Far);
-            g.DrawString(LabelsProvider.GetLabelTranslation("LAchieved", "Achieved"), ar_8_bol, Brushes.Black, new Rectangle(paramTable[4], paramTable[6] - 20 - nextLine, paramTable[5], 20), Align_Far);
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LTarget", "Target"), ar_8_bol, Brushes.Black, new Rectangle(paramTable[2], paramTable[6] - 20 - nextLine, paramTable[3], 20), Align_Far);
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LAchieved", "Achieved"), ar_8_bol, Brushes.Black, new Rectangle(paramTable[4], paramTable[6] - 20 - nextLine, paramTable[5], 20), Align_Far);
 
             // Four parallel columns drawn as separate strings. Each row must add to all four
             // lists, or captions, targets, achieved values and units stop lining up.
@@ -561,11 +560,11 @@ namespace FendaNor.ViewModels
             List<string> _AchievedValue = new List<string>();
             List<string> _ParameterUnit = new List<string>();
 
-            _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LHeaterTemperature", "Heater Temperature")}:");
+            _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LHeaterTemperature", "Heater Temperature")}:");
             _ParameterValue.Add(thisGD.TargetHeaterTemperature.ToString("0.0"));
             _AchievedValue.Add(thisGD.AchievedHeaterTemperature.ToString("0.0"));
             _ParameterUnit.Add(unitDegC);
-            _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LDwellTime", "Dwell Time")}:");
+            _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LDwellTime", "Dwell Time")}:");
             _ParameterValue.Add(thisGD.TargetDwellTime.ToString("0.0"));
             _AchievedValue.Add(thisGD.AchievedDwellTime.ToString("0.0"));
             _ParameterUnit.Add(unitSecs);
@@ -573,63 +572,63 @@ namespace FendaNor.ViewModels
             // secondary cool pairs.
             if (thisGD.TargetBeadPIT != 0)
             {
-                _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LBeadPIT", "Bead PIT")}:");
+                _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LBeadPIT", "Bead PIT")}:");
                 _ParameterValue.Add(thisGD.TargetBeadPIT.ToString("0.0"));
                 _AchievedValue.Add(thisGD.AchievedBeadPIT.ToString("0.0"));
                 _ParameterUnit.Add(unitSecs);
             }
-            _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LBeadPressure", "Bead Pressure")}:");
+            _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LBeadPressure", "Bead Pressure")}:");
             // The target shows the peak drag in brackets before the bead pressure. Fusion pressure
             // does the same with dynamic drag.
             _ParameterValue.Add($"[ " + thisGD.PeakDrag.ToString("0.0") + $" +] {thisGD.TargetBeadPressure.ToString("0.0")}");
             _AchievedValue.Add(thisGD.AchievedBeadPressure.ToString("0.0"));
             _ParameterUnit.Add(unitBar);
-            _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LBeadDistance", "Bead Distance")}:");
+            _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LBeadDistance", "Bead Distance")}:");
             _ParameterValue.Add(thisGD.TargetBeadDistance.ToString("0.0"));
             _AchievedValue.Add(thisGD.AchievedBeadDistance.ToString("0.0"));
             _ParameterUnit.Add(unitMicM);
-            _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LSoakPressure", "Soak Pressure")}:");
+            _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LSoakPressure", "Soak Pressure")}:");
             _ParameterValue.Add(thisGD.TargetSoakPressure.ToString("0.0"));
             _AchievedValue.Add(thisGD.AchievedSoakPressure.ToString("0.0"));
             _ParameterUnit.Add(unitBar);
-            _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LSoakTime", "Soak Time")}:");
+            _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LSoakTime", "Soak Time")}:");
             _ParameterValue.Add(thisGD.TargetSoakTime.ToString("0.0"));
             _AchievedValue.Add(thisGD.AchievedSoakTime.ToString("0.0"));
             _ParameterUnit.Add(unitSecs);
             if (thisGD.TargetFusionPIT != 0)
             {
-                _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LFusionPIT", "Fusion PIT")}:");
+                _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LFusionPIT", "Fusion PIT")}:");
                 _ParameterValue.Add(thisGD.TargetFusionPIT.ToString("0.0"));
                 _AchievedValue.Add(thisGD.AchievedFusionPIT.ToString("0.0"));
                 _ParameterUnit.Add(unitSecs);
             }
-            _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LFusionPressure", "Fusion Pressure")}:");
+            _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LFusionPressure", "Fusion Pressure")}:");
             _ParameterValue.Add($"[ " + thisGD.DynamicDrag.ToString("0.0") + $" +] {thisGD.TargetFusionPressure.ToString("0.0")}");
             _AchievedValue.Add(thisGD.AchievedFusionPressure.ToString("0.0"));
             _ParameterUnit.Add(unitBar);
-            _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LFusionTime", "Fusion Time")}:");
+            _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LFusionTime", "Fusion Time")}:");
             _ParameterValue.Add(thisGD.TargetFusionTime.ToString("0.0"));
             _AchievedValue.Add(thisGD.AchievedFusionTime.ToString("0.0"));
             _ParameterUnit.Add(unitSecs);
             // Both cool rows, pressure included, depend on the cool time target only.
             if (thisGD.TargetCoolTime != 0)
             {
-                _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LCoolPressure", "Cool Pressure")}:");
+                _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LCoolPressure", "Cool Pressure")}:");
                 _ParameterValue.Add(thisGD.TargetCoolPressure.ToString("0.0"));
                 _AchievedValue.Add(thisGD.AchievedCoolPressure.ToString("0.0"));
                 _ParameterUnit.Add(unitBar);
-                _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LCoolTime", "Cool Time")}:");
+                _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LCoolTime", "Cool Time")}:");
                 _ParameterValue.Add(thisGD.TargetCoolTime.ToString("0.0"));
                 _AchievedValue.Add(thisGD.AchievedCoolTime.ToString("0.0"));
                 _ParameterUnit.Add(unitSecs);
             }
             if (thisGD.TargetSecondaryCoolTime != 0)
             {
-                _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LSecCoolPressure", "Secondary Cool Pressure")}:");
+                _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LSecCoolPressure", "Secondary Cool Pressure")}:");
                 _ParameterValue.Add(thisGD.TargetSecondaryCoolPressure.ToString("0.0"));
                 _AchievedValue.Add(thisGD.AchievedSecondaryCoolPressure.ToString("0.0"));
                 _ParameterUnit.Add(unitBar);
-                _ParameterHeading.Add($"{LabelsProvider.GetLabelTranslation("LSecCoolTime", "Secondary Cool Time")}:");
+                _ParameterHeading.Add($"{LanguagesManager.LabelsProvider.GetLabelTranslation("LSecCoolTime", "Secondary Cool Time")}:");
                 _ParameterValue.Add(thisGD.TargetSecondaryCoolTime.ToString("0.0"));
                 _AchievedValue.Add(thisGD.AchievedSecondaryCoolTime.ToString("0.0"));
                 _ParameterUnit.Add(unitSecs);

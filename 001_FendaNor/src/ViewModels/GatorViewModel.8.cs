@@ -368,7 +368,7 @@ namespace FendaNor.ViewModels
                     + "\n :" + LanguagesManager.LabelsProvider.GetLabelTranslation("LLocation", "Location")
                     + "\n :" + LanguagesManager.LabelsProvider.GetLabelTranslation("", "GPS"),
                     overlayFont, Brushes.LimeGreen, new Rectangle(overlayPoint3, overlaySize));
-                g.DrawString(GatorData.SerialNumber + "\n" + GatorData.JointNumber +
+                g.DrawString(GatorData.SerialNumber + "\n" + GatorData.WeldNumber +
                     "\n" + GatorData.Operator + "\n" + GatorData.Project + "\n" + GatorData.ProjectJointNumber + "\n" + GatorData.Location + "\n" + GatorData.Latitude + ", " + GatorData.Longitude, overlayFont, Brushes.LimeGreen, new Rectangle(overlayPoint2, overlaySize), Align_Far);
                 // Label and value strings must keep the same line count and order, including the
                 // blank line before Joint Status, or labels stop lining up with their values.
@@ -390,7 +390,7 @@ namespace FendaNor.ViewModels
                     + "\n" + LanguagesManager.LabelsProvider.GetLabelTranslation("LLocation", "Location") + ": "
                     + "\n" + LanguagesManager.LabelsProvider.GetLabelTranslation("", "GPS") + ": ",
                     overlayFont, Brushes.LimeGreen, new Rectangle(overlayPoint0, overlaySize), Align_Far);
-                g.DrawString(GatorData.SerialNumber + "\n" + GatorData.JointNumber +
+                g.DrawString(GatorData.SerialNumber + "\n" + GatorData.WeldNumber +
                     "\n" + GatorData.Operator + "\n" + GatorData.Project + "\n" + GatorData.ProjectJointNumber + "\n" + GatorData.Location + "\n" + GatorData.Latitude + ", " + GatorData.Longitude, overlayFont, Brushes.LimeGreen, new Rectangle(overlayPoint1, overlaySize));
                 g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LWeldStandard", "Welding Standard") + ": "
                     + "\n" + LanguagesManager.LabelsProvider.GetLabelTranslation("LDiameter", "Diameter") + ": "

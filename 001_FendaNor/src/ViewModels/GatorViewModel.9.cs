@@ -1,5 +1,6 @@
 namespace FendaNor.ViewModels {
     using FendaNor.Common;
+    using static FendaNor.Common.MessageBoxCommon;
     using FendaNor.Dialogs;
     using FendaNor.Model;
     using Microsoft.Win32;
@@ -36,8 +37,8 @@ namespace FendaNor.ViewModels {
             Image photo = Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ModernDalrarixGroupLogoSquare300DPI.png"));
             // These providers read fixed resource files, so the vendor name, address and contact
             // lines ignore the current UI language.
-            LabelsProvider provAU = new LabelsProvider("en-AU.resx");  // Force Company Name/Address to English (Australia)
-            LabelsProvider provGB = new LabelsProvider("en-GB.resx");  // Force Company Name/Address to English (UK)
+            LabelsProvider provAU = new LabelsProvider("en-AU");  // Force Company Name/Address to English (Australia)
+            LabelsProvider provGB = new LabelsProvider("en-GB");  // Force Company Name/Address to English (UK)
             // Insert the application logo into the PDF pages
             photo = Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ModernDalrarixGroupLogoSquare300DPI.png"));
             int formattedWidth = 0;
@@ -62,8 +63,8 @@ namespace FendaNor.ViewModels {
 
 
             // Insert Company Logo into the PDF pages
-            if (AppSettings.HasOwnerDetails) {
-                Image ownerLogo = Image.FromFile(AppSettings.OwnerLogoSettingsPath);
+            if (AppSettings.OwnerSettings.HasOwnerDetails) {
+                Image ownerLogo = Image.FromFile(AppSettings.OwnerSettings.OwnerLogoSettingsPath);
                 int formattedOwnerWidth = 0;
                 int formattedOwnerHeight = 0;
                 // The smaller of the two scales wins, so the logo fits both 145 wide and 100 high.
@@ -107,11 +108,11 @@ namespace FendaNor.ViewModels {
             }
 
             // add owner details on the pdf
-            if (AppSettings.HasOwnerDetails) {
+            if (AppSettings.OwnerSettings.HasOwnerDetails) {
                 // Owner lines fill y 105 to 135, directly under the vendor contact line and above
                 // the separator at 135.
-                g.DrawString(AppSettings.OwnerName, new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(leftMargin, 105, 773, 15), this.Align_Centre);
-                g.DrawString(AppSettings.OwnerAddress + " | " + AppSettings.OwnerContact, new Font("Lucia Sans", 6, FontStyle.Regular), Brushes.Black, new Rectangle(leftMargin, 120, 773, 15), this.Align_Centre);
+                g.DrawString(AppSettings.OwnerSettings.OwnerName, new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(leftMargin, 105, 773, 15), this.Align_Centre);
+                g.DrawString(AppSettings.OwnerSettings.OwnerAddress + " | " + AppSettings.OwnerSettings.OwnerContact, new Font("Lucia Sans", 6, FontStyle.Regular), Brushes.Black, new Rectangle(leftMargin, 120, 773, 15), this.Align_Centre);
             }
 
             // Separator between the header block and the page body. The optional title below
@@ -142,8 +143,8 @@ namespace FendaNor.ViewModels {
             this.Align_Centre.Alignment = StringAlignment.Center;
             this.Align_Far.Alignment = StringAlignment.Far;
             // Covert Default (English:Australian) to British English
-            LabelsProvider provAU = new LabelsProvider("en-AU.resx");  // Force Company Name/Address to English (Australia)
-            LabelsProvider provGB = new LabelsProvider("en-GB.resx");  // Force Company Name/Address to English (UK)
+            LabelsProvider provAU = new LabelsProvider("en-AU");  // Force Company Name/Address to English (Australia)
+            LabelsProvider provGB = new LabelsProvider("en-GB");  // Force Company Name/Address to English (UK)
             // Insert the application logo into the PDF pages
             Image photo = Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ModernDalrarixGroupLogoSquare300DPI.png"));
             int formattedWidth = 0;
@@ -167,8 +168,8 @@ namespace FendaNor.ViewModels {
 
 
             // Insert Company Logo into the PDF pages
-            if (AppSettings.HasOwnerDetails) {
-                Image ownerLogo = Image.FromFile(AppSettings.OwnerLogoSettingsPath);
+            if (AppSettings.OwnerSettings.HasOwnerDetails) {
+                Image ownerLogo = Image.FromFile(AppSettings.OwnerSettings.OwnerLogoSettingsPath);
                 int formattedOwnerWidth = 0;
                 int formattedOwnerHeight = 0;
                 double apectWidthOverHeightOwner = (double)maxContainerWidth / (double)ownerLogo.Width;
@@ -205,9 +206,9 @@ namespace FendaNor.ViewModels {
             }
 
             // add owner details on the pdf
-            if (AppSettings.HasOwnerDetails) {
-                g.DrawString(AppSettings.OwnerName, new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(0, 90, 1150, 15), this.Align_Centre);
-                g.DrawString(AppSettings.OwnerAddress + " | " + AppSettings.OwnerContact, new Font("Lucia Sans", 6, FontStyle.Regular), Brushes.Black, new Rectangle(0, 102, 1150, 15), this.Align_Centre);
+            if (AppSettings.OwnerSettings.HasOwnerDetails) {
+                g.DrawString(AppSettings.OwnerSettings.OwnerName, new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(0, 90, 1150, 15), this.Align_Centre);
+                g.DrawString(AppSettings.OwnerSettings.OwnerAddress + " | " + AppSettings.OwnerSettings.OwnerContact, new Font("Lucia Sans", 6, FontStyle.Regular), Brushes.Black, new Rectangle(0, 102, 1150, 15), this.Align_Centre);
             }
             const int leftMargin = 22;
             // Header and footer rules span x 22 to 1110 on the landscape page.
@@ -503,7 +504,7 @@ namespace FendaNor.ViewModels {
                                 if (File.Exists(path)) {
                                     // Starting a document path opens it in the program associated
                                     // with .xls on this machine.
-                                    Process.Start(path);
+                                    Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
                                 }
                             }
                         }

@@ -10,6 +10,7 @@ using System.Windows.Threading;
 using GMap.NET.WindowsForms;
 
 using FendaNor.Common;
+using static FendaNor.Common.MessageBoxCommon;
 using FendaNor.Dialogs;
 using FendaNor.Model;
 using static FendaNor.Common.Globals;
@@ -66,7 +67,7 @@ namespace FendaNor.ViewModels
         private static AccessCZIP _AccessCZIP;
         private static AccessGPS _AccessGPS;
         private static WeldDb _WeldDb;
-        private static object _inputFile;
+        private static dynamic _inputFile;
         private static string _sourceFile;
         private bool _IsFilterDlgOpen;
         /// <summary>
@@ -76,7 +77,7 @@ namespace FendaNor.ViewModels
         private static GatorFilter _GatorFilter = new GatorFilter();
         private bool _NoResultsFilter;
         private GatorDataModel _GatorData;
-        private ObservableCollection<GatorRecordCollection> _AvailableGatorCollection;
+        private ObservableCollection<WeldRecordCollection> _AvailableGatorCollection;
         private bool _RecordLoaded;
         private bool _IsFilterMapOpen;
         private bool _IsPrintDlgOpen;
@@ -369,7 +370,7 @@ namespace FendaNor.ViewModels
         /// <summary>
         /// A collection of available records within the database
         /// </summary>
-        public ObservableCollection<GatorRecordCollection> AvailableGatorCollection
+        public ObservableCollection<WeldRecordCollection> AvailableGatorCollection
         {
             get
             {
@@ -377,7 +378,7 @@ namespace FendaNor.ViewModels
                 // null check.
                 if (_AvailableGatorCollection == null)
                 {
-                    _AvailableGatorCollection = new ObservableCollection<GatorRecordCollection>();
+                    _AvailableGatorCollection = new ObservableCollection<WeldRecordCollection>();
                 }
                 return _AvailableGatorCollection;
             }
@@ -956,7 +957,7 @@ namespace FendaNor.ViewModels
                     string usererrormsg = "Database operation error. Please contact Dalrarix Technology";
                     Dispatcher.Invoke(() =>
                     {
-                        Globals.MessageBox.ShowDialog(usererrormsg, LanguagesManager.LabelsProvider.GetLabelTranslation("TError", "Error"), MessageButton.OK, MessageBoxPageImage.Error);
+                        Globals.MessageBox.ShowDialog(usererrormsg, LanguagesManager.LabelsProvider.GetLabelTranslation("TError", "Error"), new MessageButton[] { MessageButton.OK }, MessageBoxPageImage.Error);
                     });
                 }
             }
@@ -999,7 +1000,7 @@ namespace FendaNor.ViewModels
                         _FillTreeView();
                         // Details are filled only when the import left a record selected; with no
                         // serial number there is nothing to show.
-                        if (GatorSelectedRecord.SerialNumber != null)
+                        if (SelectedRecord.SerialNumber != null)
                         {
                             _FillDetails();
                         }
@@ -1014,7 +1015,7 @@ namespace FendaNor.ViewModels
                         // Clear the details view before showing the error, so fields from a partly
                         // loaded import are not left on screen.
                         ResetDetailsView?.Invoke(this, EventArgs.Empty);
-                        Globals.MessageBox.ShowDialog(usererrormsg, LanguagesManager.LabelsProvider.GetLabelTranslation("TError", "Error"), MessageButton.OK, MessageBoxPageImage.Error);
+                        Globals.MessageBox.ShowDialog(usererrormsg, LanguagesManager.LabelsProvider.GetLabelTranslation("TError", "Error"), new MessageButton[] { MessageButton.OK }, MessageBoxPageImage.Error);
                     });
                 }
             }

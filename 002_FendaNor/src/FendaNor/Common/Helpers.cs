@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Net.NetworkInformation;
+using System.Threading;
 
 namespace FendaNor.Common
 {
-	public static class Helpers
+	public static partial class Helpers
     {
 		#region WriteEventEntry
 
@@ -188,7 +191,7 @@ namespace FendaNor.Common
 
 
 			//Windows Script Host Shell Object
-			dynamic shell = Activator.CreateInstance(Type.GetTypeFromProgID("WScript.Shell"));
+			dynamic shell = Microsoft.VisualBasic.Interaction.CreateObject("WScript.Shell");
 
 			// Nothing is written to disk until Save. Save overwrites a shortcut already at this
 			// path.
@@ -208,6 +211,130 @@ namespace FendaNor.Common
 		#endregion
 
 
+
+		#region Files
+
+		/// <summary>
+		/// Deletes a file, trying up to <paramref name="retries"/> times 100 ms apart. A missing
+		/// file counts as deleted. Returns false when every attempt failed.
+		/// </summary>
+		public static bool TryDeleteFile(string path, int retries = 1)
+		{
+			for (int attempt = 1; attempt <= retries; attempt++)
+			{
+				try
+				{
+					if (File.Exists(path))
+					{
+						File.SetAttributes(path, FileAttributes.Normal);
+						File.Delete(path);
+					}
+					return true;
+				}
+				catch (Exception)
+				{
+					if (attempt < retries) Thread.Sleep(100);
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Copies a file over any existing target, trying up to <paramref name="retries"/> times
+		/// 100 ms apart. Returns false when every attempt failed, e.g. a missing source.
+		/// </summary>
+		public static bool TryCopyFile(string sourceFile, string destinationFile, int retries = 1)
+		{
+			for (int attempt = 1; attempt <= retries; attempt++)
+			{
+				try
+				{
+					File.Copy(sourceFile, destinationFile, true);
+					return true;
+				}
+				catch (Exception)
+				{
+					if (attempt < retries) Thread.Sleep(100);
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Deletes the files in a folder, and its sub folders too when <paramref name="recursive"/>
+		/// is set. The folder itself stays. Returns false when anything could not be deleted.
+		/// </summary>
+		public static bool TryCleanDirectory(string directory, bool recursive)
+		{
+			if (!Directory.Exists(directory)) return true;
+			bool result = true;
+			foreach (string file in Directory.GetFiles(directory))
+			{
+				result &= TryDeleteFile(file);
+			}
+			if (recursive)
+			{
+				foreach (string dir in Directory.GetDirectories(directory))
+				{
+					try { Directory.Delete(dir, true); }
+					catch (Exception) { result = false; }
+				}
+			}
+			return result;
+		}
+		#endregion
+
+		#region Text and coordinates
+
+		/// <summary>
+		/// Index of <paramref name="value"/> in <paramref name="array"/>, -1 when absent.
+		/// </summary>
+		public static int IndexOfString(string[] array, string value)
+		{
+			return Array.IndexOf(array, value);
+		}
+
+		/// <summary>
+		/// Reads a stored coordinate in decimal degrees ("51.5083333", invariant culture). Text
+		/// that is no number, such as "-" for no position, gives 0.
+		/// </summary>
+		public static double ParseCoordinate(string coordinate)
+		{
+			double value;
+			return double.TryParse(coordinate, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0;
+		}
+
+		/// <summary>
+		/// True when both texts are decimal degrees within range: latitude -90..90, longitude
+		/// -180..180.
+		/// </summary>
+		public static bool AreCoordinatesValid(string latitude, string longitude)
+		{
+			double lat, lon;
+			if (!double.TryParse(latitude, NumberStyles.Float, CultureInfo.InvariantCulture, out lat)) return false;
+			if (!double.TryParse(longitude, NumberStyles.Float, CultureInfo.InvariantCulture, out lon)) return false;
+			return lat >= -90 && lat <= 90 && lon >= -180 && lon <= 180;
+		}
+		#endregion
+
+		#region System
+
+		/// <summary>
+		/// The signed-in user as DOMAIN\user.
+		/// </summary>
+		public static string GetCurrentSystemUser()
+		{
+			return Environment.UserDomainName + "\\" + Environment.UserName;
+		}
+
+		/// <summary>
+		/// True when a network connection is up. The map views use it before loading map tiles.
+		/// </summary>
+		public static bool IsInternetAvailable()
+		{
+			return NetworkInterface.GetIsNetworkAvailable();
+		}
+		#endregion
 
 		/// <summary>
 		/// This is static and not const, so callers can change the limit at run time. The value is

@@ -1,0 +1,145 @@
+using System;
+using System.Data.SQLite;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using FendaNor.Common;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
+using Xunit;
+
+namespace FendaNor.Tests
+{
+    // Common/: the system log (Globals), XMLHelpers, the Helpers members the import and start-up
+    // jobs rest on, and the Excel export through NPOI. The PDF export is not run: it draws through
+    // GDI+ and asks for the target with a WPF SaveFileDialog, neither of which runs here.
+    public class CommonTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "common-" + Guid.NewGuid().ToString("N"));
+        private readonly string _log = Globals.DEFAULT_SYSTEM_LOG, _conn = Globals.SQL_CONNECTION_STRING;
+        private readonly CultureInfo _culture = CultureInfo.CurrentCulture;
+
+        public CommonTests() => Directory.CreateDirectory(_dir);
+
+        public void Dispose()
+        {
+            Globals.DEFAULT_SYSTEM_LOG = _log;
+            Globals.SQL_CONNECTION_STRING = _conn;
+            CultureInfo.CurrentCulture = _culture;
+            Directory.Delete(_dir, true);
+        }
+
+        // the connection string as ShellViewModel.SetAppDataDirectories builds it
+        private static string Connection(string file) => "Data Source=" + file + ";Version=3;Password=DB_PASSWORD_PLACEHOLDER;";
+
+        [Fact]
+        public void Log_writes_dated_lines_and_renames_the_file_past_the_size_limit()
+        {
+            Globals.DEFAULT_SYSTEM_LOG = Path.Combine(_dir, "system.log");
+            Globals.LogInfo("import started");
+            Globals.LogError("import failed");
+
+            string text = File.ReadAllText(Globals.DEFAULT_SYSTEM_LOG);
+            Assert.Matches(new Regex(@"^\[\d{4}\.\d{2}\.\d{2} \d{2}:\d{2}:\d{2}\] \[INFO \] import started$", RegexOptions.Multiline), text);
+            Assert.Matches(new Regex(@"^\[\d{4}\.\d{2}\.\d{2} \d{2}:\d{2}:\d{2}\] \[ERROR\] import failed$", RegexOptions.Multiline), text);
+
+            File.AppendAllText(Globals.DEFAULT_SYSTEM_LOG, new string('x', 1024000));
+            Globals.LogInfo("one more");
+
+            string rotated = Assert.Single(Directory.GetFiles(_dir, "system-*.log"));
+            Assert.Matches(@"system-\d{17}\.log$", rotated);
+            Assert.Contains("one more", File.ReadAllText(rotated));
+            Assert.False(File.Exists(Globals.DEFAULT_SYSTEM_LOG));
+        }
+
+        [Fact]
+        public void XMLHelpers_round_trip_the_settings_file()
+        {
+            string file = Path.Combine(_dir, "Settings.xml");
+            XMLHelpers.ExportToXML(new FendaNor.Model.Settings { UILanguage = "fr-FR", RunsMaximized = false }, file);
+
+            var back = (FendaNor.Model.Settings)XMLHelpers.ImportFromXML(typeof(FendaNor.Model.Settings), file);
+            Assert.Equal("fr-FR", back.UILanguage);
+            Assert.False(back.RunsMaximized);
+        }
+
+        [Fact]
+        public void Records_database_is_valid_when_sqlite_opens_it_and_not_when_damaged_or_unset()
+        {
+            string db = Path.Combine(_dir, "WeldRecords.sqlite");
+            using (var conn = new SQLiteConnection(Connection(db)))
+            {
+                conn.Open();
+                new SQLiteCommand("CREATE TABLE DBVer (Major INTEGER, Minor INTEGER)", conn).ExecuteNonQuery();
+            }
+            Globals.SQL_CONNECTION_STRING = Connection(db);
+            Assert.True(Helpers.IsWeldRecordsDBValid());
+
+            File.WriteAllBytes(db, Enumerable.Repeat((byte)0x5A, 4096).ToArray());
+            Assert.False(Helpers.IsWeldRecordsDBValid());
+
+            Globals.SQL_CONNECTION_STRING = "";
+            Assert.False(Helpers.IsWeldRecordsDBValid());
+        }
+
+        [Fact]
+        public void Coordinates_parse_as_invariant_decimal_degrees_and_are_checked_for_range()
+        {
+            Assert.Equal(51.5083333, Helpers.ParseCoordinate("51.5083333"));
+            Assert.Equal(-2.1208333, Helpers.ParseCoordinate("-2.1208333"));
+            Assert.Equal(0, Helpers.ParseCoordinate("-"));
+
+            Assert.True(Helpers.AreCoordinatesValid("51.5083333", "-2.1208333"));
+            Assert.False(Helpers.AreCoordinatesValid("91", "0"));
+            Assert.False(Helpers.AreCoordinatesValid("0", "180.5"));
+            Assert.False(Helpers.AreCoordinatesValid("-", "-"));
+        }
+
+        [Fact]
+        public void File_helpers_report_failure_instead_of_throwing()
+        {
+            string target = Path.Combine(_dir, "copy.bin");
+            Assert.False(Helpers.TryCopyFile(Path.Combine(_dir, "missing.bin"), target, 2));
+            Assert.False(File.Exists(target));
+
+            File.WriteAllText(Path.Combine(_dir, "a.txt"), "a");
+            Assert.True(Helpers.TryCopyFile(Path.Combine(_dir, "a.txt"), target));
+            Assert.True(Helpers.TryDeleteFile(target, 3));
+            Assert.False(File.Exists(target));
+
+            string temp = Path.Combine(_dir, "Temp");
+            Directory.CreateDirectory(Path.Combine(temp, "unpacked"));
+            File.WriteAllText(Path.Combine(temp, "unpacked", "w.dat"), "w");
+            Assert.True(Helpers.TryCleanDirectory(temp, true));
+            Assert.True(Directory.Exists(temp));
+            Assert.Empty(Directory.GetFileSystemEntries(temp));
+        }
+
+        [Fact]
+        public void Excel_export_writes_translated_column_headers_into_an_xlsx()
+        {
+            LanguagesManager.LabelsProvider = new LabelsProvider("xx-XX"); // no such file: call-site defaults
+            var export = new ExcelExport();
+            var wb = new XSSFWorkbook();
+            Type t = typeof(ExcelExport);
+            BindingFlags priv = BindingFlags.NonPublic | BindingFlags.Instance;
+            t.GetField("_headerStyle", priv).SetValue(export, wb.CreateCellStyle());
+            t.GetMethod("PopulateColumnHeaderLookups", priv).Invoke(export, null);
+            ISheet sheet = wb.CreateSheet("Obvara Records");
+            t.GetMethod("WriteColumnHeaders", priv).Invoke(export, new object[] { DBTable.WelteRix, sheet, 5 });
+
+            string file = Path.Combine(_dir, "export.xlsx");
+            using (var fs = new FileStream(file, FileMode.Create, FileAccess.ReadWrite))
+                wb.Write(fs);
+
+            using (var fs = File.OpenRead(file))
+            {
+                IRow header = new XSSFWorkbook(fs).GetSheet("Obvara Records").GetRow(5);
+                Assert.Equal("Serial Number", header.GetCell(0).StringCellValue);
+                Assert.Equal("Weld Number", header.GetCell(1).StringCellValue);
+            }
+        }
+    }
+}
