@@ -105,7 +105,7 @@ namespace FendaNor
             gMap.Visible = true;
             // This is the same connectivity rule as InitLocation, which checks it again each time
             // a location is shown.
-            if (!Helpers.IsInternetAvaialble())
+            if (!Helpers.IsInternetAvailable())
             {
                 gMap.Manager.Mode = AccessMode.ServerAndCache;
             }
@@ -722,7 +722,7 @@ namespace FendaNor
 
             // Without a connection, tiles may also come from the local cache; with one, they are
             // fetched from the server only.
-            if (!Helpers.IsInternetAvaialble())
+            if (!Helpers.IsInternetAvailable())
             {
                 gMap.Manager.Mode = AccessMode.ServerAndCache;
             }

@@ -35,7 +35,7 @@ namespace FendaNor.Tests
         private static string Connection(string file) => "Data Source=" + file + ";Version=3;Password=DB_PASSWORD_PLACEHOLDER;";
 
         [Fact]
-        public void Log_writes_dated_lines_and_renames_the_file_past_the_size_limit()
+        public void Log_WritesDatedLines_AndRenamesTheFilePastTheSizeLimit()
         {
             Globals.DEFAULT_SYSTEM_LOG = Path.Combine(_dir, "system.log");
             Globals.LogInfo("import started");
@@ -55,7 +55,7 @@ namespace FendaNor.Tests
         }
 
         [Fact]
-        public void XMLHelpers_round_trip_the_settings_file()
+        public void XMLHelpers_RoundTrip_TheSettingsFile()
         {
             string file = Path.Combine(_dir, "Settings.xml");
             XMLHelpers.ExportToXML(new FendaNor.Model.Settings { UILanguage = "fr-FR", RunsMaximized = false }, file);
@@ -66,7 +66,7 @@ namespace FendaNor.Tests
         }
 
         [Fact]
-        public void Records_database_is_valid_when_sqlite_opens_it_and_not_when_damaged_or_unset()
+        public void RecordsDatabase_IsValid_WhenSqliteOpensIt_AndNotWhenDamagedOrUnset()
         {
             string db = Path.Combine(_dir, "WeldRecords.sqlite");
             using (var conn = new SQLiteConnection(Connection(db)))
@@ -85,7 +85,7 @@ namespace FendaNor.Tests
         }
 
         [Fact]
-        public void Coordinates_parse_as_invariant_decimal_degrees_and_are_checked_for_range()
+        public void Coordinates_ParseAsInvariantDecimalDegrees_AndAreCheckedForRange()
         {
             Assert.Equal(51.5083333, Helpers.ParseCoordinate("51.5083333"));
             Assert.Equal(-2.1208333, Helpers.ParseCoordinate("-2.1208333"));
@@ -98,7 +98,7 @@ namespace FendaNor.Tests
         }
 
         [Fact]
-        public void File_helpers_report_failure_instead_of_throwing()
+        public void FileHelpers_ReportFailure_InsteadOfThrowing()
         {
             string target = Path.Combine(_dir, "copy.bin");
             Assert.False(Helpers.TryCopyFile(Path.Combine(_dir, "missing.bin"), target, 2));
@@ -118,7 +118,7 @@ namespace FendaNor.Tests
         }
 
         [Fact]
-        public void Excel_export_writes_translated_column_headers_into_an_xlsx()
+        public void ExcelExport_WritesTranslatedColumnHeaders_IntoAnXlsx()
         {
             LanguagesManager.LabelsProvider = new LabelsProvider("xx-XX"); // no such file: call-site defaults
             var export = new ExcelExport();

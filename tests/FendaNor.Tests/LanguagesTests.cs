@@ -28,7 +28,7 @@ namespace FendaNor.Tests
         private const string Shipped = "ar-SA bg-BG ca-ES cs-CZ da-DK de-DE el-GR en-AU en-GB es-ES fa-IR fi-FI fr-FR he-IL hr-HR hu-HU it-IT nl-NL pl-PL pt-PT ro-RO ru-RU se-NO sk-SK sv-SE tr-TR zh-CN";
 
         [Fact]
-        public void Selector_lists_the_shipped_languages_with_their_flags_when_no_settings_file_exists()
+        public void Selector_ListsTheShippedLanguagesWithTheirFlags_WhenNoSettingsFileExists()
         {
             Globals.APP_SETTINGS = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Settings.xml");
             Globals.FLAGS_PATH = Path.Combine(AppContext.BaseDirectory, "Images", "Flags"); // "Images\\Flags" is a Windows path
@@ -45,7 +45,7 @@ namespace FendaNor.Tests
         }
 
         [Fact]
-        public void Missing_key_gives_the_call_site_default_and_stored_text_is_expanded_only_by_GetResource()
+        public void MissingKey_GivesTheCallSiteDefault_AndStoredTextIsExpandedOnlyByGetResource()
         {
             var labels = new LabelsProvider("xx-XX"); // no such file: falls back to en-GB.resx
             Assert.Equal("xx-XX", labels.CultureInUse);
