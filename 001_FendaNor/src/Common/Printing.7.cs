@@ -56,10 +56,9 @@ namespace FendaNor.Common
             {
                 new string[] { "LWeldNumber", "Weld Number", data.WeldNumber.ToString() },
                 new string[] { "LDateTime", "Date/Time", data.WeldDateTime.ToString() },
-                new string[] { "LStatus", "Status", data.Status },
+                new string[] { "LStatus", "Status", data.JointStatus },
                 new string[] { "LOperator", "Operator", data.Operator },
                 new string[] { "LLocation", "Location", data.Location },
-                new string[] { "LFitting", "Fitting", data.Fitting },
                 new string[] { "LAmbientTemperature", "Ambient Temperature", data.AmbientTemp.ToString() + unitDegC },
                 new string[] { "LDigDepth", "Dig Depth", data.DigDepth.ToString() },
                 new string[] { "LAltitude", "Altitude", data.Altitude.ToString() },

@@ -349,6 +349,8 @@ namespace FendaNor.ViewModel
                         //If record is not loaded throw a error message
                         if (RecordLoaded == true)
                         {
+                            Printing.GraphImageByteArray = this.GraphImageByteArray;
+                            Printing.GMapImage = GetGMapImage();
                             Printing.PrintDetails(this.CurrentDataViewModel, AppSettings.UserPrintSettings);
                         }
                         else
