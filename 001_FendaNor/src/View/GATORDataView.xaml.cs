@@ -114,7 +114,7 @@ namespace FendaNor.View
 
         /// <summary>
         /// The old record's handler is detached first. Without that, a record that is no longer
-        /// shown could still move the map.
+        /// shown could still move the map. The map is then redrawn for the new record.
         /// </summary>
         private void _GatVM_DataChanged(object sender, RecordDataEventArgs args)
         {
@@ -128,6 +128,10 @@ namespace FendaNor.View
                 {
                     args.NewValue.GMapPositionChanged += GatorData_GMapPositionChanged;
                 }
+                // FillDetails raises this on a worker task, and the map and the zoom text belong to
+                // the UI thread. A view not loaded (no map yet, or one left from another kind) leaves
+                // the drawing to its Loaded.
+                this.Dispatcher.Invoke(new Action(() => { if (this.IsLoaded) { InitLocation(); } }));
             }
         }
 

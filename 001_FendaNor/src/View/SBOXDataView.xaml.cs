@@ -95,7 +95,8 @@ namespace FendaNor.View
         }
         /// <summary>
         /// Moves the position-changed subscription from the old record to the new one, so that only
-        /// the current record redraws the map. This happens only while a DataModel is present.
+        /// the current record redraws the map, then redraws it for the new record. This happens only
+        /// while a DataModel is present.
         /// </summary>
         private void _SolnorixVM_DataChanged(object sender, RecordDataEventArgs args)
         {
@@ -109,6 +110,10 @@ namespace FendaNor.View
                 {
                     args.NewValue.GMapPositionChanged += SboxData_GMapPositionChanged;
                 }
+                // FillDetails raises this on a worker task, and the map and the zoom text belong to
+                // the UI thread. A view not loaded (no map yet, or one left from another kind) leaves
+                // the drawing to its Loaded.
+                Dispatcher.Invoke(new Action(() => { if (IsLoaded) { InitLocation(); } }));
             }
         }
         private void mapPanel_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)

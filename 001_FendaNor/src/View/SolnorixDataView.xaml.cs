@@ -119,7 +119,7 @@ namespace FendaNor.View
 
         /// <summary>
         /// Moves the GMapPositionChanged subscription from the old record data to the new, so only
-        /// the current record re-runs InitLocation.
+        /// the current record re-runs InitLocation, and redraws the map for the new record.
         /// </summary>
         private void _SolnorixVM_DataChanged(object sender, RecordDataEventArgs args)
         {
@@ -135,6 +135,10 @@ namespace FendaNor.View
                     {
                         args.NewValue.GMapPositionChanged += SolnorixData_GMapPositionChanged;
                     }
+                    // FillDetails raises this on a worker task, and the map and the zoom text
+                    // belong to the UI thread. A view not loaded (no map yet, or one left from
+                    // another kind) leaves the drawing to its Loaded.
+                    Dispatcher.Invoke(new Action(() => { if (IsLoaded) { InitLocation(); } }));
                 }
             }
         }

@@ -36,7 +36,8 @@ namespace FendaNor.ViewModel
         public LineGraph WeldGraph { get; set; }
         public LanguagesManager LanguagesManager { get { if (_LanguagesManager == null) { _LanguagesManager = new LanguagesManager(); } return _LanguagesManager; } set { if (_LanguagesManager != value) { _LanguagesManager = value; OnPropertyChanged(() => LanguagesManager); } } }
         public SelectedRecord SelectedRecord { get { return _SelectedRecord; } set { if (_SelectedRecord != value) { _SelectedRecord = value; OnPropertyChanged(() => SelectedRecord); } } }
-        public SboxDataModel DataModel { get { return _DataModel; } set { if (_DataModel != value) { _DataModel = value; OnPropertyChanged(() => DataModel); } } }
+        // Raises RecordDataChanged as GATORDataViewModel does, so the view redraws the map for each record.
+        public SboxDataModel DataModel { get { return _DataModel; } set { if (_DataModel != value) { SboxDataModel oldDataModel = _DataModel; _DataModel = value; OnPropertyChanged(() => DataModel); RecordDataChanged?.Invoke(this, new RecordDataEventArgs() { OldValue = oldDataModel, NewValue = _DataModel }); } } }
         public GMapControl GMap { get; set; }
         public GMapPoint MapPosition { get { return _MapPosition; } set { if (_MapPosition != value) { _MapPosition = value; OnPropertyChanged(() => MapPosition); } } }
         public int TabControlSelectedIndex { get { return _TabControlSelectedIndex; } set { if (_TabControlSelectedIndex != value) { _TabControlSelectedIndex = value; OnPropertyChanged(() => TabControlSelectedIndex); } } }

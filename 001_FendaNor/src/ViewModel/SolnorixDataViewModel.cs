@@ -84,8 +84,12 @@ namespace FendaNor.ViewModel
             {
                 if (_DataModel != value)
                 {
+                    SolnorixDataModel oldDataModel = _DataModel;
                     _DataModel = value;
                     OnPropertyChanged(() => this.DataModel);
+                    // As in GATORDataViewModel: the view moves its map handler to the new model and
+                    // redraws the map, since the view model, and so the map's DataContext, stays.
+                    RecordDataChanged?.Invoke(this, new RecordDataEventArgs() { OldValue = oldDataModel, NewValue = _DataModel });
                 }
             }
         }
