@@ -173,6 +173,31 @@ namespace FendaNor.Tests
                 Assert.Equal((0, true), (again.added.Count, again.existed));
         }
 
+        [Fact]
+        public void WeldDb_ClosedWhileFindRowSitsOnARow_LetsTheNextWeldDbAddRows()
+        {
+            // ShellViewModel.ImportRecordIntoDB opens a WeldDb per file: a weld of the first file is
+            // already there, so FindRow's reader is left on its row, and that WeldDb is closed.
+            ImportFile(Bin());
+            SQLiteDataReader found = _db.FindRow("WelteRix", new Dictionary<string, object> { { "SerialNumber", "WL123456" }, { "WeldNumber", "101" } });
+            Assert.True(found.Read());
+            _db.close();
+
+            // The next file's WeldDb can write (the reader left open would hold a read lock).
+            var next = new WeldDb(Path.Combine(_dir, Globals.SQL_DB_NAME));
+            try
+            {
+                int seqno = next.AddRow("Plant", new List<string> { "SerialNumber" }, new List<object> { "DT765432" }, new List<string> { "TEXT" });
+                SQLiteDataReader added = next.FindRow("Plant", new Dictionary<string, object> { { "SEQNO", seqno } });
+                Assert.True(added.Read());
+                Assert.Equal("DT765432", added["SerialNumber"]);
+            }
+            finally
+            {
+                next.close();
+            }
+        }
+
         private string Row(string table, int seqno, params string[] names)
         {
             SQLiteDataReader rdr = _db.FindRow(table, new Dictionary<string, object> { { "SEQNO", seqno } });

@@ -117,6 +117,14 @@ namespace FendaNor.Tests
             Assert.Equal(new[] {
                 "WL123456|101|15/03/24 14:30:05|0|1|51.5000000|-0.1200000|2.05|OPER1|4700",
                 "WL123456|102|15/03/24 14:30:05|3|0|52.0000000|1.0000000|2.05|OPER1|4700" }, welds);
+
+            // .old, registered as a ValnoRen Binary File, is read as BIN
+            string old = Write("unit.old", File.ReadAllBytes(fn));
+            var oldbin = Assert.IsType<AccessBIN>(ValnoRen.FileType(old));
+            oldbin.open(old, old);
+            Assert.Equal("W", oldbin.ReadRecord());
+            Assert.Equal("BIN|WL123456|101", string.Join("|", oldbin.FileType, oldbin.SerialNumber, oldbin.WeldGetField("WeldNumber")));
+            oldbin.close();
         }
 
         [Fact]

@@ -302,8 +302,8 @@ namespace FendaNor.Model
         // return a file name's type
         public static object FileType(string fn)
         {
-            // The extension match ignores case. The AccessBIN returned for .BIN or .CVT has no
-            // file open yet, and after open its FileType reports "BIN" for both.
+            // The extension match ignores case. The AccessBIN returned for .BIN, .CVT or .OLD has
+            // no file open yet, and after open its FileType reports "BIN" for all three.
             string ex = Path.GetExtension(fn);
 
             switch (ex.ToUpperInvariant())
@@ -312,6 +312,7 @@ namespace FendaNor.Model
                     return new AccessDAT(null, null);
                 case ".BIN":
                 case ".CVT":
+                case ".OLD":
                     return new AccessBIN(null, null);
                 case ".RDF":
                     return new AccessRDF(null, null);

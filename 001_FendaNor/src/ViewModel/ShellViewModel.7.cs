@@ -148,6 +148,8 @@ namespace FendaNor.ViewModel
                         alreadyexists.Read();
                         sourcefile = alreadyexists["SourceFile"].ToString();
                         newseqno = Convert.ToInt32(alreadyexists["SEQNO"].ToString());
+                        // Closed here so its read lock does not keep the next file from writing.
+                        alreadyexists.Close();
                         // This stays true once any duplicate is seen. It lets a file made only of
                         // duplicates take the "already imported" branch instead of throwing.
                         recordexists = true;
@@ -199,8 +201,9 @@ namespace FendaNor.ViewModel
                     throw new Exception("No record in file");
                 }
 
-                // move the USB file to archive (if desired)
-                Helpers.MoveUSB(_AccessBIN.SourceFile, "BIN", false, addedrecordnos.First(), addedrecordnos.Last());
+                // move the USB file to archive (if desired); a file whose welds were all already
+                // there is archived too, with an empty weld range in its name
+                Helpers.MoveUSB(_AccessBIN.SourceFile, "BIN", false, addedrecordnos.FirstOrDefault(), addedrecordnos.LastOrDefault());
             }
             catch (Exception ex)
             {
@@ -308,9 +311,14 @@ namespace FendaNor.ViewModel
                         _FileImportBulkSuccesses.Add(Helpers.SerialAndWeldFormattedString(serialnumber, weldnumber));
                     }
                 }
-                else if (!isBulk)
+                else
                 {
-                    Dispatcher.Invoke((System.Action)(() => { Globals.ShowMessage_Info(LanguagesManager.LabelsProvider.GetLabelTranslation("TRecordsAlreadyImported", "All records already imported")); ShellResetDetailsView(); }));
+                    // Closed here so its read lock does not keep the next file from writing.
+                    alreadyexists.Close();
+                    if (!isBulk)
+                    {
+                        Dispatcher.Invoke((System.Action)(() => { Globals.ShowMessage_Info(LanguagesManager.LabelsProvider.GetLabelTranslation("TRecordsAlreadyImported", "All records already imported")); ShellResetDetailsView(); }));
+                    }
                 }
             }
             catch (Exception ex)
@@ -381,6 +389,8 @@ namespace FendaNor.ViewModel
                     else
                     {
                         recordexists = true;
+                        // Closed here so its read lock does not keep the next file from writing.
+                        alreadyexists.Close();
                     }
                 }
 

@@ -134,6 +134,9 @@ namespace FendaNor.ViewModel
             if (_AccessDAT != null) _AccessDAT.close();
             if (_AccessRDF != null) _AccessRDF.close();
             if (_AccessCZIP != null) _AccessCZIP.close();
+            // The library connection opened above for this file is closed with any reader left on
+            // it, on success and failure alike, so the next file's connection can write.
+            _WeldDB.close();
             // The tree is refreshed after every file, including failed ones.
             this._FillWeldRecordTreeView();
             if (!isBulk)
