@@ -248,7 +248,7 @@ namespace FendaNor.ViewModel
         {
             try
             {
-                string userApp = Assembly.GetEntryAssembly().Location;
+                string userApp = Environment.ProcessPath;
                 string icoFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Icons");
 
                 string baseProgID = "Caldertech.FendaNor";
