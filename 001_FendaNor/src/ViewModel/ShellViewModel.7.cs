@@ -55,78 +55,7 @@ namespace FendaNor.ViewModel
                     // stored SourceFile and SEQNO for selection.
                     if (!alreadyexists.HasRows)
                     {
-                        ((dynamic)_inputFile).WeldSetField("UnitType", DataValidation.VALIDATE_SolnorixUnitCode(((dynamic)_inputFile).WeldGetField("UnitType").ToString(), out bool m));
-                        _AccessBIN.WeldSetField("SerialNumber", DataValidation.VALIDATE_SolnorixSerial(_AccessBIN.WeldGetField("SerialNumber").ToString()));
-                        // The raw field is read as an integer before scaling. A value that cannot
-                        // convert throws, and the whole file goes to the failure path.
-                        _AccessBIN.WeldSetField("FittingResistance", DataValidation.CONVERT_DoubleDiv1000((Convert.ToInt32(_AccessBIN.WeldGetField("FittingResistance")))));			
-                        _AccessBIN.WeldSetField("WeldEnergy", DataValidation.CONVERT_DoubleDiv1000((Convert.ToInt32(_AccessBIN.WeldGetField("WeldEnergy")))));						
-                        _AccessBIN.WeldSetField("AmbientTemperature", DataValidation.CONVERT_DoubleDiv10((Convert.ToInt32(_AccessBIN.WeldGetField("AmbientTemperature")))));		
-                        _AccessBIN.WeldSetField("WeldVoltage", DataValidation.CONVERT_DoubleDiv10((Convert.ToInt32(_AccessBIN.WeldGetField("WeldVoltage")))));			
-                        _AccessBIN.WeldSetField("Operator", DataValidation.RemoveInvalidChars(_AccessBIN.WeldGetField("Operator").ToString()));							
-                        _AccessBIN.WeldSetField("Location", DataValidation.RemoveInvalidChars(_AccessBIN.WeldGetField("Location").ToString()));							
-                        _AccessBIN.WeldSetField("JobRef", DataValidation.RemoveInvalidChars(_AccessBIN.WeldGetField("JobRef").ToString()));							
-                        _AccessBIN.WeldSetField("Barcode", DataValidation.RemoveInvalidChars(_AccessBIN.WeldGetField("Barcode").ToString()));	
-                        // set null manufacturer to a dash
-                        if (_AccessBIN.WeldGetField("Manufacturer").ToString() == "")
-                        {
-                            _AccessBIN.WeldSetField("Manufacturer", "-");					
-                        }
-                        _AccessBIN.WeldSetField("Trace1", DataValidation.RemoveInvalidChars(_AccessBIN.WeldGetField("Trace1").ToString()));							
-                        _AccessBIN.WeldSetField("Trace2", DataValidation.RemoveInvalidChars(_AccessBIN.WeldGetField("Trace2").ToString()));
-                        // This check runs after the dash substitution, so an empty manufacturer
-                        // takes the non-SABUG branch.
-                        if (_AccessBIN.WeldGetField("Manufacturer").ToString() == "SABUG" )
-                        {
-                            // Trace3 is passed as raw bytes. If the helper reports it is not a
-                            // SABUG trace, Trace3 stays as bytes and the SABUG fields are left
-                            // unset.
-                            string sabugvolts = DataValidation.VALIDATE_SABUGVoltages((byte[]) _AccessBIN.WeldGetField("Trace3"),out bool issabug);
-                            if (issabug)
-                            {
-                                _AccessBIN.WeldSetField("SABUGVoltages", sabugvolts);
-                                _AccessBIN.WeldSetField("IsSABUGWeld", Convert.ToInt16(issabug));
-                                _AccessBIN.WeldSetField("Trace3", "-");
-                            }
-                        }
-                        else
-                        {
-                            _AccessBIN.WeldSetField("SABUGVoltages", null);
-                            _AccessBIN.WeldSetField("IsSABUGWeld", false);
-                            // ASCII decoding turns any byte above 127 into '?'. Those characters
-                            // are then stripped with the spaces, so a trace such as "AB ?C" is
-                            // stored as "ABC".
-                            string traceincode = DataValidation.RemoveInvalidChars(System.Text.Encoding.ASCII.GetString((byte[])_AccessBIN.WeldGetField("Trace3")));
-                            if (traceincode.Contains("?"))
-                            {
-                                traceincode = traceincode.Replace("?", "");
-                            }
-                            if (traceincode.Contains(" "))
-                            {
-                                traceincode = traceincode.Replace(" ", "");
-                            }
-                            // An empty trace is stored as a dash, matching the Manufacturer rule,
-                            // so the column is never left empty.
-                            if (traceincode == "")
-                            {
-                                traceincode = "-";
-                            }
-                            _AccessBIN.WeldSetField("Trace3", traceincode);
-                        }
-                        _AccessBIN.WeldSetField("Latitude", DataValidation.VALIDATE_Latitude(_AccessBIN.WeldGetField("Latitude").ToString(), out bool latisvalid));
-                        _AccessBIN.WeldSetField("Longitude", DataValidation.VALIDATE_Longitude(_AccessBIN.WeldGetField("Longitude").ToString(), out bool longisvalid));
-                        _AccessBIN.WeldGetField("CalibrationDone").ToString();
-                        // When the weld carries no calibration date, both Done and Due are taken
-                        // together from the calibration block. They are never mixed from the two
-                        // sources.
-                        if (_AccessBIN.WeldGetField("CalibrationDone").ToString() == "")
-                        {
-                            string caldone = _AccessBIN.CalibrationGetField("CalibrationDone").ToString();
-                            string caldue = _AccessBIN.CalibrationGetField("CalibrationDue").ToString();
-
-                            _AccessBIN.WeldSetField("CalibrationDone", caldone);
-                            _AccessBIN.WeldSetField("CalibrationDue", caldue);
-                        }
+                        _CleanWeldFields(_AccessBIN);
                         
                         // Insert to sqllite table	
                         Console.WriteLine("Adding to WelteRix...");
@@ -231,6 +160,86 @@ namespace FendaNor.ViewModel
                 }
             }
         }
+
+        /// <summary>
+        /// Cleans and converts the fields of the weld record just read, before it is inserted.
+        /// A DAT record has the BIN layout, so both readers go through these rules.
+        /// </summary>
+        private void _CleanWeldFields(dynamic weld)
+        {
+            weld.WeldSetField("UnitType", DataValidation.VALIDATE_SolnorixUnitCode(weld.WeldGetField("UnitType").ToString(), out bool m));
+            weld.WeldSetField("SerialNumber", DataValidation.VALIDATE_SolnorixSerial(weld.WeldGetField("SerialNumber").ToString()));
+            // The raw field is read as an integer before scaling. A value that cannot
+            // convert throws, and the whole file goes to the failure path.
+            weld.WeldSetField("FittingResistance", DataValidation.CONVERT_DoubleDiv1000((Convert.ToInt32(weld.WeldGetField("FittingResistance")))));			
+            weld.WeldSetField("WeldEnergy", DataValidation.CONVERT_DoubleDiv1000((Convert.ToInt32(weld.WeldGetField("WeldEnergy")))));						
+            weld.WeldSetField("AmbientTemperature", DataValidation.CONVERT_DoubleDiv10((Convert.ToInt32(weld.WeldGetField("AmbientTemperature")))));		
+            weld.WeldSetField("WeldVoltage", DataValidation.CONVERT_DoubleDiv10((Convert.ToInt32(weld.WeldGetField("WeldVoltage")))));			
+            weld.WeldSetField("Operator", DataValidation.RemoveInvalidChars(weld.WeldGetField("Operator").ToString()));							
+            weld.WeldSetField("Location", DataValidation.RemoveInvalidChars(weld.WeldGetField("Location").ToString()));							
+            weld.WeldSetField("JobRef", DataValidation.RemoveInvalidChars(weld.WeldGetField("JobRef").ToString()));							
+            weld.WeldSetField("Barcode", DataValidation.RemoveInvalidChars(weld.WeldGetField("Barcode").ToString()));	
+            // set null manufacturer to a dash
+            if (weld.WeldGetField("Manufacturer").ToString() == "")
+            {
+                weld.WeldSetField("Manufacturer", "-");					
+            }
+            weld.WeldSetField("Trace1", DataValidation.RemoveInvalidChars(weld.WeldGetField("Trace1").ToString()));							
+            weld.WeldSetField("Trace2", DataValidation.RemoveInvalidChars(weld.WeldGetField("Trace2").ToString()));
+            // This check runs after the dash substitution, so an empty manufacturer
+            // takes the non-SABUG branch.
+            if (weld.WeldGetField("Manufacturer").ToString() == "SABUG" )
+            {
+                // Trace3 is passed as raw bytes. If the helper reports it is not a
+                // SABUG trace, Trace3 stays as bytes and the SABUG fields are left
+                // unset.
+                string sabugvolts = DataValidation.VALIDATE_SABUGVoltages((byte[]) weld.WeldGetField("Trace3"),out bool issabug);
+                if (issabug)
+                {
+                    weld.WeldSetField("SABUGVoltages", sabugvolts);
+                    weld.WeldSetField("IsSABUGWeld", Convert.ToInt16(issabug));
+                    weld.WeldSetField("Trace3", "-");
+                }
+            }
+            else
+            {
+                weld.WeldSetField("SABUGVoltages", null);
+                weld.WeldSetField("IsSABUGWeld", false);
+                // ASCII decoding turns any byte above 127 into '?'. Those characters
+                // are then stripped with the spaces, so a trace such as "AB ?C" is
+                // stored as "ABC".
+                string traceincode = DataValidation.RemoveInvalidChars(System.Text.Encoding.ASCII.GetString((byte[])weld.WeldGetField("Trace3")));
+                if (traceincode.Contains("?"))
+                {
+                    traceincode = traceincode.Replace("?", "");
+                }
+                if (traceincode.Contains(" "))
+                {
+                    traceincode = traceincode.Replace(" ", "");
+                }
+                // An empty trace is stored as a dash, matching the Manufacturer rule,
+                // so the column is never left empty.
+                if (traceincode == "")
+                {
+                    traceincode = "-";
+                }
+                weld.WeldSetField("Trace3", traceincode);
+            }
+            weld.WeldSetField("Latitude", DataValidation.VALIDATE_Latitude(weld.WeldGetField("Latitude").ToString(), out bool latisvalid));
+            weld.WeldSetField("Longitude", DataValidation.VALIDATE_Longitude(weld.WeldGetField("Longitude").ToString(), out bool longisvalid));
+            weld.WeldGetField("CalibrationDone").ToString();
+            // When the weld carries no calibration date, both Done and Due are taken
+            // together from the calibration block. They are never mixed from the two
+            // sources.
+            if (weld.WeldGetField("CalibrationDone").ToString() == "")
+            {
+                string caldone = weld.CalibrationGetField("CalibrationDone").ToString();
+                string caldue = weld.CalibrationGetField("CalibrationDue").ToString();
+
+                weld.WeldSetField("CalibrationDone", caldone);
+                weld.WeldSetField("CalibrationDue", caldue);
+            }
+        }
         #endregion
 
         // Handle data read from a .dat file (one WelteRix weld record, same layout as a BIN record)
@@ -258,44 +267,7 @@ namespace FendaNor.ViewModel
                 SQLiteDataReader alreadyexists = _WeldDB.FindRow("WelteRix", whereclause);
                 if (!alreadyexists.HasRows)
                 {
-                    _AccessDAT.WeldSetField("UnitType", DataValidation.VALIDATE_SolnorixUnitCode(_AccessDAT.WeldGetField("UnitType").ToString(), out bool m));
-                    _AccessDAT.WeldSetField("SerialNumber", serialnumber);
-                    _AccessDAT.WeldSetField("FittingResistance", DataValidation.CONVERT_DoubleDiv1000((Convert.ToInt32(_AccessDAT.WeldGetField("FittingResistance")))));
-                    _AccessDAT.WeldSetField("WeldEnergy", DataValidation.CONVERT_DoubleDiv1000((Convert.ToInt32(_AccessDAT.WeldGetField("WeldEnergy")))));
-                    _AccessDAT.WeldSetField("AmbientTemperature", DataValidation.CONVERT_DoubleDiv10((Convert.ToInt32(_AccessDAT.WeldGetField("AmbientTemperature")))));
-                    _AccessDAT.WeldSetField("WeldVoltage", DataValidation.CONVERT_DoubleDiv10((Convert.ToInt32(_AccessDAT.WeldGetField("WeldVoltage")))));
-                    foreach (string field in new[] { "Operator", "Location", "JobRef", "Barcode", "Trace1", "Trace2" })
-                    {
-                        _AccessDAT.WeldSetField(field, DataValidation.RemoveInvalidChars(_AccessDAT.WeldGetField(field).ToString()));
-                    }
-                    if (_AccessDAT.WeldGetField("Manufacturer").ToString() == "")
-                    {
-                        _AccessDAT.WeldSetField("Manufacturer", "-");
-                    }
-                    if (_AccessDAT.WeldGetField("Manufacturer").ToString() == "SABUG")
-                    {
-                        string sabugvolts = DataValidation.VALIDATE_SABUGVoltages((byte[])_AccessDAT.WeldGetField("Trace3"), out bool issabug);
-                        if (issabug)
-                        {
-                            _AccessDAT.WeldSetField("SABUGVoltages", sabugvolts);
-                            _AccessDAT.WeldSetField("IsSABUGWeld", Convert.ToInt16(issabug));
-                            _AccessDAT.WeldSetField("Trace3", "-");
-                        }
-                    }
-                    else
-                    {
-                        _AccessDAT.WeldSetField("SABUGVoltages", null);
-                        _AccessDAT.WeldSetField("IsSABUGWeld", false);
-                        string traceincode = DataValidation.RemoveInvalidChars(System.Text.Encoding.ASCII.GetString((byte[])_AccessDAT.WeldGetField("Trace3"))).Replace("?", "").Replace(" ", "");
-                        _AccessDAT.WeldSetField("Trace3", traceincode == "" ? "-" : traceincode);
-                    }
-                    _AccessDAT.WeldSetField("Latitude", DataValidation.VALIDATE_Latitude(_AccessDAT.WeldGetField("Latitude").ToString(), out bool latisvalid));
-                    _AccessDAT.WeldSetField("Longitude", DataValidation.VALIDATE_Longitude(_AccessDAT.WeldGetField("Longitude").ToString(), out bool longisvalid));
-                    if (_AccessDAT.WeldGetField("CalibrationDone").ToString() == "")
-                    {
-                        _AccessDAT.WeldSetField("CalibrationDone", _AccessDAT.CalibrationGetField("CalibrationDone").ToString());
-                        _AccessDAT.WeldSetField("CalibrationDue", _AccessDAT.CalibrationGetField("CalibrationDue").ToString());
-                    }
+                    _CleanWeldFields(_AccessDAT);
 
                     Console.WriteLine("Adding to WelteRix...");
                     newseqno = _WeldDB.AddRow("WelteRix", _AccessDAT.WeldNames, _AccessDAT.WeldData, _AccessDAT.WeldSqlTypes);
