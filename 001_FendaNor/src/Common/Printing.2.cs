@@ -7,6 +7,7 @@ using Microsoft.Win32;
 using System.Drawing.Imaging;
 using System.Diagnostics;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using FendaNor.Model;
 using System.IO;
 using System.Linq;
@@ -76,7 +77,7 @@ namespace FendaNor.Common
 
                         case PrintType.Details:
                             // get start date time to use for file name
-                            filename = ((dynamic)_CurrentDataView).DataModel.SerialNumber + "-" + ((dynamic)_CurrentDataView).DataModel.WeldNumber + "-" + DateTime.Parse(((dynamic)_CurrentDataView).DataModel.WeldDateTime).ToString("yyMMddHHmmss") + "_WeldDetails";                                                       
+                            filename = ((dynamic)_CurrentDataView).DataModel.SerialNumber + "-" + ((dynamic)_CurrentDataView).DataModel.WeldNumber + "-" + DateTime.Parse(((dynamic)_CurrentDataView).DataModel.WeldDateTime, CultureInfo.CurrentCulture.ToString() == "ar-SA" || CultureInfo.CurrentCulture.ToString() == "fa-IR" ? CultureInfo.GetCultureInfo("en-GB") : CultureInfo.CurrentCulture).ToString("yyMMddHHmmss", CultureInfo.InvariantCulture) + "_WeldDetails";                                                       
                             PrepareDetails_PDF(drawingCavas);
                             break;
 
@@ -96,7 +97,7 @@ namespace FendaNor.Common
                             break;                        
 
                         case PrintType.Barcodes:
-                            filename = ((dynamic)_CurrentDataView).DataModel.SerialNumber + ((dynamic)_CurrentDataView).DataModel.WeldNumber + DateTime.Parse(((dynamic)_CurrentDataView).DataModel.WeldDateTime).ToString("yyMMddHHmmss") + "_Barcodes";
+                            filename = ((dynamic)_CurrentDataView).DataModel.SerialNumber + ((dynamic)_CurrentDataView).DataModel.WeldNumber + DateTime.Parse(((dynamic)_CurrentDataView).DataModel.WeldDateTime, CultureInfo.CurrentCulture.ToString() == "ar-SA" || CultureInfo.CurrentCulture.ToString() == "fa-IR" ? CultureInfo.GetCultureInfo("en-GB") : CultureInfo.CurrentCulture).ToString("yyMMddHHmmss", CultureInfo.InvariantCulture) + "_Barcodes";
                             PrepareBarcodes_PDF(drawingCavas);
                             break;
 

@@ -753,15 +753,15 @@ namespace FendaNor.Model
                             sboxDataModel.OptionalFittingData = rdr["OptionalFittingData"].ToString();
                             sboxDataModel.TraceDetailsList.Add(GetTraceabilityDetails(sboxDataModel.OptionalFittingData, "Optional Fitting Data"));
 
-                            sboxDataModel.ActualResistance = VALIDATE_RDF_Resistance(float.Parse(rdr["ActualRCoil"].ToString(), CultureInfo.InvariantCulture), out bool isResistanceValid);
+                            sboxDataModel.ActualResistance = VALIDATE_RDF_Resistance(Convert.ToSingle(rdr["ActualRCoil"], CultureInfo.InvariantCulture), out bool isResistanceValid);
                             sboxDataModel.IsResistanceValid = isResistanceValid;
 
-                            sboxDataModel.ActualEnergy = VALIDATE_RDF_Energy(float.Parse(rdr["AchievedEnergy"].ToString(), CultureInfo.InvariantCulture), out bool isEnergyValid);
+                            sboxDataModel.ActualEnergy = VALIDATE_RDF_Energy(Convert.ToSingle(rdr["AchievedEnergy"], CultureInfo.InvariantCulture), out bool isEnergyValid);
                             sboxDataModel.IsEnergyValid = isEnergyValid;
 
                             // Returns display text such as "39.5 V @50Hz". The rounded voltage and
                             // both flags come back through out parameters.
-                            sboxDataModel.TargetVoltageAndFrequency = VALIDATE_RDF_Voltage(float.Parse(rdr["TargetVoltage"].ToString(),CultureInfo.InvariantCulture), float.Parse(rdr["Frequency"].ToString(), CultureInfo.InvariantCulture), out double targetVoltage, out bool isVoltageValid, out bool isFreqValid);
+                            sboxDataModel.TargetVoltageAndFrequency = VALIDATE_RDF_Voltage(Convert.ToSingle(rdr["TargetVoltage"],CultureInfo.InvariantCulture), Convert.ToSingle(rdr["Frequency"], CultureInfo.InvariantCulture), out double targetVoltage, out bool isVoltageValid, out bool isFreqValid);
                             sboxDataModel.TargetVoltage = targetVoltage;
                             sboxDataModel.IsVoltageValid = isVoltageValid;
                             sboxDataModel.IsFrequencyValid = isFreqValid;
