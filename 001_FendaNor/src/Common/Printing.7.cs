@@ -143,13 +143,14 @@ namespace FendaNor.Common
         }
 
         /// <summary>
-        /// First page of a details print: the unit block (serial, owners, firmware), the weld
+        /// First page of a details print: the unit block (serial), the weld
         /// rows in label/value columns, then the weld graph and the map. Arms the photo pages
         /// when the record has photos.
         /// </summary>
         private void _DrawDetailsPage(Graphics g, dynamic data, List<string[]> rows)
         {
             _PrintHasMorePages = false;
+            _CurrentPage++;
             HeaderFooter(g);
             Align_Far.Alignment = StringAlignment.Far;
 
@@ -201,6 +202,7 @@ namespace FendaNor.Common
         {
             if (!_IsPrintingRecordPhotos || images == null) return false;
 
+            _CurrentPage++;
             HeaderFooter(g);
             List<string> files = images.Where(f => f != null).ToList();
             int w = 760 / 2 - 10;
@@ -229,7 +231,7 @@ namespace FendaNor.Common
             string overlay = data.SerialNumber + " - " + data.WeldNumber.ToString() + "   " + data.WeldDateTime.ToString();
             if (data.HasGPS) overlay += "   " + data.Latitude + ", " + data.Longitude;
 
-            string overlayFile = Path.Combine(Globals.TEMP_FOLDER, Path.GetFileNameWithoutExtension(imageLocation) + "_Overlay.jpg");
+            string overlayFile = Path.Combine(Globals.TEMP_FOLDER, Path.GetFileNameWithoutExtension(imageLocation) + "_Overlay_" + Guid.NewGuid().ToString("N") + ".jpg");
             using (Bitmap image = new Bitmap(imageLocation))
             using (Bitmap copy = new Bitmap(image.Width, image.Height))
             {

@@ -247,7 +247,7 @@ namespace FendaNor.Model
                             string tempCaliDoneDate;
                             string tempCaliDueDate;
 
-                            if (rdr["CalibrationDone"] != null)
+                            if (rdr["CalibrationDone"].ToString() != "")
                             { 
                                 if(CultureInfo.CurrentCulture.ToString() == "ar-SA" || CultureInfo.CurrentCulture.ToString() == "fa-IR")
                                 {
@@ -268,7 +268,7 @@ namespace FendaNor.Model
                                 tempCaliDoneDate = "-";
                             }
 
-                            if (rdr["CalibrationDue"] != null)
+                            if (rdr["CalibrationDue"].ToString() != "")
                             { 
                                 if(CultureInfo.CurrentCulture.ToString() == "ar-SA" || CultureInfo.CurrentCulture.ToString() == "fa-IR")
                                 { 
