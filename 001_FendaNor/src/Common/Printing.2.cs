@@ -23,6 +23,8 @@ namespace FendaNor.Common
         public void ExportPDFDocument(PrintType pdfType, IDataViewModel currentDataViewModel, ObservableCollection<WeldRecordCollection> weldRecordCollection)
         {
             _CurrentDataView = currentDataViewModel;
+            // Barcode jobs start the page counter at 1, the others at 0, as the print entry points do.
+            _CurrentPage = pdfType == PrintType.Barcodes ? 1 : 0;
             // The records are copied so the pages work from a fixed list for the whole export.
             _WeldRecordCollection = new ObservableCollection<WeldRecordCollection>(weldRecordCollection).ToList();
 
