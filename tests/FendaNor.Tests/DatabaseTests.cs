@@ -174,6 +174,24 @@ namespace FendaNor.Tests
         }
 
         [Fact]
+        public void Bin_ImportedUnderGerman_StoresTheWeldAsUnderEnglish()
+        {
+            // the chosen language sets the import thread's culture; the weld is stored as en-GB stores it
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                var bin = ImportFile(Bin());
+                Assert.Equal("WL123456|102|BOB|4.7|52|21.5|39.5|24-01-10|15/03/24 14:30:05", Row("WelteRix", bin.added[1],
+                    "SerialNumber", "WeldNumber", "Operator", "FittingResistance", "WeldEnergy", "AmbientTemperature", "WeldVoltage", "CalibrationDone", "WeldDateTime"));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void WeldDb_ClosedWhileFindRowSitsOnARow_LetsTheNextWeldDbAddRows()
         {
             // ShellViewModel.ImportRecordIntoDB opens a WeldDb per file: a weld of the first file is

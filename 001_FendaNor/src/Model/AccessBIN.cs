@@ -487,8 +487,8 @@ namespace FendaNor.Model
                         case -4:    // date/time to str in tran language
                             // Needs WeldDate on an earlier spec row, because rows are decoded in
                             // order; a blank date gives a zero CsDate and so 01/01/00 00:00:00.
-                            // Date 0x180315 with time bytes 0E 1E 05 gives 15/03/24 14:30:05; '/'
-                            // takes the culture's date separator.
+                            // Date 0x180315 with time bytes 0E 1E 05 gives 15/03/24 14:30:05, with
+                            // '/' and ':' in every culture.
                             CsDate d = new CsDate(WeldGetField("WeldDate") as CsDate ?? new CsDate());
                             int hour = _ReadInt(31, 1);
                             int min = _ReadInt(32, 1);
@@ -498,7 +498,7 @@ namespace FendaNor.Model
                                 dt = new DateTime(d.Year + 2000, d.Month, d.Day, hour, min, sec);
                             else
                                 dt = new DateTime(2000, 1, 1);
-                            data[sx] = dt.ToString("dd/MM/yy HH:mm:ss");
+                            data[sx] = dt.ToString("dd/MM/yy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case -5:    // version number from file
                             // Needs VersionMajor and VersionMinor on earlier rows. Major 3 and

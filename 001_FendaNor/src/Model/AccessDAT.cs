@@ -719,7 +719,7 @@ namespace FendaNor.Model
                                     // year 23 at 14:05:09 gives "07/03/23 14:05:09". A bad time or
                                     // DayNumber falls back to 1 January 2000. A month or day that
                                     // DateTime rejects throws and becomes -989. The "/" and ":"
-                                    // separators follow the current culture.
+                                    // separators are the same in every culture.
                                     CsDate date = new CsDate(WeldGetField("WeldDate") as CsDate);
                                     int Hour = _ReadInt(buffer, 31, 1);
                                     int Minute = _ReadInt(buffer, 32, 1);
@@ -733,7 +733,7 @@ namespace FendaNor.Model
                                     {
                                         weldDate = new DateTime(2000, 1, 1);
                                     }
-                                    data[i] = weldDate.ToString("dd/MM/yy HH:mm:ss");
+                                    data[i] = weldDate.ToString("dd/MM/yy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                                 }
                                 break;
                             case -5: // VersionString

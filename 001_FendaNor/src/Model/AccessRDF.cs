@@ -281,7 +281,7 @@ namespace FendaNor.Model
 								// Reads specIndex consecutive columns starting at the named one.
 								// These bypass sanitize, so a quoted value throws.
 								for (j=0; j < specIndex; j++) {
-									(_welddata[i] as float[])[j] = Convert.ToSingle(ws[fileIndex++]);
+									(_welddata[i] as float[])[j] = Convert.ToSingle(ws[fileIndex++], CultureInfo.InvariantCulture);
 								}
 								break;
 						} // End switch - read from file
@@ -306,7 +306,7 @@ namespace FendaNor.Model
 						case -4:    //Weld Timestamp, saved as 'yyMMdd' and 'HH.mm.ss.fff'
 							DateTime d = new DateTime();
 							d = DateTime.ParseExact(WeldGetField("WeldDate").ToString(), "yy-MM-dd", CultureInfo.InvariantCulture);
-							string wdate = (d.ToString("dd/MM/yy") + " " + WeldGetField("WeldTime").ToString()).Replace(".", ":");
+							string wdate = (d.ToString("dd/MM/yy", CultureInfo.InvariantCulture) + " " + WeldGetField("WeldTime").ToString()).Replace(".", ":");
 							_welddata[i] = wdate;
 							break;
 						case -5:		// ServiceDate
@@ -443,7 +443,7 @@ namespace FendaNor.Model
 				instring = instring.Replace('.',':');
 			} else if ("F|f".Contains(type)) {	//Float
 				// An empty string throws here, which is why padding uses "0.0" for F columns.
-				return Convert.ToSingle(instring);
+				return Convert.ToSingle(instring, CultureInfo.InvariantCulture);
 			} else if ("B|b".Contains(type)) {	//Boolean
 				if (instring.Length == 0) { return 0; }
 				// Digit-only text returns an Int64, while the letter forms return an Int32. "1"
@@ -460,7 +460,7 @@ namespace FendaNor.Model
 						instring = instring.Substring(0, instring.Length - 1);
 					}
 				}
-				return Convert.ToInt32(instring);
+				return Convert.ToInt32(instring, CultureInfo.InvariantCulture);
 			} else if ("D|d".Contains(type)) {
 				return new CsDate(instring);
 			}
