@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using FendaNor.Common;
+using FendaNor.Model;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using Xunit;
@@ -95,6 +96,23 @@ namespace FendaNor.Tests
             Assert.False(Helpers.AreCoordinatesValid("91", "0"));
             Assert.False(Helpers.AreCoordinatesValid("0", "180.5"));
             Assert.False(Helpers.AreCoordinatesValid("-", "-"));
+        }
+
+        [Fact]
+        public void DegreesAndMinutes_BecomeInvariantDecimalDegrees_UnderACommaCulture()
+        {
+            // the chosen language sets the import thread's culture; BIN and DAT coordinates are cleaned on it
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+                Assert.Equal("51.5083333", DataValidation.VALIDATE_Latitude("5130.5000N", out bool latValid));
+                Assert.Equal("-2.1208333", DataValidation.VALIDATE_Longitude("00207.2500W", out bool longValid));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

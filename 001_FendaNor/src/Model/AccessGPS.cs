@@ -46,8 +46,8 @@ namespace FendaNor.Model
                     gpscoord.SerialNumber = row[Helpers.IndexOfString(header, "SerialNumber")];
                     gpscoord.WeldNumber = Convert.ToInt16(row[Helpers.IndexOfString(header, "WeldNumber")]);
                     gpscoord.GPSLocation = new GMapPoint(0, 0);
-                    gpscoord.GPSLocation.Latitude = Convert.ToDouble(row[Helpers.IndexOfString(header, "Latitude")]);
-                    gpscoord.GPSLocation.Longitude = Convert.ToDouble(row[Helpers.IndexOfString(header, "Longitude")]);
+                    gpscoord.GPSLocation.Latitude = Convert.ToDouble(row[Helpers.IndexOfString(header, "Latitude")], CultureInfo.InvariantCulture);
+                    gpscoord.GPSLocation.Longitude = Convert.ToDouble(row[Helpers.IndexOfString(header, "Longitude")], CultureInfo.InvariantCulture);
                     var wdt = row[Helpers.IndexOfString(header, "RTCDate")] + " " + row[Helpers.IndexOfString(header, "RTCTime")].Replace('.', ':');
                     try {
                         // An unparseable date or time is ignored and the record is still added.

@@ -1776,17 +1776,17 @@ namespace FendaNor.Model
                 if (c.ToString() == "N")
                 {
                     value = value.Replace("N", "");
-                    decimal val = decimal.Floor(decimal.Parse(value) / 100);
-                    decimal val2 = Math.Round((decimal.Parse(value) % 100 / 60), 7);
-                    retVal = (val + val2).ToString();
+                    decimal val = decimal.Floor(decimal.Parse(value, CultureInfo.InvariantCulture) / 100);
+                    decimal val2 = Math.Round((decimal.Parse(value, CultureInfo.InvariantCulture) % 100 / 60), 7);
+                    retVal = (val + val2).ToString(CultureInfo.InvariantCulture);
                     areCoordsValid = true;
                 }
                 else if (c.ToString() == "S")
                 {
                     value = value.Replace("S", "");
-                    decimal val3 = decimal.Floor(decimal.Parse(value) / 100);
-                    decimal val4 = Math.Round((decimal.Parse(value) % 100 / 60), 7);
-                    retVal = ((val3 + val4) * -1).ToString();
+                    decimal val3 = decimal.Floor(decimal.Parse(value, CultureInfo.InvariantCulture) / 100);
+                    decimal val4 = Math.Round((decimal.Parse(value, CultureInfo.InvariantCulture) % 100 / 60), 7);
+                    retVal = ((val3 + val4) * -1).ToString(CultureInfo.InvariantCulture);
                     areCoordsValid = true;
                 }
                 else if (Regex.IsMatch(value, @"^[0-9.+-]+$"))
@@ -1880,17 +1880,17 @@ namespace FendaNor.Model
                 if (c.ToString() == "E")
                 {
                     value = value.Replace("E", "");
-                    decimal val = decimal.Floor(decimal.Parse(value) / 100);
-                    decimal val2 = Math.Round((decimal.Parse(value) % 100 / 60), 7);
-                    retVal = (val + val2).ToString();
+                    decimal val = decimal.Floor(decimal.Parse(value, CultureInfo.InvariantCulture) / 100);
+                    decimal val2 = Math.Round((decimal.Parse(value, CultureInfo.InvariantCulture) % 100 / 60), 7);
+                    retVal = (val + val2).ToString(CultureInfo.InvariantCulture);
                     areCoordsValid = true;
                 }
                 else if (c.ToString() == "W")
                 {
                     value = value.Replace("W", "");
-                    decimal val3 = decimal.Floor(decimal.Parse(value) / 100);
-                    decimal val4 = Math.Round((decimal.Parse(value) % 100 / 60), 7);
-                    retVal = ((val3 + val4) * -1).ToString();
+                    decimal val3 = decimal.Floor(decimal.Parse(value, CultureInfo.InvariantCulture) / 100);
+                    decimal val4 = Math.Round((decimal.Parse(value, CultureInfo.InvariantCulture) % 100 / 60), 7);
+                    retVal = ((val3 + val4) * -1).ToString(CultureInfo.InvariantCulture);
                     areCoordsValid = true;
                 }
                 else if (Regex.IsMatch(value, @"^[0-9.+-]+$"))

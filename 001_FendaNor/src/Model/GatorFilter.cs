@@ -390,13 +390,13 @@ namespace FendaNor.Model
                                 // use that exact format to compare correctly.
                                 SQLiteParameter sqlLiteStDateParam = new SQLiteParameter(stDateParam)
                                 {
-                                    Value = stDate.ToString("yy-MM-dd")
+                                    Value = stDate.ToString("yy-MM-dd", System.Globalization.CultureInfo.InvariantCulture)
                                 };
                                 _parameters.Add(sqlLiteStDateParam);
 
                                 SQLiteParameter sqlLiteEdDateParam = new SQLiteParameter(edDateParam)
                                 {
-                                    Value = edDate.ToString("yy-MM-dd")
+                                    Value = edDate.ToString("yy-MM-dd", System.Globalization.CultureInfo.InvariantCulture)
                                 };
                                 _parameters.Add(sqlLiteEdDateParam);
                                 _whereClauses.Add("WeldDate BETWEEN " + stDateParam + " AND " + edDateParam);
@@ -410,7 +410,7 @@ namespace FendaNor.Model
                                 string stDateParam = "@value" + _parameterCounter.ToString();
                                 SQLiteParameter sqlLiteStDateParam = new SQLiteParameter(stDateParam)
                                 {
-                                    Value = stDate.ToString("yy-MM-dd")
+                                    Value = stDate.ToString("yy-MM-dd", System.Globalization.CultureInfo.InvariantCulture)
                                 };
                                 _parameters.Add(sqlLiteStDateParam);
                                 _whereClauses.Add("WeldDate = " + stDateParam);

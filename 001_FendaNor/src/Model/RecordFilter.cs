@@ -314,8 +314,8 @@ namespace FendaNor.Model
                                     strEndParm = "@value" + (iCounter + 1);
 
                                     //I don't like this hard coding any further than this but...
-                                    SQLiteParameter sqlStartParameter = new SQLiteParameter(strStartParm) { Value = dtStart.ToString("yy-MM-dd") };
-                                    SQLiteParameter sqlEndParameter = new SQLiteParameter(strEndParm) { Value = dtEnd.ToString("yy-MM-dd") };
+                                    SQLiteParameter sqlStartParameter = new SQLiteParameter(strStartParm) { Value = dtStart.ToString("yy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) };
+                                    SQLiteParameter sqlEndParameter = new SQLiteParameter(strEndParm) { Value = dtEnd.ToString("yy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) };
                                     lstParameters.Add(sqlStartParameter);
                                     lstParameters.Add(sqlEndParameter);
 
@@ -326,7 +326,7 @@ namespace FendaNor.Model
                                 else if (dtStart == dtEnd)
                                 {
                                     strParm = "@value" + iCounter;
-                                    SQLiteParameter sqlParameter = new SQLiteParameter(strParm) { Value = dtStart.ToString("yy-MM-dd") };
+                                    SQLiteParameter sqlParameter = new SQLiteParameter(strParm) { Value = dtStart.ToString("yy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) };
                                     lstParameters.Add(sqlParameter);
 
                                     lstWhereClause.Add("WeldDate" + " = " + strParm);
@@ -337,7 +337,7 @@ namespace FendaNor.Model
                             {
                                 strParm = "@value" + iCounter;
 
-                                SQLiteParameter sqlParameter = new SQLiteParameter(strParm) { Value = dtStart.ToString("yy-MM-dd") };
+                                SQLiteParameter sqlParameter = new SQLiteParameter(strParm) { Value = dtStart.ToString("yy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) };
                                 lstParameters.Add(sqlParameter);
 
                                 lstWhereClause.Add("WeldDate" + " = " + strParm);

@@ -85,10 +85,10 @@ namespace FendaNor.Model
             string s = "";
             if (a.Length > 0)
             {
-                s += Convert.ToString(a[0]);
+                s += Convert.ToString(a[0], System.Globalization.CultureInfo.InvariantCulture);
                 for (int i = 1; i < a.Length; i++)
                 {
-                    s += "," + Convert.ToString(a[i]);
+                    s += "," + Convert.ToString(a[i], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
             return s;

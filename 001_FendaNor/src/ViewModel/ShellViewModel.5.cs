@@ -46,7 +46,7 @@ namespace FendaNor.ViewModel
                 {
                     // Throws FormatException unless CalibrationDone is exactly yy-MM-dd. For
                     // example, "23-04-15" gives "24-04-15", and "24-02-29" gives "25-02-28".
-                    CalibrationDue = DateTime.ParseExact(CalibrationDone, "yy-MM-dd", CultureInfo.InvariantCulture).AddYears(1).ToString("yy-MM-dd");
+                    CalibrationDue = DateTime.ParseExact(CalibrationDone, "yy-MM-dd", CultureInfo.InvariantCulture).AddYears(1).ToString("yy-MM-dd", CultureInfo.InvariantCulture);
                     _inputFile.CalibrationSetField("CalibrationDue", CalibrationDue);
                 }
                 Dictionary<string, Object> dbWhere = new Dictionary<string, Object>();

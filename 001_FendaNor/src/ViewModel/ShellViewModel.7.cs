@@ -445,7 +445,7 @@ namespace FendaNor.ViewModel
                         cmdselect.Parameters.Add(new SQLiteParameter("@sourcefile", weldrecord.SourceFile));
                         // The date is matched as text, so this format must equal the one stored in
                         // GatorWeld exactly, or the weld is reported as not found.
-                        cmdselect.Parameters.Add(new SQLiteParameter("@welddatetime", weldrecord.WeldDateTime.ToString("dd/MM/yy HH:mm:ss")));
+                        cmdselect.Parameters.Add(new SQLiteParameter("@welddatetime", weldrecord.WeldDateTime.ToString("dd/MM/yy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture)));
 
                         using (SQLiteDataReader readeroriginalrecord = cmdselect.ExecuteReader())
                         {
@@ -453,7 +453,7 @@ namespace FendaNor.ViewModel
                             {
                                 readeroriginalrecord.Read();
                                 originalweldrecordrip.SeqNo = Convert.ToInt32(readeroriginalrecord["SEQNO"]);
-                                originalweldrecordrip.GPSLocation = new GMapPoint(Convert.ToDouble(readeroriginalrecord["Latitude"]), Convert.ToDouble(readeroriginalrecord["Longitude"]));
+                                originalweldrecordrip.GPSLocation = new GMapPoint(Convert.ToDouble(readeroriginalrecord["Latitude"], System.Globalization.CultureInfo.InvariantCulture), Convert.ToDouble(readeroriginalrecord["Longitude"], System.Globalization.CultureInfo.InvariantCulture));
                                 // Original coordinates count as present only when both columns are
                                 // non-empty.
                                 if ((readeroriginalrecord["LatitudeOriginal"].ToString() != "") && (readeroriginalrecord["LongitudeOriginal"].ToString() != ""))
