@@ -45,6 +45,8 @@ namespace FendaNor.Common
             string tempPath;
             List<string> tempPaths = new List<string>();
             string filename = "";
+            // The model's WeldDateTime is written in en-GB for ar-SA and fa-IR, else in the current culture.
+            CultureInfo weldDateCulture = CultureInfo.CurrentCulture.ToString() == "ar-SA" || CultureInfo.CurrentCulture.ToString() == "fa-IR" ? CultureInfo.GetCultureInfo("en-GB") : CultureInfo.CurrentCulture;
 
             // 300 DPI resolution
             Bitmap bitmap = new Bitmap(pdfWidth, pdfHeight);
@@ -79,7 +81,7 @@ namespace FendaNor.Common
 
                         case PrintType.Details:
                             // get start date time to use for file name
-                            filename = ((dynamic)_CurrentDataView).DataModel.SerialNumber + "-" + ((dynamic)_CurrentDataView).DataModel.WeldNumber + "-" + DateTime.Parse(((dynamic)_CurrentDataView).DataModel.WeldDateTime, CultureInfo.CurrentCulture.ToString() == "ar-SA" || CultureInfo.CurrentCulture.ToString() == "fa-IR" ? CultureInfo.GetCultureInfo("en-GB") : CultureInfo.CurrentCulture).ToString("yyMMddHHmmss", CultureInfo.InvariantCulture) + "_WeldDetails";                                                       
+                            filename = ((dynamic)_CurrentDataView).DataModel.SerialNumber + "-" + ((dynamic)_CurrentDataView).DataModel.WeldNumber + "-" + DateTime.Parse(((dynamic)_CurrentDataView).DataModel.WeldDateTime, weldDateCulture).ToString("yyMMddHHmmss", CultureInfo.InvariantCulture) + "_WeldDetails";                                                       
                             PrepareDetails_PDF(drawingCavas);
                             break;
 
@@ -99,7 +101,7 @@ namespace FendaNor.Common
                             break;                        
 
                         case PrintType.Barcodes:
-                            filename = ((dynamic)_CurrentDataView).DataModel.SerialNumber + ((dynamic)_CurrentDataView).DataModel.WeldNumber + DateTime.Parse(((dynamic)_CurrentDataView).DataModel.WeldDateTime, CultureInfo.CurrentCulture.ToString() == "ar-SA" || CultureInfo.CurrentCulture.ToString() == "fa-IR" ? CultureInfo.GetCultureInfo("en-GB") : CultureInfo.CurrentCulture).ToString("yyMMddHHmmss", CultureInfo.InvariantCulture) + "_Barcodes";
+                            filename = ((dynamic)_CurrentDataView).DataModel.SerialNumber + ((dynamic)_CurrentDataView).DataModel.WeldNumber + DateTime.Parse(((dynamic)_CurrentDataView).DataModel.WeldDateTime, weldDateCulture).ToString("yyMMddHHmmss", CultureInfo.InvariantCulture) + "_Barcodes";
                             PrepareBarcodes_PDF(drawingCavas);
                             break;
 
