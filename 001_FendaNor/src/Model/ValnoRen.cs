@@ -108,7 +108,7 @@ namespace FendaNor.Model
             // Day number 0 gives month 0, which DateTime rejects; CsDate.ToString checks for it
             // first.
             DateTime dt = new DateTime((dbin >> 16) + 2000, dbin >> 8 & 0xff, dbin & 0xff, 0, 0, 0);
-            return dt.ToString(format);      // to input format
+            return dt.ToString(format, System.Globalization.CultureInfo.InvariantCulture);      // to input format
         }
 
         // convert a formatted date to our db date (encoded daynumber)

@@ -635,7 +635,7 @@ namespace FendaNor.Model
                 if (Convert.ToBoolean(field)) return "1";
                 return "0";
             }
-            if (field.GetType() == typeof(CsDate)) return "'" + (field as CsDate).ToString() + "'";
+            if (field.GetType() == typeof(CsDate)) return "'" + (field as CsDate).ToString("yy-MM-dd") + "'";
             if (field.GetType() == typeof(DateTime)) return "'" + Convert.ToDateTime(field).ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'";
             if (field.GetType() == typeof(string)) return "'" + Convert.ToString(field).Replace("'", "''") + "'";
             return Convert.ToString(field, System.Globalization.CultureInfo.InvariantCulture);
