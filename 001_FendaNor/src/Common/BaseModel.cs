@@ -58,7 +58,10 @@ namespace FendaNor.Common
         // Looked up by name on model's own type, so the source only needs a same-named property.
         BaseModel val = (BaseModel)model.GetType().GetProperty(prop.Name).GetValue(model, null);
 
-        obj.Fill(val);
+        if (obj != null)
+        {
+          obj.Fill(val);
+        }
       }
     }
 
