@@ -44,9 +44,9 @@ namespace FendaNor.Common.Crypto
 
             foreach (char c in Data.ToCharArray())
             {
-                // Digits are not padded. Code 10 gives "A" and code 0x4E00 gives "4E00". Only
-                // codes 0x10 to 0xFF give the two digits that ConvertHex2Ascii reads back.
-                b = Convert.ToString((int)c, 16);
+                // Digits are padded to at least two. Code 10 gives "0A" and code 0x4E00 gives "4E00". Only
+                // codes 0x00 to 0xFF give the two digits that ConvertHex2Ascii reads back.
+                b = Convert.ToString((int)c, 16).PadLeft(2, '0');
                 a += b;
             }
 
