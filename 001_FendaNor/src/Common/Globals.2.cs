@@ -146,15 +146,22 @@ namespace FendaNor.Common
         string tmpLogDir = Path.GetDirectoryName(logFile);
         string tmpLogExt = Path.GetExtension(logFile);
 
-        if (File.Exists(logFile) && new FileInfo(logFile).Length > LOG_FILE_MAX_SIZE)
+        try
         {
-          string fileNoExt = Path.GetFileNameWithoutExtension(logFile);
-          // The rotated name keeps the base name and extension and adds a millisecond timestamp,
-          // e.g. system-yyyyMMddHHmmssfff.log, so quick successive rotations do not collide.
-          string newName = String.Format("{0}-{1:yyyyMMddHHmmssfff}{2}", fileNoExt, DateTime.Now, tmpLogExt);
-          string newLogFile = Path.Combine(tmpLogDir, newName);
-          File.Move(logFile, newLogFile);
-          Thread.Sleep(20);   // to help background task
+          if (File.Exists(logFile) && new FileInfo(logFile).Length > LOG_FILE_MAX_SIZE)
+          {
+            string fileNoExt = Path.GetFileNameWithoutExtension(logFile);
+            // The rotated name keeps the base name and extension and adds a millisecond timestamp,
+            // e.g. system-yyyyMMddHHmmssfff.log, so quick successive rotations do not collide.
+            string newName = String.Format("{0}-{1:yyyyMMddHHmmssfff}{2}", fileNoExt, DateTime.Now, tmpLogExt);
+            string newLogFile = Path.Combine(tmpLogDir, newName);
+            File.Move(logFile, newLogFile);
+            Thread.Sleep(20);   // to help background task
+          }
+        }
+        catch (Exception ex)
+        {
+          EventLog.WriteEntry(Globals.AppName, ex.Message, EventLogEntryType.Error);
         }
 
         if (Directory.Exists(tmpLogDir))
@@ -207,6 +214,7 @@ namespace FendaNor.Common
       if (string.IsNullOrEmpty(initFilePath))
       {
         initFilePath = defaultFilePath;
+        filePath = defaultFilePath;
       }
 
       if (!Path.IsPathRooted(initFilePath))
