@@ -190,17 +190,24 @@ namespace FendaNor.Common
             }
             finally
             {
-                var path = Path.GetDirectoryName(logFile);
+                var path = Path.GetDirectoryName(Path.GetFullPath(logFile));
                 var ext = Path.GetExtension(logFile);
                 // Rotation renames, for example, system.log to system-<yyyyMMddHHmmssfff>.log. The
                 // millisecond stamp keeps the names of back-to-back rotations distinct.
-                if (File.Exists(logFile) && new FileInfo(logFile).Length > LOG_FILE_MAX_SIZE)
+                try
                 {
-                    var filenameWithoutExtension = Path.GetFileNameWithoutExtension(logFile);
-                    var filename = $"{filenameWithoutExtension}-{DateTime.Now:yyyyMMddHHmmssfff}{ext}";
-                    var filepath = Path.Combine(path, filename);
-                    File.Move(logFile, filepath);
-                    Thread.Sleep(20);
+                    if (File.Exists(logFile) && new FileInfo(logFile).Length > LOG_FILE_MAX_SIZE)
+                    {
+                        var filenameWithoutExtension = Path.GetFileNameWithoutExtension(logFile);
+                        var filename = $"{filenameWithoutExtension}-{DateTime.Now:yyyyMMddHHmmssfff}{ext}";
+                        var filepath = Path.Combine(path, filename);
+                        File.Move(logFile, filepath);
+                        Thread.Sleep(20);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    EventLog.WriteEntry(AppName, ex.Message, EventLogEntryType.Error);
                 }
 
                 if (Directory.Exists(path))
@@ -332,7 +339,7 @@ namespace FendaNor.Common
         {
             var titleText = LanguagesManager.LabelsProvider != null ? LanguagesManager.LabelsProvider.GetLabelTranslation("TError", "Error") : "Error";
             // The application shuts down only when the dialog returns OK.
-            if (MessageBox.ShowDialog(LanguagesManager.LabelsProvider.GetLabelTranslation("TErrorSingleInstance", "Another instance of the Weld Analyser is already running!"), titleText, new MessageButton[] { MessageButton.OK }, MessageBoxCommon.MessageBoxPageImage.Error, null) == MessageBoxPageResult.OK)
+            if (MessageBox.ShowDialog(LanguagesManager.LabelsProvider != null ? LanguagesManager.LabelsProvider.GetLabelTranslation("TErrorSingleInstance", "Another instance of the Weld Analyser is already running!") : "Another instance of the Weld Analyser is already running!", titleText, new MessageButton[] { MessageButton.OK }, MessageBoxCommon.MessageBoxPageImage.Error, null) == MessageBoxPageResult.OK)
                 System.Windows.Application.Current.Shutdown();
         }
 
