@@ -62,7 +62,7 @@ namespace FendaNor.Common
 
     /// <summary>
     /// Index in GridViewColumns of a column shown as sorted before any click; its arrow is cleared
-    /// on the first click. -1 means none.
+    /// when the first click is on another column. -1 means none.
     /// </summary>
     public int InitialSelectedColumn = -1;
 
@@ -114,7 +114,8 @@ namespace FendaNor.Common
             break;
           }
 
-          if (_lastHeaderClicked == null && InitialSelectedColumn != -1 && GridViewColumns != null)
+          if (_lastHeaderClicked == null && InitialSelectedColumn != -1 && GridViewColumns != null
+              && GridViewColumns[InitialSelectedColumn] != headerClicked.Column)
           {
             GridViewColumns[InitialSelectedColumn].HeaderTemplate = null;
           }
