@@ -499,11 +499,14 @@ namespace FendaNor.Common.Logging
         /// </param>
         public void Flush(string toFile, int fromIndex, int length)
         {
+            // The buffer lock covers both the write and the removal, so the range removed is
+            // the same range that was written. If the lock is not obtained in time, nothing is
+            // written or removed.
+            if (!this._lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT))
+                return;
+
             try
             {
-                // The buffer lock covers both the write and the removal, so the range removed is
-                // the same range that was written.
-                this._lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT);
                 // Capture length beofore purging the buffer
                 length = this.internalAppendToLogFile(toFile, fromIndex, length).Count;
 
@@ -562,7 +565,17 @@ namespace FendaNor.Common.Logging
             // The message is formatted now and stored with UseFormat false, so it prints as is,
             // with no time, level, source or user columns. This overload does not apply the
             // LogLevel filter.
-            this._buffer.Add(new LogEntry() { Level = LogLevel.NONE, UseFormat = false, Message = string.Format(format, messageParts) });
+            if (!this._lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT))
+                return;
+
+            try
+            {
+                this._buffer.Add(new LogEntry() { Level = LogLevel.NONE, UseFormat = false, Message = string.Format(format, messageParts) });
+            }
+            finally
+            {
+                this._lockBufferAppend.Set();
+            }
         }
 
 
@@ -837,9 +850,9 @@ namespace FendaNor.Common.Logging
                     }
                     catch (IOException)
                     {
-                        // An IOException while appending ends the call here; the finally below
+                        // An IOException while appending goes to the caller; the finally below
                         // still releases the file lock.
-                        return;
+                        throw;
                     }
                 }
                 finally
