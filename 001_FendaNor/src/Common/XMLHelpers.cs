@@ -100,8 +100,7 @@ namespace FendaNor.Common
 
             string result = null;
 
-            // The stream writes into one fixed 2048-byte array that cannot grow, so output longer
-            // than that fails.
+            // The stream starts with a 2048-byte capacity and grows as the output needs.
             int intenalBufferSize = DEFAULT_INTERNAL_BUFFER_SIZE; // files up to 8 blocks (2048 bytes) stream length
 
             // 50 × 2048 = 102400 bytes.
@@ -110,26 +109,22 @@ namespace FendaNor.Common
             // A null dao skips serialization, and null is returned.
             if (dao != null) // no serialization for null object
             {
-                byte[] mem = new byte[intenalBufferSize];
-
                 try
                 {
                     XmlSerializer serializer = new XmlSerializer(dao.GetType());
-                    using (MemoryStream ms = new MemoryStream(mem))
+                    using (MemoryStream ms = new MemoryStream(intenalBufferSize))
                     {
                         using (XmlWriter writer = XmlWriter.Create(ms, setting))
                         {
                             serializer.Serialize(writer, dao);
                         }
-                        // The whole array is decoded, including the zero bytes after the XML,
-                        // which come back as '\0' characters.
-                        result = encoding.GetString(mem);
+                        // Only the bytes written to the stream are decoded.
+                        result = encoding.GetString(ms.ToArray());
                     }
                 }
                 catch(InvalidOperationException ioEx)
                 {
-                    // Both branches rethrow, so output that overflows the array reaches the caller
-                    // as the InvalidOperationException.
+                    // Both branches rethrow, so the InvalidOperationException reaches the caller.
                     if (ioEx.InnerException.Message == "Memory stream is not expandable.")
                     {
                         intenalBufferSize += DEFAULT_INTERNAL_BUFFER_SIZE; // try increasing stream length
@@ -142,9 +137,7 @@ namespace FendaNor.Common
                 }
             }
 
-            // The order matters. The first Trim cannot reach whitespace that sits in front of the
-            // '\0' padding, so the padding is cut before the second Trim. A null or empty result
-            // is returned unchanged.
+            // Surrounding whitespace is cut. A null or empty result is returned unchanged.
             result = !string.IsNullOrEmpty(result) ? result.Trim().TrimEnd('\0').Trim() : result; // remove extra line breaks, white spaces and tab characters at end
 
             return result;
