@@ -567,11 +567,13 @@ namespace FendaNor.Controls
 
         Boolean _IsMouseDown = false;
         Point _StartPos;
+        double _StartOffset;
 
         private void scrollBar_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             _IsMouseDown = true;
             _StartPos = e.GetPosition(rcScrollBar);
+            _StartOffset = svAxis.ContentVerticalOffset;
 
             // Mouse capture keeps move and up events arriving while the pointer leaves the strip
             // during a drag.
@@ -588,7 +590,7 @@ namespace FendaNor.Controls
                 // Dragging down lowers the offset, which moves toward smaller values at the
                 // bottom. Only overshoot past the extent is checked, and ScrollViewer clamps
                 // negative offsets itself.
-                double newOffset = svAxis.ContentVerticalOffset - displacementY;
+                double newOffset = _StartOffset - displacementY;
 
                 if (newOffset <= svAxis.ExtentHeight)
                 {
