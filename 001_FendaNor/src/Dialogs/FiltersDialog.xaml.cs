@@ -101,7 +101,7 @@ namespace FendaNor.Dialogs
                 //Check for Internet
                 if (!Helpers.IsInternetAvailable())
                 {
-                    this.filterMap.Manager.Mode = AccessMode.ServerOnly;
+                    this.filterMap.Manager.Mode = AccessMode.CacheOnly;
                 }
                 else
                 {
@@ -109,7 +109,9 @@ namespace FendaNor.Dialogs
                 }
 
                 //Mouse events
+                this.filterMap.MouseUp -= new MouseEventHandler(gMap_MouseUp);
                 this.filterMap.MouseUp += new MouseEventHandler(gMap_MouseUp);
+                this.filterMap.DoubleClick -= new EventHandler(gMap_DoubleClick);
                 this.filterMap.DoubleClick += new EventHandler(gMap_DoubleClick);
 
                 this.filterMap.OnMarkerClick -= new MarkerClick(filterMap_OnMarkerClick);
@@ -214,7 +216,7 @@ namespace FendaNor.Dialogs
             if (!Helpers.IsInternetAvailable())
             {
                 // Connectivity is checked again on every records change, not only at load.
-                this.filterMap.Manager.Mode = AccessMode.ServerOnly;
+                this.filterMap.Manager.Mode = AccessMode.CacheOnly;
             }
             else
             {
