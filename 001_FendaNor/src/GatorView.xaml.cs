@@ -611,7 +611,7 @@ namespace FendaNor
             // mouse position does not move the view off the weld.
             if (_GatVM.GatorData.MapPosition != null)
             {
-                gMap.Position = new GMap.NET.PointLatLng(Convert.ToDouble(_GatVM.GatorData.Latitude), Convert.ToDouble(_GatVM.GatorData.Longitude));
+                gMap.Position = new GMap.NET.PointLatLng(Common.Helpers.ParseCoordinate(_GatVM.GatorData.Latitude), Common.Helpers.ParseCoordinate(_GatVM.GatorData.Longitude));
             }
         }
 
