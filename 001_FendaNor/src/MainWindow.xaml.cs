@@ -568,7 +568,11 @@ namespace FendaNor
             System.Windows.Point p = e.GetPosition(DropSurface);
             Globals.SetCenter(visualDropElement, p);
             this.Cursor = Cursors.None;
-            e.Effects = DragDropEffects.None;
+            string[] filesShell = e.Data.GetData("FileDrop") as string[];
+            if (!e.Data.GetDataPresent("FileName") || filesShell == null || filesShell.Length == 0 || !Globals.CheckFilesDropValidity(filesShell))
+            {
+                e.Effects = DragDropEffects.None;
+            }
         }
 
         /// <summary>
