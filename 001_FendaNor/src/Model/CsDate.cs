@@ -198,8 +198,8 @@ namespace FendaNor.Model
         public static bool operator < (CsDate d1, CsDate d2) { return d1._daynum <  d2._daynum; }
         public static bool operator >=(CsDate d1, CsDate d2) { return d1._daynum >= d2._daynum; }
         public static bool operator <=(CsDate d1, CsDate d2) { return d1._daynum <= d2._daynum; }
-        public static bool operator ==(CsDate d1, CsDate d2) { return d1._daynum == d2._daynum;}
-        public static bool operator !=(CsDate d1, CsDate d2) { return !(d1._daynum == d2._daynum);}
+        public static bool operator ==(CsDate d1, CsDate d2) { if (ReferenceEquals(d1, d2)) return true; if (ReferenceEquals(d1, null) || ReferenceEquals(d2, null)) return false; return d1._daynum == d2._daynum;}
+        public static bool operator !=(CsDate d1, CsDate d2) { return !(d1 == d2);}
 
         // comparison with int
         public static bool operator > (CsDate d1, int d2) { return d1._daynum >  d2; }
