@@ -380,9 +380,9 @@ namespace FendaNor.Model
                                 break;
                             }
 
-                            // A range needs both dates with start strictly before end. The two
+                            // A range needs both dates with start not after end. The two
                             // parameters take consecutive numbers, so the counter moves on by two.
-                            if (hasStartDate && hasEndDate && stDate < edDate)
+                            if (hasStartDate && hasEndDate && stDate <= edDate)
                             {
                                 string stDateParam = "@value" + _parameterCounter.ToString();
                                 string edDateParam = "@value" + (_parameterCounter + 1).ToString();
@@ -749,9 +749,8 @@ namespace FendaNor.Model
             }
             else
             {//Everything else is independent we should, just need to access by the displayed contents.
-                // The entry is found by its display text, so display text must be unique among
-                // active filters.
-                ActiveFilters.Remove(ActiveFilters.Where(f => f.DisplayValue == filter.DisplayValue).SingleOrDefault());
+                // The entry is found by its name and display text. The first match is removed.
+                ActiveFilters.Remove(ActiveFilters.Where(f => f.Name == filter.Name && f.DisplayValue == filter.DisplayValue).FirstOrDefault());
             }
             // Remove changes the collection in place and does not run the ActiveFilters setter, so
             // the picker lists are refreshed here.
