@@ -697,6 +697,8 @@ namespace FendaNor.Model
             ServiceDueDate = new List<DateTime>();
             ServiceFlag = new List<bool>();
             ISO12176OperatorFlag = new List<bool>();
+            CoolTimeEnabledFlag = new List<bool>();
+            ISOTraceabilityFlag = new List<bool>();
             FittingType = new List<int>();
             BarcodeString = new List<string>();
             FittingBatch = new List<string>();
