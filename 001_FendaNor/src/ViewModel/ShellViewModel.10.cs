@@ -101,15 +101,20 @@ namespace FendaNor.ViewModel
 
             // Document building runs on a pool thread so the UI stays responsive;
             // ConfigureAwait(true) resumes on the captured context before the flag is cleared.
-            await Task.Run(() =>
+            try
             {
-                Printing.ExportPDFDocument(pdfType, currentDataViewModel, weldRecordCollection);
-            }).ConfigureAwait(true);
-
-            Dispatcher.Invoke((System.Action)(() =>
+                await Task.Run(() =>
+                {
+                    Printing.ExportPDFDocument(pdfType, currentDataViewModel, weldRecordCollection);
+                }).ConfigureAwait(true);
+            }
+            finally
             {
-                IsBusyPreparingDocuments = false;
-            }));
+                Dispatcher.Invoke((System.Action)(() =>
+                {
+                    IsBusyPreparingDocuments = false;
+                }));
+            }
 
             return "ExportPDFDocument finished";
         }
@@ -147,17 +152,22 @@ namespace FendaNor.ViewModel
                 IsBusyPreparingDocuments = true;
             }));
 
-            await Task.Run(() =>
+            try
             {
-                // ToList copies the records when the task runs, so the export works from that copy
-                // rather than the live collection.
-                ExcelExport.GenerateExcelExport(AvailableRecordCollection.ToList());
-            }).ConfigureAwait(true);
-
-            Dispatcher.Invoke((System.Action)(() =>
+                await Task.Run(() =>
+                {
+                    // ToList copies the records when the task runs, so the export works from that copy
+                    // rather than the live collection.
+                    ExcelExport.GenerateExcelExport(AvailableRecordCollection.ToList());
+                }).ConfigureAwait(true);
+            }
+            finally
             {
-                IsBusyPreparingDocuments = false;
-            }));
+                Dispatcher.Invoke((System.Action)(() =>
+                {
+                    IsBusyPreparingDocuments = false;
+                }));
+            }
 
             return "ExportExcel finished";
         }
