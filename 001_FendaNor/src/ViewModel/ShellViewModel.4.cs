@@ -76,9 +76,14 @@ namespace FendaNor.ViewModel
                 }
 
                 Console.WriteLine(file);
-                // Without overwrite, this throws if the temp folder already holds that name, such
-                // as the same name from two import folders.
-                File.Copy(file, Path.Combine(tempLoc, Path.GetFileName(file)));
+                // A name the temp folder already holds, such as the same name from two import
+                // folders, is not copied: that file stays in its import folder, not imported here.
+                string dest = Path.Combine(tempLoc, Path.GetFileName(file));
+                if (File.Exists(dest))
+                {
+                    continue;
+                }
+                File.Copy(file, dest);
                 Thread.Sleep(100);
                 File.Delete(file);
             }
