@@ -151,7 +151,8 @@ namespace FendaNor.ViewModels
                             }
 
                             // Create the first row with Weld Unit data
-                            sheet.AddMergedRegion(CellRangeAddress.ValueOf("A2:D2"));
+                            if (excelRowIndex == 1 + extraRow)
+                                sheet.AddMergedRegion(CellRangeAddress.ValueOf("A2:D2"));
 
                             headerRow = sheet.CreateRow(0);
                             FillCellValue(CreateCellValue(workbook, 0, headerRow, cellStyleBold, cellFontBold, NPOI.SS.UserModel.CellType.String), LabelsProvider.GetLabelTranslation("LOwner", "Owner"));
