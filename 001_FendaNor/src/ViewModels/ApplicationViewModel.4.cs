@@ -348,18 +348,17 @@ namespace FendaNor.ViewModels
 
                                         var tempsFileNameOnly = Directory.GetFiles(Globals.USB_IMPORT_FOLDER)
                                                 .Select(s => { return Path.GetFileNameWithoutExtension(s); })
-                                                .Where(s => s.Contains(sourceFileNameOnly))
-                                                .OrderByDescending(s => s)
-                                                .FirstOrDefault()
-                                                .Split(new string[] { "+" }, StringSplitOptions.None);
+                                                .Where(s => s == sourceFileNameOnly || s.StartsWith(sourceFileNameOnly + "+", StringComparison.Ordinal))
+                                                .Select(s => s.Split(new string[] { "+" }, StringSplitOptions.None))
+                                                .ToArray();
                                         // N is one more than the suffix of the highest matching
                                         // library name, or 1 when there is no suffix. For example,
                                         // with "1234+2" present the new file is "1234+3.CVT".
                                         int addNumber = 1;
                                         int prevNumber = 0;
-                                        if (tempsFileNameOnly.Length >= 2)
+                                        foreach (var parts in tempsFileNameOnly)
                                         {
-                                            if (int.TryParse(tempsFileNameOnly[1], out prevNumber))
+                                            if (parts.Length >= 2 && int.TryParse(parts[1], out prevNumber) && prevNumber + 1 > addNumber)
                                                 addNumber = prevNumber + 1;
                                         }
 
