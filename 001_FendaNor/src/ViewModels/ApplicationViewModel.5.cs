@@ -149,7 +149,7 @@ namespace FendaNor.ViewModels
 
                     // ToDictionary throws if two statuses translate to the same title, so each
                     // translated status title must be unique. The keys stored here are translated
-                    // titles, and the loop below compares them with the enum descriptions.
+                    // titles, and the loop below compares them with the translated enum descriptions.
                     WeldData.DataFile.DictStatus = resultsPerError.ToDictionary(s => s.Title, s => s.Value);
 
                     var errorResults = new List<DataCategory>();
@@ -165,7 +165,7 @@ namespace FendaNor.ViewModels
                         // A key that matches no description yields the enum's default value from
                         // FirstOrDefault. Only values handled by the cases below add a category,
                         // so unmatched statuses are left out of the chart.
-                        var selectedStatus = status.Where(w => w.GetEnumDescription() == keyvalue.Key).FirstOrDefault();
+                        var selectedStatus = status.Where(w => lp.GetLabelTranslation("T" + w.GetEnumDescription(), w.GetEnumDescription()) == keyvalue.Key).FirstOrDefault();
                         switch (selectedStatus) 
                         {
                             // Each case uses the enum name to build the label key ("T" + name) and
