@@ -102,16 +102,16 @@ namespace FendaNor.ViewModels
             {
                 // The title comes from the en-GB labels in both branches. Only the address and
                 // contact lines switch to the en-AU labels.
-                g.DrawString(labelGB_EN.GetLabelTranslation("LCS14WA", "ValnoRen Weld Analyser"), new Font("Lucia Sans", 30, FontStyle.Regular), Brushes.Black, new Rectangle(0, 15, 1150, 65), Align_Centre);
+                g.DrawString(labelGB_EN.GetLabelTranslation("LCS14WA", "ValnoRen Weld Analyser"), new Font("Lucia Sans", 30, FontStyle.Regular), Brushes.Black, new Rectangle(0, 10, 1150, 65), Align_Centre);
 
 
-                g.DrawString(labelAU_EN.GetLabelTranslation("LAddress", "Unit 1/1 Sample Street, Exampletown, WA 0000, Australia"), new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(0, 70, 1150, 15), Align_Centre);
-                g.DrawString(labelAU_EN.GetLabelTranslation("LWebsite_Phone_Email", "www.weldtools.example | +61(0)0 0000 0000 | sales@weldtools.example"), new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(0, 85, 1150, 15), Align_Centre);
+                g.DrawString(labelAU_EN.GetLabelTranslation("LAddress", "Unit 1/1 Sample Street, Exampletown, WA 0000, Australia"), new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(0, 55, 1150, 15), Align_Centre);
+                g.DrawString(labelAU_EN.GetLabelTranslation("LWebsite_Phone_Email", "www.weldtools.example | +61(0)0 0000 0000 | sales@weldtools.example"), new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(0, 70, 1150, 15), Align_Centre);
             }
             else
             {
-                // In this branch the title and contact lines start 5 to 15 pixels higher than in
-                // the en-AU branch. This leaves room above the owner lines at y = 90 and y = 102.
+                // In this branch the title and contact lines use the same heights as in the en-AU
+                // branch. This leaves room above the owner lines at y = 90 and y = 102.
                 g.DrawString(labelGB_EN.GetLabelTranslation("LCS14WA", "ValnoRen Weld Analyser"), new Font("Lucia Sans", 30, FontStyle.Regular), Brushes.Black, new Rectangle(0, 10, 1150, 65), Align_Centre);
 
                 g.DrawString(labelGB_EN.GetLabelTranslation("LAddress", "1 Sample Court, Exampletown, Sampleshire, AB1 2CD, United Kingdom"), new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(0, 55, 1150, 15), Align_Centre);
@@ -264,10 +264,9 @@ namespace FendaNor.ViewModels
 
                 //draw_Supply
                 pos_col = 760;
-                // After 31 readings pos_col is 1080, so the while loop runs the foreach only once.
-                // With an empty list, pos_col grows by only 10 per pass, and the loop makes four
-                // passes that draw nothing.
-                while (pos_col < 800)
+                // After 31 readings pos_col is 1080. The foreach runs only once, and with an
+                // empty list it draws nothing.
+                if (pos_col < 800)
                 {
                     foreach (double dsval in datContent.Supply.Take(31).ToList())
                     {
@@ -281,7 +280,7 @@ namespace FendaNor.ViewModels
 
                 //draw_Volt
                 pos_col = 760;
-                while (pos_col < 800)
+                if (pos_col < 800)
                 {
                     foreach (double dsval in datContent.OutputVolt.Take(31).ToList())
                     {
@@ -291,7 +290,7 @@ namespace FendaNor.ViewModels
                 }
                 //draw_Current
                 pos_col = 760;
-                while (pos_col < 800)
+                if (pos_col < 800)
                 {
                     foreach (double dsval in datContent.OutputCurr.Take(31).ToList())
                     {
@@ -302,7 +301,7 @@ namespace FendaNor.ViewModels
 
                 //draw_Supply
                 pos_col = 760;
-                while (pos_col < 800)
+                if (pos_col < 800)
                 {
                     // The second band shows readings 32 to 62 (Skip 31, Take 31). Together the
                     // four bands hold at most 124 readings, and any later readings are not
@@ -316,7 +315,7 @@ namespace FendaNor.ViewModels
 
                 //draw_Volt
                 pos_col = 760;
-                while (pos_col < 800)
+                if (pos_col < 800)
                 {
                     foreach (double dsval in datContent.OutputVolt.Skip(31).Take(31).ToList())
                     {
@@ -326,7 +325,7 @@ namespace FendaNor.ViewModels
                 }
                 //draw_Current
                 pos_col = 760;
-                while (pos_col < 800)
+                if (pos_col < 800)
                 {
                     foreach (double dsval in datContent.OutputCurr.Skip(31).Take(31).ToList())
                     {
@@ -336,7 +335,7 @@ namespace FendaNor.ViewModels
                 }
                 //draw_Supply
                 pos_col = 760;
-                while (pos_col < 800)
+                if (pos_col < 800)
                 {
                     foreach (double dsval in datContent.Supply.Skip(62).Take(31).ToList())
                     {
@@ -347,7 +346,7 @@ namespace FendaNor.ViewModels
 
                 //draw_Volt
                 pos_col = 760;
-                while (pos_col < 800)
+                if (pos_col < 800)
                 {
                     foreach (double dsval in datContent.OutputVolt.Skip(62).Take(31).ToList())
                     {
@@ -357,7 +356,7 @@ namespace FendaNor.ViewModels
                 }
                 //draw_Current
                 pos_col = 760;
-                while (pos_col < 800)
+                if (pos_col < 800)
                 {
                     foreach (double dsval in datContent.OutputCurr.Skip(62).Take(31).ToList())
                     {
@@ -367,7 +366,7 @@ namespace FendaNor.ViewModels
                 }
                 //draw_Supply
                 pos_col = 760;
-                while (pos_col < 800)
+                if (pos_col < 800)
                 {
                     foreach (double dsval in datContent.Supply.Skip(93).Take(31).ToList())
                     {
@@ -378,7 +377,7 @@ namespace FendaNor.ViewModels
 
                 //draw_Volt
                 pos_col = 760;
-                while (pos_col < 800)
+                if (pos_col < 800)
                 {
                     foreach (double dsval in datContent.OutputVolt.Skip(93).Take(31).ToList())
                     {
@@ -388,7 +387,7 @@ namespace FendaNor.ViewModels
                 }
                 //draw_Current
                 pos_col = 760;
-                while (pos_col < 800)
+                if (pos_col < 800)
                 {
                     foreach (double dsval in datContent.OutputCurr.Skip(93).Take(31).ToList())
                     {
