@@ -315,6 +315,7 @@ namespace FendaNor.ViewModels
                 // above has already finished. It is set through the Dispatcher so the UI thread
                 // applies it.
                 Dispatcher.Invoke(() => { IsBusy = true; });
+                bool pdfSaved = false;
                 using (PdfSharpPdfDocument doc = new PdfSharpPdfDocument())
                 {
                     try
@@ -345,6 +346,7 @@ namespace FendaNor.ViewModels
                         // Save writes the whole document. Close comes after it, and the using
                         // block disposes the document even when an exception skips both.
                         doc.Save(sfd.FileName);
+                        pdfSaved = true;
                         doc.Close();
                     }
                     catch (Exception PDFerr)
@@ -386,7 +388,8 @@ namespace FendaNor.ViewModels
 
                 // The saved PDF is opened with whatever program the system associates with .pdf
                 // files.
-                Process.Start(saveLocation);
+                if (pdfSaved)
+                    Process.Start(saveLocation);
             }
             #endregion
         }
@@ -483,9 +486,13 @@ namespace FendaNor.ViewModels
             // The overlay is drawn onto the loaded image in its own pixel coordinates, before the
             // image is scaled onto the page. Text therefore keeps its place relative to the image
             // at any page size.
-            PrepareImageWithOverlay(Graphics.FromImage(img), img.Width, img.Height);
+            using (Graphics gImg = Graphics.FromImage(img))
+            {
+                PrepareImageWithOverlay(gImg, img.Width, img.Height);
+            }
 
             e.Graphics.DrawImage(img, new Rectangle(hp, vp, imgRect.Width, imgRect.Height));
+            img.Dispose();
         }
 
         //Procedure common to both expanded and not expanded windows, always from PDF port
