@@ -517,10 +517,10 @@ namespace FendaNor.ViewModels
                 // worker thread.
                 Dispatcher.Invoke(() =>
                 {
-                    Globals.MessageBox.ShowDialog(LabelsProvider.GetLabelTranslation("TText020", "The datFile already exists in the repository. Do you want to overwrite it ?"),
+                    res = (int)Globals.MessageBox.ShowDialog(LabelsProvider.GetLabelTranslation("TText020", "The datFile already exists in the repository. Do you want to overwrite it ?"),
                         LabelsProvider.GetLabelTranslation("TQuestion", "Question"), new MessageButton[] { MessageButton.Yes, MessageButton.No }, MessageBoxPageImage.Question);
                 });
-                if (res == (int)System.Windows.Forms.DialogResult.Yes)
+                if (res != (int)MessageBoxPageResult.Yes)
                 {
                     throw new System.Exception(LabelsProvider.GetLabelTranslation("TText021", "Overwriting the datFile is not allowed !"));
                 }
