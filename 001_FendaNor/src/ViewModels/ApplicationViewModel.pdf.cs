@@ -108,7 +108,8 @@ public partial class ApplicationViewModel
             double oW = rect.Width;
             double oH = rect.Height;
 
-            var img = Image.FromFile(file);
+            using (var img = Image.FromFile(file))
+            {
             double imgW = img.Width;
             double imgH = img.Height;
             double img_Ra = (double)imgW / (double)imgH;
@@ -134,6 +135,7 @@ public partial class ApplicationViewModel
             // caller's rect stays as it was.
             rect = new Rectangle(rect.X + pad_X, rect.Y + pad_Y, (int)Math.Round(finalW), (int)Math.Round(finalH));
             g.DrawImage(img, rect);
+            }
         }
     }
 
