@@ -164,9 +164,9 @@ namespace FendaNor.ViewModels
                                 rdfFile.Location.Add(file.RDFFile.Location[i]);
                                 rdfFile.Project.Add(file.RDFFile.Project[i]);
                                 rdfFile.ProjectJointNumber.Add(file.RDFFile.ProjectJointNumber[i]);
-                                // TargetVoltage is replaced as a whole, not appended. It is read
-                                // later by row index.
-                                rdfFile.TargetVoltage = file.RDFFile.TargetVoltage;
+                                // TargetVoltage is appended per record like the other lists. It is
+                                // read later by row index.
+                                rdfFile.TargetVoltage.Add(file.RDFFile.TargetVoltage[i]);
                                 rdfFile.BarcodeString.Add(file.RDFFile.BarcodeString[i]);
                                 rdfFile.TargetCoolTime.Add(file.RDFFile.TargetCoolTime[i]);
                                 rdfFile.AchievedCoolTime.Add(file.RDFFile.AchievedCoolTime[i]);
