@@ -152,6 +152,8 @@ namespace FendaNor.ViewModels
 			printbitmap.SetResolution(96, 96);
 
 			_PrintHasMorePages = true;
+			_CurrentPage = 0;
+			_CurrentPrintRec = 0;
             int i = 0;
 
 			// The layout methods clear _PrintHasMorePages on their last page. Until then, each
