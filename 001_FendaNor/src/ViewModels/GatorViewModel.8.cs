@@ -322,6 +322,7 @@ namespace FendaNor.ViewModels
             _ImageOverlayLayout(Graphics.FromImage(img), img.Width, img.Height);
 
             e.Graphics.DrawImage(img, new Rectangle(i_X, i_Y, newBounds.Width, newBounds.Height));
+            img.Dispose();
         }
 
 
