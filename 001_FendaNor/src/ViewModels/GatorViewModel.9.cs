@@ -194,9 +194,9 @@ namespace FendaNor.ViewModels {
             // Header, Footer Margins are both 22 pixels. The following widths work out to 8.5x11 (Letter) output
             if (Globals.UI_LANGUAGE == "en-AU") {
                 // are we using Australian English...use Australian Translations provided!
-                g.DrawString(provGB.GetLabelTranslation("LCS14WA", "ValnoRen Weld Analyser"), new Font("Lucia Sans", 30, FontStyle.Regular), Brushes.Black, new Rectangle(0, 15, 1150, 65), this.Align_Centre);
-                g.DrawString(provAU.GetLabelTranslation("LAddress", "1 Example Street, Sampletown, 6000, Australia"), new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(0, 70, 1150, 15), this.Align_Centre);
-                g.DrawString(provAU.GetLabelTranslation("LWebsite_Phone_Email", "www.vendor.example | +61(0)0 0000 0000 | sales@vendor.example"), new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(0, 85, 1150, 15), this.Align_Centre);
+                g.DrawString(provGB.GetLabelTranslation("LCS14WA", "ValnoRen Weld Analyser"), new Font("Lucia Sans", 30, FontStyle.Regular), Brushes.Black, new Rectangle(0, 10, 1150, 65), this.Align_Centre);
+                g.DrawString(provAU.GetLabelTranslation("LAddress", "1 Example Street, Sampletown, 6000, Australia"), new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(0, 55, 1150, 15), this.Align_Centre);
+                g.DrawString(provAU.GetLabelTranslation("LWebsite_Phone_Email", "www.vendor.example | +61(0)0 0000 0000 | sales@vendor.example"), new Font("Lucia Sans", 8, FontStyle.Regular), Brushes.Black, new Rectangle(0, 70, 1150, 15), this.Align_Centre);
             }
             else {
                 // are we using British English...use Great Britain English Translations provided!
@@ -271,6 +271,7 @@ namespace FendaNor.ViewModels {
                 rect = new Rectangle(rect.X + horizontalSpacer, rect.Y + verticalSpacer, (int)Math.Round((double)formattedWidth), (int)Math.Round((double)formattedHeight));
 
                 g.DrawImage(photo, rect);
+                photo.Dispose();
             }
         }
 
