@@ -155,12 +155,22 @@ namespace ServerInstallerCustomAction
 			// gets the extension appended, as in "Caldertech.FendaNor.bin".
 			foreach(string ext in new string[] { ".bin", ".cvt", ".czip", ".dat", ".old" })
 			{
-				Registry.ClassesRoot.DeleteSubKeyTree(ext, false);
+				DeleteAssociationIfOwned(Registry.ClassesRoot, ext, "Caldertech.FendaNor" + ext);
 				Registry.ClassesRoot.Close();
-				Registry.CurrentUser.DeleteSubKeyTree("Software\\Classes\\" + ext, false);
+				DeleteAssociationIfOwned(Registry.CurrentUser, "Software\\Classes\\" + ext, "Caldertech.FendaNor" + ext);
 				Registry.CurrentUser.DeleteSubKeyTree("Software\\Classes\\Caldertech.FendaNor" + ext, false);
 				Registry.CurrentUser.Close();
 			}
+		}
+
+		private static void DeleteAssociationIfOwned(RegistryKey root, string subKey, string progId)
+		{
+			using (RegistryKey key = root.OpenSubKey(subKey))
+			{
+				if (key == null || !String.Equals(key.GetValue(null) as string, progId, StringComparison.OrdinalIgnoreCase))
+				{ return; }
+			}
+			root.DeleteSubKeyTree(subKey, false);
 		}
 
 		#endregion
