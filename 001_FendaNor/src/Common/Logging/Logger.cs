@@ -346,14 +346,16 @@ namespace FendaNor.Common.Logging
         /// </returns>
         public List<LogEntry> SaveToFile(string toFile, int fromIndex, int length)
         {
-            // Stays null when fromIndex or length is negative.
+            // Stays null when fromIndex or length is negative, or the lock is not obtained in time.
             List<LogEntry> EntriesAppended = null;
+
+            // The buffer lock is held across the write, so entries added by Log during the
+            // save cannot shift the indexes or change the slice.
+            if (!this._lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT))
+                return null;
 
             try
             {
-                // The buffer lock is held across the write, so entries added by Log during the
-                // save cannot shift the indexes or change the slice.
-                this._lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT);
                 EntriesAppended = this.internalAppendToLogFile(toFile, fromIndex, length);
 
             }
@@ -635,10 +637,11 @@ namespace FendaNor.Common.Logging
             // than the level set in this Logger instance
             if (level >= this._LogLevel || this._LogLevel == LogLevel.UNRESTRICTED)
             {
+                if (!this._lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT))
+                    return;
+
                 try
                 {
-                    this._lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT);
-
                     // Only null is replaced by the current system user; an empty string is kept.
                     if (user == null)
                         user = Helpers.GetCurrentSystemUser();
