@@ -111,10 +111,10 @@ namespace FendaNor.Dialogs
         {
             switch (e.Key)
             {
-                case Key.O: Result = MessageBoxPageResult.OK; break;
-                case Key.C: Result = MessageBoxPageResult.Cancel; break;
-                case Key.Y: Result = MessageBoxPageResult.Yes; break;
-                case Key.N: Result = MessageBoxPageResult.No; break;
+                case Key.O: if (Buttons.Contains(MessageButton.OK)) Result = MessageBoxPageResult.OK; break;
+                case Key.C: if (Buttons.Contains(MessageButton.Cancel)) Result = MessageBoxPageResult.Cancel; break;
+                case Key.Y: if (Buttons.Contains(MessageButton.Yes)) Result = MessageBoxPageResult.Yes; break;
+                case Key.N: if (Buttons.Contains(MessageButton.No)) Result = MessageBoxPageResult.No; break;
             }
         }
 
@@ -170,9 +170,8 @@ namespace FendaNor.Dialogs
                     if (this.Dispatcher.HasShutdownStarted) break;
                     if (this.Dispatcher.HasShutdownFinished) break;
 
-                    // Keys are polled directly as well as through PreviewKeyDown. Polling only
-                    // accepts keys whose buttons are shown, while PreviewKeyDown accepts any of
-                    // the four keys.
+                    // Keys are polled directly as well as through PreviewKeyDown. Both only
+                    // accept keys whose buttons are shown.
                     if (Keyboard.IsKeyDown(Key.Y))
                     {
                         if (this.Buttons.Any(a => a == MessageButton.Yes))
