@@ -69,22 +69,19 @@ public static class XMLHelpers
     
     if (dao != null)
     {
-      byte[] buffer = new byte[bufferSize];
       try
       {
         XmlSerializer ser = new XmlSerializer(dao.GetType());
 
-        // The stream wraps the fixed 2048-byte array and cannot grow, so serialized output longer
-        // than that makes Serialize throw, and the catch below rethrows in both branches.
-        using (MemoryStream ms = new MemoryStream(buffer))
+        // The stream starts with a 2048-byte capacity and grows as the output needs.
+        using (MemoryStream ms = new MemoryStream(bufferSize))
         {
           using (XmlWriter writer = XmlWriter.Create(ms, settings))
           {
             ser.Serialize(writer, dao);
           }
-          // GetString decodes the whole array, including the unused zero bytes after the XML,
-          // which the trimming below removes.
-          xmlString = encoding.GetString(buffer);
+          // Only the bytes written to the stream are decoded.
+          xmlString = encoding.GetString(ms.ToArray());
         }
       }
       catch (InvalidOperationException ex)
@@ -100,8 +97,7 @@ public static class XMLHelpers
         }
       }
     }
-    // Strips whitespace and the trailing '\0' characters left from the unused buffer; a null dao
-    // gives a null result, which passes through unchanged.
+    // Strips surrounding whitespace; a null dao gives a null result, which passes through unchanged.
     xmlString = !string.IsNullOrEmpty(xmlString) ? xmlString.Trim().TrimEnd('\0').Trim() : xmlString;
     return xmlString;
   }
