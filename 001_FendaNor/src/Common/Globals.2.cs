@@ -143,7 +143,7 @@ namespace FendaNor.Common
       finally
       {
         // Rotation and purging run in finally, so they happen even when the write failed.
-        string tmpLogDir = Path.GetDirectoryName(logFile);
+        string tmpLogDir = Path.GetDirectoryName(Path.GetFullPath(logFile));
         string tmpLogExt = Path.GetExtension(logFile);
 
         try
