@@ -77,9 +77,9 @@ namespace FendaNor.Common.Logging
 
         /// <summary>
         /// Used as a lock. It starts signalled, so the first WaitOne passes at once. WaitOne gives
-        /// up after LOCK_WAIT_TIMOUT ms and its result is not checked, so the caller goes on either
-        /// way. Set in each finally re-signals it. It is not reentrant, so code that already holds
-        /// it must not wait on it again.
+        /// up after LOCK_WAIT_TIMOUT ms, and the caller then does nothing. Set in each finally
+        /// re-signals it. It is not reentrant, so code that already holds it must not wait on it
+        /// again.
         /// </summary>
         private System.Threading.AutoResetEvent _lockBufferAppend = new System.Threading.AutoResetEvent(true);
 
@@ -292,11 +292,14 @@ namespace FendaNor.Common.Logging
         public List<LogEntry> SaveToFile(string toFile, int fromIndex, int length)
         {
             List<LogEntry> _currentLine = null;
+            // internalAppendToLogFile does not take this event itself and relies on the caller
+            // holding it.
+            if (!_lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT))
+            {
+                return null;
+            }
             try
             {
-                // internalAppendToLogFile does not take this event itself and relies on the caller
-                // holding it.
-                _lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT);
                 _currentLine = internalAppendToLogFile(toFile, fromIndex, length);
             }
             finally
@@ -392,9 +395,12 @@ namespace FendaNor.Common.Logging
         /// <param name="length">The length.</param>
         public void Flush(string toFile, int fromIndex, int length)
         {
+            if (!_lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT))
+            {
+                return;
+            }
             try
             {
-                _lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT);
                 // length is replaced by the number of entries actually written, so RemoveRange
                 // never reaches past the end of the buffer. In the example above, 2 entries are
                 // removed, not 10. A null result makes Count() throw, the catch below absorbs it,
@@ -472,10 +478,12 @@ namespace FendaNor.Common.Logging
             // threshold of UNRESTRICTED lets through only entries of that level.
             if ((level >= _LogLevel) || (_LogLevel == LogLevel.NONE))
             {
+                if (!_lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT))
+                {
+                    return;
+                }
                 try
                 {
-                    _lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT);
-
                     if (user == null)
                     {
                         // Only null is replaced. An empty user string is kept as given.
