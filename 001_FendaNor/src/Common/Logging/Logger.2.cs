@@ -444,8 +444,19 @@ namespace FendaNor.Common.Logging
         public void Log(string format, params object[] messageParts)
         {
             // The text is formatted here, once. UseFormat false makes ToString return it
-            // unchanged. This overload neither checks LogLevel nor waits on the buffer event.
-            this._buffer.Add(new LogEntry { Level = LogLevel.NONE, UseFormat = false, Message = string.Format(format, messageParts) });
+            // unchanged. This overload does not check LogLevel.
+            if (!_lockBufferAppend.WaitOne(LOCK_WAIT_TIMOUT))
+            {
+                return;
+            }
+            try
+            {
+                this._buffer.Add(new LogEntry { Level = LogLevel.NONE, UseFormat = false, Message = string.Format(format, messageParts) });
+            }
+            finally
+            {
+                _lockBufferAppend.Set();
+            }
         }
 
         /// <summary>
