@@ -637,10 +637,9 @@ namespace FendaNor.Common.Logging
                 }
                 catch (System.IO.IOException)
                 {
-                    // An IOException while appending ends the call without rethrowing, and the
-                    // caller gets no sign of it. Other exceptions propagate after finally
-                    // re-signals the event.
-                    return;
+                    // An IOException while appending goes to the caller, like other exceptions,
+                    // after finally re-signals the event.
+                    throw;
                 }
             }
             finally
