@@ -587,8 +587,7 @@ namespace FendaNor.Model
                 {
                     int iOpsIndex = StagedFilters.IndexOf(StagedFilters.Where(f => f.Name == "Operator").FirstOrDefault());
                     // An empty operator keeps its empty value for matching but gets a placeholder
-                    // label. An empty label would also match the end-date entry when
-                    // ClearOneFilter searches by display value.
+                    // label.
                     if (StagedFilters[iOpsIndex].Value == "") 
                     { tempColl.Add(new FilterContainer(StagedFilters[iOpsIndex].Name, StagedFilters[iOpsIndex].Type, StagedFilters[iOpsIndex].Value, ("[Blank Operator]"))); }
                     else
@@ -667,8 +666,8 @@ namespace FendaNor.Model
 
         /// <summary>
         /// Removing from ActiveFilters in place bypasses its setter, so the value lists are
-        /// refreshed explicitly below. Filters other than the start date are found by DisplayValue,
-        /// and SingleOrDefault throws if two active filters share one.
+        /// refreshed explicitly below. Filters other than the start date are found by Name and
+        /// DisplayValue.
         /// </summary>
         public void ClearOneFilter(FilterContainer filter)
         {
@@ -677,7 +676,7 @@ namespace FendaNor.Model
             { ActiveFilters.Remove(ActiveFilters.Where(sd => sd.Name == "StartDate").SingleOrDefault());
                 if (ActiveFilters.Contains(ActiveFilters.Where(ed => ed.Name == "EndDate").SingleOrDefault())) 
                 { ActiveFilters.Remove(ActiveFilters.Where(ed => ed.Name == "EndDate").SingleOrDefault()); }
-            } else { ActiveFilters.Remove(ActiveFilters.Where(f => f.DisplayValue == filter.DisplayValue).SingleOrDefault());  }
+            } else { ActiveFilters.Remove(ActiveFilters.Where(f => f.Name == filter.Name && f.DisplayValue == filter.DisplayValue).FirstOrDefault());  }
 
             if (FendaNor.Common.Helpers.IsWeldRecordsDBValid()) { _PopulateCollections(); }
         }
