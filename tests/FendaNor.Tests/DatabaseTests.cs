@@ -271,6 +271,22 @@ namespace FendaNor.Tests
                     while (rdr.Read()) joints.Add(rdr["SerialNumber"] + "/" + rdr["WeldNumber"]);
             }
             Assert.Equal(new[] { "GT000124/8" }, joints);
+
+            // a one-day range (start = end) selects that day's joints only
+            AddRow("GatorWeld", DataSpecifications.DBColumns_GatorWeld, new Dictionary<string, object> { { "SerialNumber", "GT000125" }, { "WeldNumber", 9 }, { "WeldDate", "24-03-16" } });
+            gf.ClearFilters();
+            gf.StartDate = gf.EndDate = new DateTime(2024, 3, 16);
+            gf.AddStagedToActiveFilters(out errors);
+            Assert.Empty(errors);
+            joints.Clear();
+            using (var con = new SQLiteConnection(Globals.SQL_CONNECTION_STRING).OpenAndReturn())
+            using (var cmd = new SQLiteCommand(gf.FilterParameterization(SelectType.JointInfo, false), con))
+            {
+                cmd.Parameters.AddRange(gf.ParameterizedValues);
+                using (var rdr = cmd.ExecuteReader())
+                    while (rdr.Read()) joints.Add(rdr["SerialNumber"] + "/" + rdr["WeldNumber"]);
+            }
+            Assert.Equal(new[] { "GT000125/9" }, joints);
         }
 
         [Fact]
