@@ -250,6 +250,10 @@ namespace FendaNor.Tests
             Assert.Equal((true, "AB", "Pipe, straight", "110mm", "654321", "11", "1003", "Virgin material", "PE 100", "5 < MFR ≤ 7"),
                 (p.ISOIsPipe, p.ISOManufacturer, p.ISOComponent, p.ISODiameter1, p.ISOProdBatch, p.ISOSDRValue, p.ISOPECompound,
                  p.ISOMaterialType, p.ISOPEDesignation, p.ISOMFR));
+
+            // letter keys 17 and 18 in the manufacturer (1718 with the checksum flag) and the compound (1812)
+            var q = ISOTraceDecoder.ISODecode("17480310212345607718120313");
+            Assert.Equal(("QR", "R12"), (q.ISOManufacturer, q.ISOPECompound));
         }
 
         [Fact]
