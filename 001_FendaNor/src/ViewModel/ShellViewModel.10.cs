@@ -126,15 +126,20 @@ namespace FendaNor.ViewModel
                 IsBusyPreparingDocuments = true;
             }));
 
-            await Task.Run(() =>
+            try
             {
-                Printing.ExportPDFDocument(pdfType, calibrationData);
-            }).ConfigureAwait(true);
-
-            Dispatcher.Invoke((System.Action)(() =>
+                await Task.Run(() =>
+                {
+                    Printing.ExportPDFDocument(pdfType, calibrationData);
+                }).ConfigureAwait(true);
+            }
+            finally
             {
-                IsBusyPreparingDocuments = false;
-            }));
+                Dispatcher.Invoke((System.Action)(() =>
+                {
+                    IsBusyPreparingDocuments = false;
+                }));
+            }
 
             return "ExportPDFDocument finished";
         }
