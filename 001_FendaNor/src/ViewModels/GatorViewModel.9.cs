@@ -40,7 +40,6 @@ namespace FendaNor.ViewModels {
             LabelsProvider provAU = new LabelsProvider("en-AU");  // Force Company Name/Address to English (Australia)
             LabelsProvider provGB = new LabelsProvider("en-GB");  // Force Company Name/Address to English (UK)
             // Insert the application logo into the PDF pages
-            photo = Image.FromFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ModernDalrarixGroupLogoSquare300DPI.png"));
             int formattedWidth = 0;
             int formattedHeight = 0;
             const int maxContainerWidth = 145; // mm
