@@ -35,6 +35,7 @@ namespace FendaNor.Common
             int yOffset = (int)Math.Round((rectH - heightScaled) / 2);
             rect = new Rectangle(rect.X + xOffset, rect.Y + yOffset, (int)Math.Round(widthScaled), (int)Math.Round(heightScaled));
             g.DrawImage(image, rect);
+            image.Dispose();
         }
 
         private void DrawLogo(Graphics g, Bitmap image, double maxWidth, double maxHeight, int marginX, int marginY)
