@@ -176,6 +176,7 @@ namespace FendaNor.Common
             int top = (int)Math.Round((maxImageSize.Height - imageSize.Height) / 2.0) + 137; // center it vertically, the + 137 is to take into account the header
 
             g.DrawImage(theImage, new Rectangle(left, top, imageSize.Width, imageSize.Height));
+            theImage.Dispose();
         }
 
         /// <summary>
