@@ -300,9 +300,9 @@ namespace FendaNor.Common
 
             if (Globals.UI_LANGUAGE == "en-AU")
             {
-                g.DrawString(lblEN_GB.GetLabelTranslation("LCS14WA", "ValnoRen Weld Analyser"), new Font("Lucia Sans", 30f, FontStyle.Regular), Brushes.Black, new Rectangle(0, _SingleLineInfoHeight, 1150, 65), Align_Centre);
-                g.DrawString(lblEN_AU.GetLabelTranslation("LAddress", "Unit 1/10 Sample Road, Exampleton, WA 6000, Australia"), new Font("Lucia Sans", 8f, FontStyle.Regular), Brushes.Black, new Rectangle(0, 70, 1150, _SingleLineInfoHeight), Align_Centre);
-                g.DrawString(lblEN_AU.GetLabelTranslation("LWebsite_Phone_Email", "www.weldtools.example | +61(0)8 5550 0100 | sales@weldtools.example"), new Font("Lucia Sans", 8f, FontStyle.Regular), Brushes.Black, new Rectangle(0, 85, 1150, _SingleLineInfoHeight), Align_Centre);
+                g.DrawString(lblEN_GB.GetLabelTranslation("LCS14WA", "ValnoRen Weld Analyser"), new Font("Lucia Sans", 30f, FontStyle.Regular), Brushes.Black, new Rectangle(0, 10, 1150, 65), Align_Centre);
+                g.DrawString(lblEN_AU.GetLabelTranslation("LAddress", "Unit 1/10 Sample Road, Exampleton, WA 6000, Australia"), new Font("Lucia Sans", 8f, FontStyle.Regular), Brushes.Black, new Rectangle(0, 55, 1150, _SingleLineInfoHeight), Align_Centre);
+                g.DrawString(lblEN_AU.GetLabelTranslation("LWebsite_Phone_Email", "www.weldtools.example | +61(0)8 5550 0100 | sales@weldtools.example"), new Font("Lucia Sans", 8f, FontStyle.Regular), Brushes.Black, new Rectangle(0, 70, 1150, _SingleLineInfoHeight), Align_Centre);
             }
             else
             {
