@@ -18,8 +18,8 @@ log=$HOME/.config/SolnorixTech/Logs/Installer.log
 lnk="$HOME/Desktop/ValnoRen Weld Analyser.lnk"
 passed=0 failed=0
 check() { if eval "$2"; then passed=$((passed+1)); else failed=$((failed+1)); echo "FAIL: $1"; fi; }
-# keys: make the association keys (arg make) or count those left
-keys() { KEYS=$1 csharp -e 'var cr = Microsoft.Win32.Registry.ClassesRoot; var cu = Microsoft.Win32.Registry.CurrentUser; int left = 0; foreach (var e in new[]{".bin",".cvt",".czip",".dat",".old"}) { foreach (var k in new[]{ cr.OpenSubKey(e), cu.OpenSubKey("Software\\Classes\\" + e), cu.OpenSubKey("Software\\Classes\\Caldertech.FendaNor" + e) }) { if (k != null) left++; } if (Environment.GetEnvironmentVariable("KEYS") == "make") { cr.CreateSubKey(e).SetValue("", "Caldertech.FendaNor" + e); cu.CreateSubKey("Software\\Classes\\" + e).SetValue("", "Caldertech.FendaNor" + e); cu.CreateSubKey("Software\\Classes\\Caldertech.FendaNor" + e + "\\Shell\\Open\\Command").SetValue("", "FendaNor.exe \"%1\""); } } print(left);'; }
+# keys: make the association keys (arg make, or other for extensions owned by another program) or count those left
+keys() { KEYS=$1 csharp -e 'var cr = Microsoft.Win32.Registry.ClassesRoot; var cu = Microsoft.Win32.Registry.CurrentUser; var id = Environment.GetEnvironmentVariable("KEYS") == "other" ? "Other" : "Caldertech.FendaNor"; int left = 0; foreach (var e in new[]{".bin",".cvt",".czip",".dat",".old"}) { foreach (var k in new[]{ cr.OpenSubKey(e), cu.OpenSubKey("Software\\Classes\\" + e), cu.OpenSubKey("Software\\Classes\\Caldertech.FendaNor" + e) }) { if (k != null) left++; } if (Environment.GetEnvironmentVariable("KEYS") != "count") { cr.CreateSubKey(e).SetValue("", id + e); cu.CreateSubKey("Software\\Classes\\" + e).SetValue("", id + e); cu.CreateSubKey("Software\\Classes\\Caldertech.FendaNor" + e + "\\Shell\\Open\\Command").SetValue("", "FendaNor.exe \"%1\""); } } print(left);'; }
 has_utf16() { python3 -c 'import sys; sys.exit(sys.argv[2].encode("utf-16-le") not in open(sys.argv[1], "rb").read())' "$1" "$2"; }
 
 keys make >/dev/null
@@ -35,9 +35,11 @@ check "uninstall log lines" 'grep -q "Uninstall Started." "$log" && grep -q "Rem
 check "shortcut removed" '[ ! -e "$lnk" ]'
 check "association keys removed by Uninstall" '[ "$(keys count)" = 0 ]'
 
+keys other >/dev/null
 : > "$log"
 run
 check "install without TargetDir logged and survived" 'grep -q "\[ERROR  \] Put shortcut on desktop failed." "$log" && grep -q "\[INSTALL\] Install Finished." "$log" && [ ! -e "$lnk" ]'
+check "another program's extension keys kept by Install" '[ "$(keys count)" = 10 ]'
 
 # Mono's own installutil loads the class too, but gives it no Context: the code logs that and survives.
 : > "$log"
