@@ -140,24 +140,27 @@ namespace FendaNor.Dialogs
         }
 
         /// <summary>
-        /// Sets Result for Y, N, O or C without checking Buttons, so a shortcut here is accepted
-        /// even when its button is collapsed.
+        /// Sets Result for Y, N, O or C only when the dialog offers that button.
         /// </summary>
         public void ProcessKeyEvent(KeyEventArgs e)
         {
             switch (e.Key)
             {
                 case Key.Y:
-                    Result = Common.MessageBoxCommon.MessageBoxPageResult.Yes;
+                    if (_Buttons.Contains(Common.MessageBoxCommon.MessageButton.Yes))
+                        Result = Common.MessageBoxCommon.MessageBoxPageResult.Yes;
                     break;
                 case Key.N:
-                    Result = Common.MessageBoxCommon.MessageBoxPageResult.No;
+                    if (_Buttons.Contains(Common.MessageBoxCommon.MessageButton.No))
+                        Result = Common.MessageBoxCommon.MessageBoxPageResult.No;
                     break;
                 case Key.O:
-                    Result = Common.MessageBoxCommon.MessageBoxPageResult.OK;
+                    if (_Buttons.Contains(Common.MessageBoxCommon.MessageButton.OK))
+                        Result = Common.MessageBoxCommon.MessageBoxPageResult.OK;
                     break;
                 case Key.C:
-                    Result = Common.MessageBoxCommon.MessageBoxPageResult.Cancel;
+                    if (_Buttons.Contains(Common.MessageBoxCommon.MessageButton.Cancel))
+                        Result = Common.MessageBoxCommon.MessageBoxPageResult.Cancel;
                     break;
                 default:
                     break;
