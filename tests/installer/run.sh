@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Issue 11: the setup custom action run in an installer host under Mono, on a HOME made for the run
+# The setup custom action run in an installer host under Mono, on a HOME made for the run
 # (Mono keeps its registry there and under MONO_REGISTRY_PATH). Checks Install, Uninstall, and an
 # Install without TargetDir. Needs mono-devel and mono-csharp-shell (.ci/run installs them).
 set -euo pipefail
