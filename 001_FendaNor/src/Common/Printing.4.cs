@@ -15,9 +15,8 @@ namespace FendaNor.Common
         /// </summary>
         private void TableLayout_Summary_Sbox(Graphics g)
         {
-            // Despite its name this holds the Y coordinate of the table's top edge. It is kept so
-            // the borders can be placed after _SummaryCurrentY moves.
-            int _CurrentX = _SummaryCurrentY;
+            // Kept so the borders can be placed after _SummaryCurrentY moves.
+            int _TableTopY = _SummaryCurrentY;
 
             int _RectHeight = _HeaderHeight;
             int _RectWidth = 400;
@@ -74,54 +73,54 @@ namespace FendaNor.Common
             int status_X = 935;
             int status_RectWidth = 160;
 
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LWeld", "Weld"), _Sum_Font_Bold, Brushes.Black, new Rectangle(weldNo_X, _CurrentX, weldNo_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LDateTime", "Date/Time"), _Sum_Font_Bold, Brushes.Black, new Rectangle(datetime_X, _CurrentX, datetime_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LOperator", "Operator"), _Sum_Font_Bold, Brushes.Black, new Rectangle(operator_X, _CurrentX, operator_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LJobReference", "Job Reference"), _Sum_Font_Bold, Brushes.Black, new Rectangle(jobRef_X, _CurrentX, jobRef_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LVoltage", "Voltage"), _Sum_Font_Bold, Brushes.Black, new Rectangle(volt_X, _CurrentX, volt_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LFitting", "Fitting"), _Sum_Font_Bold, Brushes.Black, new Rectangle(fit_X, _CurrentX, fit_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LManufacturer", "Manufacturer"), _Sum_Font_Bold, Brushes.Black, new Rectangle(mfg_X, _CurrentX, mfg_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LCoolingTime", "Cooling Time"), _Sum_Font_Bold, Brushes.Black, new Rectangle(coolingTime_X, _CurrentX, coolingTime_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LActualCoolingTime", "Actual Cooling Time"), _Sum_Font_Bold, Brushes.Black, new Rectangle(achievedCooling_X, _CurrentX, achievedCooling_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LWeldingTime", "Welding Time"), _Sum_Font_Bold, Brushes.Black, new Rectangle(weldTime_X, _CurrentX, weldTime_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LActualWeldingTime", "Actual Welding Time"), _Sum_Font_Bold, Brushes.Black, new Rectangle(achievedTime_X, _CurrentX, achievedTime_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LClamped", "Clamped") + "/" + LanguagesManager.LabelsProvider.GetLabelTranslation("LScraped", "Scraped"), _Sum_Font_Bold, Brushes.Black, new Rectangle(clamped_X, _CurrentX, clamped_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LStatus", "Status"), _Sum_Font_Bold, Brushes.Black, new Rectangle(status_X, _CurrentX, status_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LWeld", "Weld"), _Sum_Font_Bold, Brushes.Black, new Rectangle(weldNo_X, _TableTopY, weldNo_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LDateTime", "Date/Time"), _Sum_Font_Bold, Brushes.Black, new Rectangle(datetime_X, _TableTopY, datetime_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LOperator", "Operator"), _Sum_Font_Bold, Brushes.Black, new Rectangle(operator_X, _TableTopY, operator_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LJobReference", "Job Reference"), _Sum_Font_Bold, Brushes.Black, new Rectangle(jobRef_X, _TableTopY, jobRef_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LVoltage", "Voltage"), _Sum_Font_Bold, Brushes.Black, new Rectangle(volt_X, _TableTopY, volt_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LFitting", "Fitting"), _Sum_Font_Bold, Brushes.Black, new Rectangle(fit_X, _TableTopY, fit_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LManufacturer", "Manufacturer"), _Sum_Font_Bold, Brushes.Black, new Rectangle(mfg_X, _TableTopY, mfg_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LCoolingTime", "Cooling Time"), _Sum_Font_Bold, Brushes.Black, new Rectangle(coolingTime_X, _TableTopY, coolingTime_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LActualCoolingTime", "Actual Cooling Time"), _Sum_Font_Bold, Brushes.Black, new Rectangle(achievedCooling_X, _TableTopY, achievedCooling_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LWeldingTime", "Welding Time"), _Sum_Font_Bold, Brushes.Black, new Rectangle(weldTime_X, _TableTopY, weldTime_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LActualWeldingTime", "Actual Welding Time"), _Sum_Font_Bold, Brushes.Black, new Rectangle(achievedTime_X, _TableTopY, achievedTime_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LClamped", "Clamped") + "/" + LanguagesManager.LabelsProvider.GetLabelTranslation("LScraped", "Scraped"), _Sum_Font_Bold, Brushes.Black, new Rectangle(clamped_X, _TableTopY, clamped_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LStatus", "Status"), _Sum_Font_Bold, Brushes.Black, new Rectangle(status_X, _TableTopY, status_RectWidth, _RectHeight));
 
             /* Print regular borders around header text */
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldNo_X, _CurrentX, weldNo_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(datetime_X, _CurrentX, datetime_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(operator_X, _CurrentX, operator_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(jobRef_X, _CurrentX, jobRef_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(volt_X, _CurrentX, volt_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(fit_X, _CurrentX, fit_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(mfg_X, _CurrentX, mfg_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(coolingTime_X, _CurrentX, coolingTime_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(achievedCooling_X, _CurrentX, achievedCooling_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldTime_X, _CurrentX, weldTime_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(achievedTime_X, _CurrentX, achievedTime_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(clamped_X, _CurrentX, clamped_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(status_X, _CurrentX, status_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldNo_X, _TableTopY, weldNo_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(datetime_X, _TableTopY, datetime_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(operator_X, _TableTopY, operator_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(jobRef_X, _TableTopY, jobRef_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(volt_X, _TableTopY, volt_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(fit_X, _TableTopY, fit_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(mfg_X, _TableTopY, mfg_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(coolingTime_X, _TableTopY, coolingTime_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(achievedCooling_X, _TableTopY, achievedCooling_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldTime_X, _TableTopY, weldTime_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(achievedTime_X, _TableTopY, achievedTime_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(clamped_X, _TableTopY, clamped_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(status_X, _TableTopY, status_RectWidth, _RectHeight));
 
             /* Print all rows of data */
 
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldNo_X, _CurrentX + _RectHeight, weldNo_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(datetime_X, _CurrentX + _RectHeight, datetime_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(operator_X, _CurrentX + _RectHeight, operator_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(jobRef_X, _CurrentX + _RectHeight, jobRef_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(volt_X, _CurrentX + _RectHeight, volt_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(fit_X, _CurrentX + _RectHeight, fit_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(mfg_X, _CurrentX + _RectHeight, mfg_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(coolingTime_X, _CurrentX + _RectHeight, coolingTime_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(achievedCooling_X, _CurrentX + _RectHeight, achievedCooling_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldTime_X, _CurrentX + _RectHeight, weldTime_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(achievedTime_X, _CurrentX + _RectHeight, achievedTime_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(clamped_X, _CurrentX + _RectHeight, clamped_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(status_X, _CurrentX + _RectHeight, status_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldNo_X, _TableTopY + _RectHeight, weldNo_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(datetime_X, _TableTopY + _RectHeight, datetime_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(operator_X, _TableTopY + _RectHeight, operator_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(jobRef_X, _TableTopY + _RectHeight, jobRef_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(volt_X, _TableTopY + _RectHeight, volt_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(fit_X, _TableTopY + _RectHeight, fit_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(mfg_X, _TableTopY + _RectHeight, mfg_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(coolingTime_X, _TableTopY + _RectHeight, coolingTime_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(achievedCooling_X, _TableTopY + _RectHeight, achievedCooling_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldTime_X, _TableTopY + _RectHeight, weldTime_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(achievedTime_X, _TableTopY + _RectHeight, achievedTime_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(clamped_X, _TableTopY + _RectHeight, clamped_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(status_X, _TableTopY + _RectHeight, status_RectWidth, _RectWidth));
 
             // Rows start directly under the header. The body borders above were already drawn at
             // the full computed height before any row was placed.
-            _SummaryCurrentY = _CurrentX + _RectHeight;
+            _SummaryCurrentY = _TableTopY + _RectHeight;
             int i = 0;
             foreach (WeldRecord wr in _SummaryCurrentSerialRecords)
             {
@@ -196,7 +195,7 @@ namespace FendaNor.Common
         /// </summary>
         private void TableLayout_Summary_Gator(Graphics g)
         {
-            int _CurrentX = _SummaryCurrentY;
+            int _TableTopY = _SummaryCurrentY;
 
             int _RectHeight = _HeaderHeight;
             int _ColumnHeight = 0;
@@ -239,38 +238,38 @@ namespace FendaNor.Common
             int status_X = 975;
             int status_RectWidth = 120;
 
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LJointNumber", "Joint"), _Sum_Font_Bold, Brushes.Black, new Rectangle(weldNo_X, _CurrentX, weldNo_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LJointDate", "Joint Date/Time"), _Sum_Font_Bold, Brushes.Black, new Rectangle(jointDate_X, _CurrentX, jointDate_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LOperator", "Operator"), _Sum_Font_Bold, Brushes.Black, new Rectangle(operator_X, _CurrentX, operator_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LLocation", "Location"), _Sum_Font_Bold, Brushes.Black, new Rectangle(location_X, _CurrentX, location_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LProject", "Project") + " - " + LanguagesManager.LabelsProvider.GetLabelTranslation("LProjectWeldNo", "Project Joint Number"), _Sum_Font_Bold, Brushes.Black, new Rectangle(project_X, _CurrentX, project_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LCompMaterial", "Pipe Material"), _Sum_Font_Bold, Brushes.Black, new Rectangle(material_X, _CurrentX, material_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LDiameter", "Pipe Diameter"), _Sum_Font_Bold, Brushes.Black, new Rectangle(diameter_X, _CurrentX, diameter_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LSDR", "SDR"), _Sum_Font_Bold, Brushes.Black, new Rectangle(sdr_X, _CurrentX, sdr_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LColour", "Pipe Colour"), _Sum_Font_Bold, Brushes.Black, new Rectangle(colour_X, _CurrentX, colour_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LWeldStandard", "Welding Standard"), _Sum_Font_Bold, Brushes.Black, new Rectangle(standard_X, _CurrentX, standard_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LDummyJoint", "Dummy Joint"), _Sum_Font_Bold, Brushes.Black, new Rectangle(dummy_X, _CurrentX, dummy_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LFinalBeadOK", "Final Bead OK"), _Sum_Font_Bold, Brushes.Black, new Rectangle(beadOk_X, _CurrentX, beadOk_RectWidth, _RectHeight));
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LJointStatus", "Joint Status"), _Sum_Font_Bold, Brushes.Black, new Rectangle(status_X, _CurrentX, status_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LJointNumber", "Joint"), _Sum_Font_Bold, Brushes.Black, new Rectangle(weldNo_X, _TableTopY, weldNo_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LJointDate", "Joint Date/Time"), _Sum_Font_Bold, Brushes.Black, new Rectangle(jointDate_X, _TableTopY, jointDate_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LOperator", "Operator"), _Sum_Font_Bold, Brushes.Black, new Rectangle(operator_X, _TableTopY, operator_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LLocation", "Location"), _Sum_Font_Bold, Brushes.Black, new Rectangle(location_X, _TableTopY, location_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LProject", "Project") + " - " + LanguagesManager.LabelsProvider.GetLabelTranslation("LProjectWeldNo", "Project Joint Number"), _Sum_Font_Bold, Brushes.Black, new Rectangle(project_X, _TableTopY, project_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LCompMaterial", "Pipe Material"), _Sum_Font_Bold, Brushes.Black, new Rectangle(material_X, _TableTopY, material_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LDiameter", "Pipe Diameter"), _Sum_Font_Bold, Brushes.Black, new Rectangle(diameter_X, _TableTopY, diameter_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LSDR", "SDR"), _Sum_Font_Bold, Brushes.Black, new Rectangle(sdr_X, _TableTopY, sdr_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LColour", "Pipe Colour"), _Sum_Font_Bold, Brushes.Black, new Rectangle(colour_X, _TableTopY, colour_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LWeldStandard", "Welding Standard"), _Sum_Font_Bold, Brushes.Black, new Rectangle(standard_X, _TableTopY, standard_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LDummyJoint", "Dummy Joint"), _Sum_Font_Bold, Brushes.Black, new Rectangle(dummy_X, _TableTopY, dummy_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LFinalBeadOK", "Final Bead OK"), _Sum_Font_Bold, Brushes.Black, new Rectangle(beadOk_X, _TableTopY, beadOk_RectWidth, _RectHeight));
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LJointStatus", "Joint Status"), _Sum_Font_Bold, Brushes.Black, new Rectangle(status_X, _TableTopY, status_RectWidth, _RectHeight));
 
             /* Print regular borders around header text */
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldNo_X, _CurrentX, weldNo_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(jointDate_X, _CurrentX, jointDate_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(operator_X, _CurrentX, operator_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(location_X, _CurrentX, location_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(project_X, _CurrentX, project_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(material_X, _CurrentX, material_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(diameter_X, _CurrentX, diameter_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(sdr_X, _CurrentX, sdr_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(colour_X, _CurrentX, colour_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(standard_X, _CurrentX, standard_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(dummy_X, _CurrentX, dummy_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(beadOk_X, _CurrentX, beadOk_RectWidth, _RectHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(status_X, _CurrentX, status_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldNo_X, _TableTopY, weldNo_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(jointDate_X, _TableTopY, jointDate_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(operator_X, _TableTopY, operator_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(location_X, _TableTopY, location_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(project_X, _TableTopY, project_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(material_X, _TableTopY, material_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(diameter_X, _TableTopY, diameter_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(sdr_X, _TableTopY, sdr_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(colour_X, _TableTopY, colour_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(standard_X, _TableTopY, standard_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(dummy_X, _TableTopY, dummy_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(beadOk_X, _TableTopY, beadOk_RectWidth, _RectHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(status_X, _TableTopY, status_RectWidth, _RectHeight));
 
-            // Rows start directly under the header; _CurrentX keeps the top for the borders drawn
+            // Rows start directly under the header; _TableTopY keeps the top for the borders drawn
             // after the loop.
-            _SummaryCurrentY = _CurrentX + _RectHeight;
+            _SummaryCurrentY = _TableTopY + _RectHeight;
             foreach (WeldRecord wr in _SummaryCurrentSerialRecords)
             {
                 /* Always allow at least three lines per record as we can't break this down across pages 
@@ -358,19 +357,19 @@ namespace FendaNor.Common
             }
 
             /* For gator, print regular borders around column values */
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldNo_X, _CurrentX + _HeaderHeight, weldNo_RectWidth, _ColumnHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(jointDate_X, _CurrentX + _HeaderHeight, jointDate_RectWidth, _ColumnHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(operator_X, _CurrentX + _HeaderHeight, operator_RectWidth, _ColumnHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(location_X, _CurrentX + _HeaderHeight, location_RectWidth, _ColumnHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(project_X, _CurrentX + _HeaderHeight, project_RectWidth, _ColumnHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(material_X, _CurrentX + _HeaderHeight, material_RectWidth, _ColumnHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(diameter_X, _CurrentX + _HeaderHeight, diameter_RectWidth, _ColumnHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(sdr_X, _CurrentX + _HeaderHeight, sdr_RectWidth, _ColumnHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(colour_X, _CurrentX + _HeaderHeight, colour_RectWidth, _ColumnHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(standard_X, _CurrentX + _HeaderHeight, standard_RectWidth, _ColumnHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(dummy_X, _CurrentX + _HeaderHeight, dummy_RectWidth, _ColumnHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(beadOk_X, _CurrentX + _HeaderHeight, beadOk_RectWidth, _ColumnHeight));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(status_X, _CurrentX + _HeaderHeight, status_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldNo_X, _TableTopY + _HeaderHeight, weldNo_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(jointDate_X, _TableTopY + _HeaderHeight, jointDate_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(operator_X, _TableTopY + _HeaderHeight, operator_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(location_X, _TableTopY + _HeaderHeight, location_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(project_X, _TableTopY + _HeaderHeight, project_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(material_X, _TableTopY + _HeaderHeight, material_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(diameter_X, _TableTopY + _HeaderHeight, diameter_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(sdr_X, _TableTopY + _HeaderHeight, sdr_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(colour_X, _TableTopY + _HeaderHeight, colour_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(standard_X, _TableTopY + _HeaderHeight, standard_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(dummy_X, _TableTopY + _HeaderHeight, dummy_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(beadOk_X, _TableTopY + _HeaderHeight, beadOk_RectWidth, _ColumnHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(status_X, _TableTopY + _HeaderHeight, status_RectWidth, _ColumnHeight));
 
 
             /* Remove printed ones from the list */
