@@ -19,26 +19,25 @@ namespace FendaNor.Common
             int _TableTopY = _SummaryCurrentY;
 
             int _RectHeight = _HeaderHeight;
-            int _RectWidth = 400;
+            int _TableBodyHeight = 400;
             int _LineHeight = _RecordLineHeight;
             // This cap applies when the whole table fits. Records beyond it are not drawn, and the
             // RemoveAll at the end keeps them.
             int _MaxRowsPerPage = 37;
 
-            // Despite its name this holds the height of the data area: one line per record. For
-            // example, 12 records at a line height of 14 give 168.
-            _RectWidth = _SummaryCurrentSerialRecords.Count * _LineHeight;
+            // One line per record. For example, 12 records at a line height of 14 give 168.
+            _TableBodyHeight = _SummaryCurrentSerialRecords.Count * _LineHeight;
 
             // The extra _LineHeight is a margin. A table that would end exactly at _SummaryMaxY
             // still enters this branch: every record then fits, but _MultiPageSerial is set
             // anyway.
-            if ((_SummaryCurrentY + _RectHeight + _RectWidth + _LineHeight) > _SummaryMaxY)
+            if ((_SummaryCurrentY + _RectHeight + _TableBodyHeight + _LineHeight) > _SummaryMaxY)
             {
-                _RectWidth = _SummaryMaxY - (_SummaryCurrentY + _RectHeight);
+                _TableBodyHeight = _SummaryMaxY - (_SummaryCurrentY + _RectHeight);
                 // Example: a _SummaryMaxY of 1000, a top of 700 and a header of 40 leave 260; at a
                 // line height of 14 that gives floor(260 / 14) = 18 rows. If the top plus the
                 // header already pass _SummaryMaxY, the result is negative and no row is drawn.
-                _MaxRowsPerPage = Convert.ToInt32(Math.Floor((double)_RectWidth / _LineHeight));
+                _MaxRowsPerPage = Convert.ToInt32(Math.Floor((double)_TableBodyHeight / _LineHeight));
                 _MultiPageSerial = true; /* There are more records than can fit on this page, move to next page */
             }
 
@@ -104,19 +103,19 @@ namespace FendaNor.Common
 
             /* Print all rows of data */
 
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldNo_X, _TableTopY + _RectHeight, weldNo_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(datetime_X, _TableTopY + _RectHeight, datetime_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(operator_X, _TableTopY + _RectHeight, operator_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(jobRef_X, _TableTopY + _RectHeight, jobRef_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(volt_X, _TableTopY + _RectHeight, volt_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(fit_X, _TableTopY + _RectHeight, fit_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(mfg_X, _TableTopY + _RectHeight, mfg_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(coolingTime_X, _TableTopY + _RectHeight, coolingTime_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(achievedCooling_X, _TableTopY + _RectHeight, achievedCooling_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldTime_X, _TableTopY + _RectHeight, weldTime_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(achievedTime_X, _TableTopY + _RectHeight, achievedTime_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(clamped_X, _TableTopY + _RectHeight, clamped_RectWidth, _RectWidth));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(status_X, _TableTopY + _RectHeight, status_RectWidth, _RectWidth));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldNo_X, _TableTopY + _RectHeight, weldNo_RectWidth, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(datetime_X, _TableTopY + _RectHeight, datetime_RectWidth, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(operator_X, _TableTopY + _RectHeight, operator_RectWidth, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(jobRef_X, _TableTopY + _RectHeight, jobRef_RectWidth, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(volt_X, _TableTopY + _RectHeight, volt_RectWidth, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(fit_X, _TableTopY + _RectHeight, fit_RectWidth, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(mfg_X, _TableTopY + _RectHeight, mfg_RectWidth, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(coolingTime_X, _TableTopY + _RectHeight, coolingTime_RectWidth, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(achievedCooling_X, _TableTopY + _RectHeight, achievedCooling_RectWidth, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(weldTime_X, _TableTopY + _RectHeight, weldTime_RectWidth, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(achievedTime_X, _TableTopY + _RectHeight, achievedTime_RectWidth, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(clamped_X, _TableTopY + _RectHeight, clamped_RectWidth, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(status_X, _TableTopY + _RectHeight, status_RectWidth, _TableBodyHeight));
 
             // Rows start directly under the header. The body borders above were already drawn at
             // the full computed height before any row was placed.
@@ -146,28 +145,28 @@ namespace FendaNor.Common
                                 // advances and the record is still marked printed.
                                 while (reader.Read())
                                 {
-                                    g.DrawString(reader["WeldNumber"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(weldNo_X, _SummaryCurrentY, weldNo_RectWidth, _RectWidth));
-                                    g.DrawString(reader["WeldDateTime"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(datetime_X, _SummaryCurrentY, datetime_RectWidth, _RectWidth));
-                                    g.DrawString(reader["Operator"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(operator_X, _SummaryCurrentY, operator_RectWidth, _RectWidth));
-                                    g.DrawString(reader["JobNo"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(jobRef_X, _SummaryCurrentY, jobRef_RectWidth, _RectWidth));
-                                    g.DrawString(reader["TargetVoltage"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(volt_X, _SummaryCurrentY, volt_RectWidth, _RectWidth));
+                                    g.DrawString(reader["WeldNumber"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(weldNo_X, _SummaryCurrentY, weldNo_RectWidth, _TableBodyHeight));
+                                    g.DrawString(reader["WeldDateTime"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(datetime_X, _SummaryCurrentY, datetime_RectWidth, _TableBodyHeight));
+                                    g.DrawString(reader["Operator"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(operator_X, _SummaryCurrentY, operator_RectWidth, _TableBodyHeight));
+                                    g.DrawString(reader["JobNo"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(jobRef_X, _SummaryCurrentY, jobRef_RectWidth, _TableBodyHeight));
+                                    g.DrawString(reader["TargetVoltage"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(volt_X, _SummaryCurrentY, volt_RectWidth, _TableBodyHeight));
                                     // A NULL column reads back as an empty string, and
                                     // Convert.ToInt32 rejects that with a FormatException. A NULL
                                     // or non-numeric FittingType therefore stops the drawing of
                                     // this page. JointStatus below has the same rule.
                                     string fitting = DataValidation.VALIDATE_RDF_FittingType(Convert.ToInt32(reader["FittingType"].ToString()));
-                                    g.DrawString(fitting, _Sum_Font_Reg, Brushes.Black, new Rectangle(fit_X, _SummaryCurrentY, fit_RectWidth, _RectWidth));
+                                    g.DrawString(fitting, _Sum_Font_Reg, Brushes.Black, new Rectangle(fit_X, _SummaryCurrentY, fit_RectWidth, _TableBodyHeight));
                                     string mfg = DataValidation.VALIDATE_RDF_Manufacturer(reader["BarcodeString"].ToString());
-                                    g.DrawString(mfg, _Sum_Font_Reg, Brushes.Black, new Rectangle(mfg_X, _SummaryCurrentY, mfg_RectWidth, _RectWidth));
-                                    g.DrawString(reader["TargetCoolTime"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(coolingTime_X, _SummaryCurrentY, coolingTime_RectWidth, _RectWidth));
-                                    g.DrawString(reader["AchievedCoolTime"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(achievedCooling_X, _SummaryCurrentY, achievedCooling_RectWidth, _RectWidth));
-                                    g.DrawString(reader["TargetFusionTime"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(weldTime_X, _SummaryCurrentY, weldTime_RectWidth, _RectWidth));
-                                    g.DrawString(reader["AchievedFusionTime"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(achievedTime_X, _SummaryCurrentY, achievedTime_RectWidth, _RectWidth));
+                                    g.DrawString(mfg, _Sum_Font_Reg, Brushes.Black, new Rectangle(mfg_X, _SummaryCurrentY, mfg_RectWidth, _TableBodyHeight));
+                                    g.DrawString(reader["TargetCoolTime"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(coolingTime_X, _SummaryCurrentY, coolingTime_RectWidth, _TableBodyHeight));
+                                    g.DrawString(reader["AchievedCoolTime"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(achievedCooling_X, _SummaryCurrentY, achievedCooling_RectWidth, _TableBodyHeight));
+                                    g.DrawString(reader["TargetFusionTime"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(weldTime_X, _SummaryCurrentY, weldTime_RectWidth, _TableBodyHeight));
+                                    g.DrawString(reader["AchievedFusionTime"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(achievedTime_X, _SummaryCurrentY, achievedTime_RectWidth, _TableBodyHeight));
                                     // Clamped and Scraped are not read from the record; two ticks
                                     // are always drawn.
-                                    g.DrawString(tickBox + " / " + tickBox, _Sum_Font_Reg, Brushes.Black, new Rectangle(clamped_X, _SummaryCurrentY, clamped_RectWidth, _RectWidth));
+                                    g.DrawString(tickBox + " / " + tickBox, _Sum_Font_Reg, Brushes.Black, new Rectangle(clamped_X, _SummaryCurrentY, clamped_RectWidth, _TableBodyHeight));
                                     string status = DataValidation.VALIDATE_RDF_Status(Convert.ToInt32(reader["JointStatus"].ToString()));
-                                    g.DrawString(status, _Sum_Font_Reg, Brushes.Black, new Rectangle(status_X, _SummaryCurrentY, status_RectWidth, _RectWidth));
+                                    g.DrawString(status, _Sum_Font_Reg, Brushes.Black, new Rectangle(status_X, _SummaryCurrentY, status_RectWidth, _TableBodyHeight));
                                 }
 
                             }
