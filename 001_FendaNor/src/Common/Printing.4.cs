@@ -199,10 +199,9 @@ namespace FendaNor.Common
             int _RectHeight = _HeaderHeight;
             int _ColumnHeight = 0;
             int _LineHeight = _RecordLineHeight;
-            // Despite its name this is the height of one record row, starting at two lines. It is
-            // only reassigned inside the reader loop, so a record whose query returns no row still
-            // advances Y by the previous record's height.
-            int _RectWidth = _RecordLineHeight * 2;
+            // Starts at two lines. It is only reassigned inside the reader loop, so a record whose
+            // query returns no row still advances Y by the previous record's height.
+            int _RowHeight = _RecordLineHeight * 2;
 
             int numLines = 2;   /* Set default spacing multiplier for each row */
 
@@ -307,35 +306,35 @@ namespace FendaNor.Common
 
                                     // Example: 3 lines at a line height of 14 give a row height of
                                     // 42.
-                                    _RectWidth = _LineHeight * numLines;
+                                    _RowHeight = _LineHeight * numLines;
 
                                     /* Row text data output */
 
-                                    g.DrawString(reader["WeldNumber"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(weldNo_X, _SummaryCurrentY, weldNo_RectWidth, _RectWidth));
-                                    g.DrawString(reader["WeldDateTime"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(jointDate_X, _SummaryCurrentY, jointDate_RectWidth, _RectWidth));
+                                    g.DrawString(reader["WeldNumber"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(weldNo_X, _SummaryCurrentY, weldNo_RectWidth, _RowHeight));
+                                    g.DrawString(reader["WeldDateTime"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(jointDate_X, _SummaryCurrentY, jointDate_RectWidth, _RowHeight));
                                     string op = reader["Operator"].ToString();
-                                    g.DrawString(op, _Sum_Font_Reg, Brushes.Black, new Rectangle(operator_X, _SummaryCurrentY, operator_RectWidth, _RectWidth));
-                                    g.DrawString(reader["Location"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(location_X, _SummaryCurrentY, location_RectWidth, _RectWidth));
+                                    g.DrawString(op, _Sum_Font_Reg, Brushes.Black, new Rectangle(operator_X, _SummaryCurrentY, operator_RectWidth, _RowHeight));
+                                    g.DrawString(reader["Location"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(location_X, _SummaryCurrentY, location_RectWidth, _RowHeight));
                                     List<string> proj = new List<string>();
                                     // Empty values are skipped, so a lone value sits on the first
                                     // line with no blank line or trailing newline.
                                     if (reader["Project"].ToString() != "") { proj.Add(reader["Project"].ToString()); }
                                     if (reader["ProjectJointNumber"].ToString() != "") { proj.Add(reader["ProjectJointNumber"].ToString()); }
-                                    g.DrawString(string.Join("\n", proj), _Sum_Font_Reg, Brushes.Black, new Rectangle(project_X, _SummaryCurrentY, project_RectWidth, _RectWidth));
-                                    g.DrawString(reader["Pipe1Material"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(material_X, _SummaryCurrentY, material_RectWidth, _RectWidth));
-                                    g.DrawString(reader["Pipe1ActualDiameter"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(diameter_X, _SummaryCurrentY, diameter_RectWidth, _RectWidth));
-                                    g.DrawString(reader["Pipe1ActualSDR"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(sdr_X, _SummaryCurrentY, sdr_RectWidth, _RectWidth));
-                                    g.DrawString(reader["Pipe1Colour"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(colour_X, _SummaryCurrentY, colour_RectWidth, _RectWidth));
-                                    g.DrawString(reader["WeldingStandard"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(standard_X, _SummaryCurrentY, standard_RectWidth, _RectWidth));
+                                    g.DrawString(string.Join("\n", proj), _Sum_Font_Reg, Brushes.Black, new Rectangle(project_X, _SummaryCurrentY, project_RectWidth, _RowHeight));
+                                    g.DrawString(reader["Pipe1Material"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(material_X, _SummaryCurrentY, material_RectWidth, _RowHeight));
+                                    g.DrawString(reader["Pipe1ActualDiameter"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(diameter_X, _SummaryCurrentY, diameter_RectWidth, _RowHeight));
+                                    g.DrawString(reader["Pipe1ActualSDR"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(sdr_X, _SummaryCurrentY, sdr_RectWidth, _RowHeight));
+                                    g.DrawString(reader["Pipe1Colour"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(colour_X, _SummaryCurrentY, colour_RectWidth, _RowHeight));
+                                    g.DrawString(reader["WeldingStandard"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(standard_X, _SummaryCurrentY, standard_RectWidth, _RowHeight));
                                     string dummy = "";
                                     // Only the exact text "1" gives a tick; a NULL reads as an
                                     // empty string and leaves the cell blank.
                                     if (reader["DummyJoint"].ToString() == "1") { dummy = tickBox; }
-                                    g.DrawString(dummy, _Sum_Font_Reg, Brushes.Black, new Rectangle(dummy_X, _SummaryCurrentY, dummy_RectWidth, _RectWidth));
+                                    g.DrawString(dummy, _Sum_Font_Reg, Brushes.Black, new Rectangle(dummy_X, _SummaryCurrentY, dummy_RectWidth, _RowHeight));
                                     string bead = "";
                                     if (reader["FinalBeadOK"].ToString() == "1") { bead = tickBox; }
-                                    g.DrawString(bead, _Sum_Font_Reg, Brushes.Black, new Rectangle(beadOk_X, _SummaryCurrentY, beadOk_RectWidth, _RectWidth));
-                                    g.DrawString(reader["JointStatus"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(status_X, _SummaryCurrentY, status_RectWidth, _RectWidth));
+                                    g.DrawString(bead, _Sum_Font_Reg, Brushes.Black, new Rectangle(beadOk_X, _SummaryCurrentY, beadOk_RectWidth, _RowHeight));
+                                    g.DrawString(reader["JointStatus"].ToString(), _Sum_Font_Reg, Brushes.Black, new Rectangle(status_X, _SummaryCurrentY, status_RectWidth, _RowHeight));
 
 
 
@@ -345,11 +344,11 @@ namespace FendaNor.Common
                     }
 
                     /* Current Y Position + Multiple line (height?) for next row */
-                    _SummaryCurrentY += _RectWidth;
+                    _SummaryCurrentY += _RowHeight;
                     // Borders are drawn after the loop because the column height is only known
                     // once every row is placed. If no record fits, the height stays 0 and the
                     // borders collapse to lines under the header.
-                    _ColumnHeight += _RectWidth;
+                    _ColumnHeight += _RowHeight;
 
                     wr.Printed = true;
                 }
