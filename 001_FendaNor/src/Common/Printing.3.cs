@@ -212,23 +212,23 @@ namespace FendaNor.Common
             int _RecordHeaderY = _SummaryCurrentY;
             int _RecordHeaderH = _HeaderHeight;
             int _RecordLineH = 400;
-            int _SerRowCap = _RecordLineHeight;
+            int _RowHeight = _RecordLineHeight;
 
             // STANDARD SIZING
             int _SummaryRecordC = 37;
 
             // The row count times the row height gives the table height when the whole serial
             // fits.
-            _RecordLineH = _SummaryCurrentSerialRecords.Count * _SerRowCap;
+            _RecordLineH = _SummaryCurrentSerialRecords.Count * _RowHeight;
             // The fit test keeps one spare row below the table. With _SummaryMaxY 750,
             // _SummaryCurrentY 500, header 30 and rows 20, a serial with more than 10 records
             // overflows.
-            if (((_SummaryCurrentY + _RecordHeaderH + _RecordLineH) + _SerRowCap) > _SummaryMaxY)
+            if (((_SummaryCurrentY + _RecordHeaderH + _RecordLineH) + _RowHeight) > _SummaryMaxY)
             {
                 _RecordLineH = _SummaryMaxY - (_SummaryCurrentY + _RecordHeaderH);
                 // The table is cut to the space left, and the row cap is the whole rows that fit.
                 // In the example above that is 750 - 530 = 220, and 220 / 20 = 11 rows.
-                _SummaryRecordC = Convert.ToInt32(Math.Floor(((double)_RecordLineH / (double)_SerRowCap)));
+                _SummaryRecordC = Convert.ToInt32(Math.Floor(((double)_RecordLineH / (double)_RowHeight)));
                 // This flag tells the next page to continue this serial from the records still in
                 // _SummaryCurrentSerialRecords.
                 _MultiPageSerial = true;
@@ -431,7 +431,7 @@ namespace FendaNor.Common
                     }
 
                     // MOVE NEXT UNIT UP SERIAL PRINT LIST
-                    _SummaryCurrentY += _SerRowCap;
+                    _SummaryCurrentY += _RowHeight;
                     // A record is marked printed and given its row even when the query returned no
                     // row, so it is never retried on a later page.
                     record.Printed = true;
