@@ -211,7 +211,7 @@ namespace FendaNor.Common
 
             int _RecordHeaderY = _SummaryCurrentY;
             int _RecordHeaderH = _HeaderHeight;
-            int _RecordLineH = 400;
+            int _TableBodyHeight = 400;
             int _RowHeight = _RecordLineHeight;
 
             // STANDARD SIZING
@@ -219,16 +219,16 @@ namespace FendaNor.Common
 
             // The row count times the row height gives the table height when the whole serial
             // fits.
-            _RecordLineH = _SummaryCurrentSerialRecords.Count * _RowHeight;
+            _TableBodyHeight = _SummaryCurrentSerialRecords.Count * _RowHeight;
             // The fit test keeps one spare row below the table. With _SummaryMaxY 750,
             // _SummaryCurrentY 500, header 30 and rows 20, a serial with more than 10 records
             // overflows.
-            if (((_SummaryCurrentY + _RecordHeaderH + _RecordLineH) + _RowHeight) > _SummaryMaxY)
+            if (((_SummaryCurrentY + _RecordHeaderH + _TableBodyHeight) + _RowHeight) > _SummaryMaxY)
             {
-                _RecordLineH = _SummaryMaxY - (_SummaryCurrentY + _RecordHeaderH);
+                _TableBodyHeight = _SummaryMaxY - (_SummaryCurrentY + _RecordHeaderH);
                 // The table is cut to the space left, and the row cap is the whole rows that fit.
                 // In the example above that is 750 - 530 = 220, and 220 / 20 = 11 rows.
-                _SummaryRecordC = Convert.ToInt32(Math.Floor(((double)_RecordLineH / (double)_RowHeight)));
+                _SummaryRecordC = Convert.ToInt32(Math.Floor(((double)_TableBodyHeight / (double)_RowHeight)));
                 // This flag tells the next page to continue this serial from the records still in
                 // _SummaryCurrentSerialRecords.
                 _MultiPageSerial = true;
@@ -329,20 +329,20 @@ namespace FendaNor.Common
             g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x13, _RecordHeaderY, w13, _RecordHeaderH));
 
             // POSITION TABLE
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x1, _RecordHeaderY + _RecordHeaderH, w1, _RecordLineH));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x1, _RecordHeaderY + _RecordHeaderH, w1, _TableBodyHeight));
             // Column outlines span the whole table height, and rows are not divided by lines.
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x2, _RecordHeaderY + _RecordHeaderH, w2, _RecordLineH));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x3, _RecordHeaderY + _RecordHeaderH, w3, _RecordLineH));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x4, _RecordHeaderY + _RecordHeaderH, w4, _RecordLineH));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x5, _RecordHeaderY + _RecordHeaderH, w5, _RecordLineH));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x6, _RecordHeaderY + _RecordHeaderH, w6, _RecordLineH));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x7, _RecordHeaderY + _RecordHeaderH, w7, _RecordLineH));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x8, _RecordHeaderY + _RecordHeaderH, w8, _RecordLineH));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x9, _RecordHeaderY + _RecordHeaderH, w9, _RecordLineH));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x10, _RecordHeaderY + _RecordHeaderH, w10, _RecordLineH));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x11, _RecordHeaderY + _RecordHeaderH, w11, _RecordLineH));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x12, _RecordHeaderY + _RecordHeaderH, w12, _RecordLineH));
-            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x13, _RecordHeaderY + _RecordHeaderH, w13, _RecordLineH));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x2, _RecordHeaderY + _RecordHeaderH, w2, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x3, _RecordHeaderY + _RecordHeaderH, w3, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x4, _RecordHeaderY + _RecordHeaderH, w4, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x5, _RecordHeaderY + _RecordHeaderH, w5, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x6, _RecordHeaderY + _RecordHeaderH, w6, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x7, _RecordHeaderY + _RecordHeaderH, w7, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x8, _RecordHeaderY + _RecordHeaderH, w8, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x9, _RecordHeaderY + _RecordHeaderH, w9, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x10, _RecordHeaderY + _RecordHeaderH, w10, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x11, _RecordHeaderY + _RecordHeaderH, w11, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x12, _RecordHeaderY + _RecordHeaderH, w12, _TableBodyHeight));
+            g.DrawRectangle(new Pen(Brushes.Gray, 1), new Rectangle(x13, _RecordHeaderY + _RecordHeaderH, w13, _TableBodyHeight));
             #endregion
 
             // TABLE LAYOUT CONTENTS
@@ -383,48 +383,48 @@ namespace FendaNor.Common
                                     bool multiple = man == "SABUG" ? true : false;
 
                                     // WELD NUMBER
-                                    g.DrawString(rdr["WeldNumber"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x1, _SummaryCurrentY, w1, _RecordLineH));
+                                    g.DrawString(rdr["WeldNumber"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x1, _SummaryCurrentY, w1, _TableBodyHeight));
                                     // DATE/TIME FORMAT
-                                    g.DrawString(rdr["WeldDateTime"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x2, _SummaryCurrentY, w2, _RecordLineH));
+                                    g.DrawString(rdr["WeldDateTime"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x2, _SummaryCurrentY, w2, _TableBodyHeight));
                                     // OPERATOR
                                     string op = rdr["Operator"].ToString();
-                                    g.DrawString(op, this._Sum_Font_Reg, Brushes.Black, new Rectangle(x3, _SummaryCurrentY, w3, _RecordLineH));
+                                    g.DrawString(op, this._Sum_Font_Reg, Brushes.Black, new Rectangle(x3, _SummaryCurrentY, w3, _TableBodyHeight));
                                     // JOB REF
-                                    g.DrawString(rdr["JobRef"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x4, _SummaryCurrentY, w4, _RecordLineH));
+                                    g.DrawString(rdr["JobRef"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x4, _SummaryCurrentY, w4, _TableBodyHeight));
                                     // VOLTAGE
                                     string _volt = multiple ? "Multiple" : rdr["WeldVoltage"].ToString();
-                                    g.DrawString(_volt, this._Sum_Font_Reg, Brushes.Black, new Rectangle(x5, _SummaryCurrentY, w5, _RecordLineH));
+                                    g.DrawString(_volt, this._Sum_Font_Reg, Brushes.Black, new Rectangle(x5, _SummaryCurrentY, w5, _TableBodyHeight));
                                     // FITTING
                                     string fitting = DataValidation.GetFitting(rdr["Barcode"].ToString(), multiple);
-                                    g.DrawString(fitting, this._Sum_Font_Reg, Brushes.Black, new Rectangle(x6, _SummaryCurrentY, w6, _RecordLineH));
+                                    g.DrawString(fitting, this._Sum_Font_Reg, Brushes.Black, new Rectangle(x6, _SummaryCurrentY, w6, _TableBodyHeight));
 
                                     // Manufacturer
-                                    g.DrawString(man, this._Sum_Font_Reg, Brushes.Black, new Rectangle(x7, _SummaryCurrentY, w7, _RecordLineH));
+                                    g.DrawString(man, this._Sum_Font_Reg, Brushes.Black, new Rectangle(x7, _SummaryCurrentY, w7, _TableBodyHeight));
 
                                     // CoolingTime
-                                    g.DrawString(rdr["CoolingTime"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x10, _SummaryCurrentY, w10, _RecordLineH));
+                                    g.DrawString(rdr["CoolingTime"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x10, _SummaryCurrentY, w10, _TableBodyHeight));
 
                                     // TimeCooled
-                                    g.DrawString(rdr["TimeCooled"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x11, _SummaryCurrentY, w11, _RecordLineH));
+                                    g.DrawString(rdr["TimeCooled"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x11, _SummaryCurrentY, w11, _TableBodyHeight));
 
                                     // RequestedTime
-                                    g.DrawString(rdr["RequestedTime"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x8, _SummaryCurrentY, w8, _RecordLineH));
+                                    g.DrawString(rdr["RequestedTime"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x8, _SummaryCurrentY, w8, _TableBodyHeight));
 
                                     // ActualTime
-                                    g.DrawString(rdr["ActualTime"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x9, _SummaryCurrentY, w9, _RecordLineH));
+                                    g.DrawString(rdr["ActualTime"].ToString(), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x9, _SummaryCurrentY, w9, _TableBodyHeight));
 
                                     // Clamped
                                     string _clm = rdr["Clamped"].ToString() == "1" ? tickBox : emptyBox;
                                     // Only the text "1" gives a tick. Any other value, including
                                     // an empty one, shows an empty box.
                                     string _scp = rdr["Scraped"].ToString() == "1" ? tickBox : emptyBox;
-                                    g.DrawString(_clm + " / " + _scp, this._Sum_Font_Reg, Brushes.Black, new Rectangle(x12, _SummaryCurrentY, w12, _RecordLineH));
+                                    g.DrawString(_clm + " / " + _scp, this._Sum_Font_Reg, Brushes.Black, new Rectangle(x12, _SummaryCurrentY, w12, _TableBodyHeight));
 
                                     // STATUS
                                     bool error;
                                     // The error flag from validation is not used here. Only the
                                     // returned text is printed.
-                                    g.DrawString(DataValidation.VALIDATE_Status(rdr["Status"].ToString(), out error), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x13, _SummaryCurrentY, w13, _RecordLineH));
+                                    g.DrawString(DataValidation.VALIDATE_Status(rdr["Status"].ToString(), out error), this._Sum_Font_Reg, Brushes.Black, new Rectangle(x13, _SummaryCurrentY, w13, _TableBodyHeight));
                                 }
                             }
                         }
