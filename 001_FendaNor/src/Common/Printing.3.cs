@@ -228,7 +228,7 @@ namespace FendaNor.Common
                 _TableBodyHeight = _SummaryMaxY - (_SummaryCurrentY + _RecordHeaderH);
                 // The table is cut to the space left, and the row cap is the whole rows that fit.
                 // In the example above that is 750 - 530 = 220, and 220 / 20 = 11 rows.
-                _SummaryRecordC = Convert.ToInt32(Math.Floor(((double)_TableBodyHeight / (double)_RowHeight)));
+                _SummaryRecordC = Convert.ToInt32(Math.Floor(((double)_TableBodyHeight / _RowHeight)));
                 // This flag tells the next page to continue this serial from the records still in
                 // _SummaryCurrentSerialRecords.
                 _MultiPageSerial = true;
