@@ -389,16 +389,16 @@ namespace FendaNor.Controls
                         double displayRange = Max + YAxisControl.TOP_MARGIN - Min;
                         double totalRange = displayRange * Zoom;
 
-                        // Despite its name this is the pixel distance between consecutive unit
-                        // values. Example: height 400, density 1, zoom 1, Min 0, Max 97.5 gives
-                        // 400 ticks over a 100-unit range, so 4 px per unit.
-                        double tickInterval = totalTicksCount / totalRange;
+                        // The pixel distance between consecutive unit values. Example: height 400,
+                        // density 1, zoom 1, Min 0, Max 97.5 gives 400 ticks over a 100-unit
+                        // range, so 4 px per unit.
+                        double pixelsPerUnit = totalTicksCount / totalRange;
 
-                        double height = tickInterval;
+                        double height = pixelsPerUnit;
                         // A zero or negative interval happens when the container has no height yet
                         // or when Max + TOP_MARGIN <= Min. In that case only the cleared canvases
                         // remain.
-                        if (tickInterval > 0)
+                        if (pixelsPerUnit > 0)
                         {
                             double fontSize = this.FontSize;
 
@@ -469,7 +469,7 @@ namespace FendaNor.Controls
                                         // Unit-tick labels appear only when the interval is taller
                                         // than the font, meaning the chart has been zoomed in far
                                         // enough to fit them.
-                                        if (fontSize < tickInterval)
+                                        if (fontSize < pixelsPerUnit)
                                         {
                                             tb = GetTextBlock(value, left, top);
                                             if (i > 0)
@@ -491,7 +491,7 @@ namespace FendaNor.Controls
                                 {
                                     // Canvas Y grows downward, so subtracting moves each
                                     // successive, larger value upward.
-                                    top = top - tickInterval;
+                                    top = top - pixelsPerUnit;
                                 }
                             }
                         }
