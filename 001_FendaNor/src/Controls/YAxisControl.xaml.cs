@@ -394,7 +394,6 @@ namespace FendaNor.Controls
                         // range, so 4 px per unit.
                         double pixelsPerUnit = totalTicksCount / totalRange;
 
-                        double height = pixelsPerUnit;
                         // A zero or negative interval happens when the container has no height yet
                         // or when Max + TOP_MARGIN <= Min. In that case only the cleared canvases
                         // remain.
@@ -422,7 +421,7 @@ namespace FendaNor.Controls
                                         // A new label is drawn only if it would sit one interval
                                         // clear above the previous label, which keeps labels from
                                         // overlapping when the ticks are close together.
-                                        if (preTicksText == null || (preTicksText != null && top + height < Canvas.GetTop(preTicksText)))
+                                        if (preTicksText == null || (preTicksText != null && top + pixelsPerUnit < Canvas.GetTop(preTicksText)))
                                         {
                                             tb = GetTextBlock(value, left, top);
                                             // The tick at index 0 gets a line but no label. It
@@ -441,7 +440,7 @@ namespace FendaNor.Controls
                                         line = GetTickLine(_10TicksWidth, top);
 
                                         tb = null;
-                                        if (preTicksText == null || (preTicksText != null && top + height < Canvas.GetTop(preTicksText)))
+                                        if (preTicksText == null || (preTicksText != null && top + pixelsPerUnit < Canvas.GetTop(preTicksText)))
                                         {
                                             tb = GetTextBlock(value, left, top);
 
@@ -454,7 +453,7 @@ namespace FendaNor.Controls
                                     {
                                         line = GetTickLine(_5TicksWidth, top);
                                         tb = null;
-                                        if (preTicksText == null || (preTicksText != null && top + height < Canvas.GetTop(preTicksText)))
+                                        if (preTicksText == null || (preTicksText != null && top + pixelsPerUnit < Canvas.GetTop(preTicksText)))
                                         {
                                             tb = GetTextBlock(value, left, top);
 
