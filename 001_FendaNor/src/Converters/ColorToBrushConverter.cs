@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Data;
 using Color = System.Windows.Media.Color;
-using WPFParameter = System.Windows.Controls.Primitives.ButtonBase;
 using WPFBrush = System.Windows.Media.Brush;
 using WPFSolidColorBrush = System.Windows.Media.SolidColorBrush;
 
