@@ -13,7 +13,6 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using con = FendaNor.Common.Globals;
 
 namespace FendaNor.ViewModel
 {
@@ -30,7 +29,7 @@ namespace FendaNor.ViewModel
             {
                 try
                 {
-                    using (SQLiteConnection connection = new SQLiteConnection(con.SQL_CONNECTION_STRING))
+                    using (SQLiteConnection connection = new SQLiteConnection(Globals.SQL_CONNECTION_STRING))
                     {
                         connection.Open();
 
