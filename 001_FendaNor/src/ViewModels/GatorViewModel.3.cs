@@ -27,17 +27,17 @@ namespace FendaNor.ViewModels
             try
             {
                 _inputFile = ValnoRen.FileType(fn);
-                String compra = fn;
+                String dataFile = fn;
                 _sourceFile = fn;
                 if (_inputFile.GetType() == typeof(AccessCZIP))
                 {
                     _AccessCZIP = _inputFile as AccessCZIP;
-                    _AccessCZIP.open(compra, _AccessCZIP.GatorCheck(compra));
+                    _AccessCZIP.open(dataFile, _AccessCZIP.GatorCheck(dataFile));
                     // The bundle is swapped for an unopened reader of the type it contains, and
                     // the path moves to the extracted data file. _sourceFile keeps the bundle's
                     // own name for the import.
                     _inputFile = _HandleCZIP();
-                    compra = _AccessCZIP.DataFile;
+                    dataFile = _AccessCZIP.DataFile;
                 }
                 // Process the RDF file
                 if (_inputFile.GetType() == typeof(AccessRDF))
@@ -48,7 +48,7 @@ namespace FendaNor.ViewModels
                         File.Copy(fn, Path.Combine(Globals.DB_RECORD_ARCHIVE_FOLDER, Path.GetFileName(fn)), true);
                     }
                     _AccessRDF = _inputFile as AccessRDF;
-                    _AccessRDF.open(compra, _sourceFile);
+                    _AccessRDF.open(dataFile, _sourceFile);
                     _HandlePlant();
                     _HandleRDF();
                     // This runs after _HandleRDF has stepped through every weld, so the weld
@@ -67,7 +67,7 @@ namespace FendaNor.ViewModels
                 if (_inputFile.GetType() == typeof(AccessGPS))
                 {
                     _AccessGPS = _inputFile as AccessGPS;
-                    _AccessGPS.Open(compra);
+                    _AccessGPS.Open(dataFile);
                     _HandleGPS(Path.GetFileName(_sourceFile));
                 }
                 _AccessCZIP?.close();
