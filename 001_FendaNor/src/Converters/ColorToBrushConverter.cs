@@ -16,7 +16,6 @@ namespace FendaNor.Converters
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             if (value == null) return null;
-            if (value == null) { return null; }
             WPFBrush brush;
 
             // Inversion uses the same flag words as BoolToVisibilityConverter, and only applies to
