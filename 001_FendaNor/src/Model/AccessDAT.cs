@@ -180,14 +180,14 @@ namespace FendaNor.Model
             {
                 throw new NumberedException(103, "DAT file: File too short");
             }
-            else if (_filestream.Length > 1280)
+            else if (_filestream.Length > MAINBUFFERSIZE)
             {
                 // Files longer than 1280 bytes carry a 256-byte calibration block at offset 1280,
                 // decoded with the full calibration spec.
                 for (int i = 1115; i < MAINBUFFERSIZE; i++)
                     _mainbuffer[i] = 0xff;
                 _filestream.Read(_mainbuffer, offset: 0, count: MAINBUFFERSIZE);
-                _filestream.Seek(1280, SeekOrigin.Begin);
+                _filestream.Seek(MAINBUFFERSIZE, SeekOrigin.Begin);
                 _filestream.Read(_calibrationbuffer, offset: 0, count: CALIBBUFFERSIZE);
 
                 _datafile = datafile;
@@ -219,7 +219,7 @@ namespace FendaNor.Model
                 // stub fields inside it.
                 for (int i = 1115; i < MAINBUFFERSIZE; i++)
                     _mainbuffer[i] = 255;
-                _filestream.Read(_mainbuffer, offset: 0, count: 1280);
+                _filestream.Read(_mainbuffer, offset: 0, count: MAINBUFFERSIZE);
 
                 _datafile = datafile;
                 _SetupWeld();
