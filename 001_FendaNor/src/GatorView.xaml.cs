@@ -72,7 +72,7 @@ namespace FendaNor
             gMap.MarkersEnabled = true;
             gMap.MaxZoom = GMAP_MAX_ZOOM;
             gMap.MinZoom = GMAP_MIN_ZOOM;
-            gMap.Zoom = 15;
+            gMap.Zoom = GMAP_DEFAULT_ZOOM;
             gMap.MouseWheelZoomType = GMap.NET.MouseWheelZoomType.MousePositionAndCenter;
             gMap.Name = "Tabbed_Map";
             gMap.NegativeMode = false;
