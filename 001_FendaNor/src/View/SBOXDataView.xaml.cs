@@ -43,7 +43,7 @@ namespace FendaNor.View
             gMap.LevelsKeepInMemmory = 5;
             gMap.MarkersEnabled = true;
             gMap.MaxZoom = GMAP_MAX_ZOOM;
-            gMap.MinZoom = 1;
+            gMap.MinZoom = GMAP_MIN_ZOOM;
             gMap.Zoom = GMAP_DEFAULT_ZOOM;
             gMap.MouseWheelZoomType = GMap.NET.MouseWheelZoomType.MousePositionAndCenter;
             gMap.Name = "Tabbed_Map";
