@@ -56,7 +56,7 @@ namespace FendaNor.View
                 LevelsKeepInMemmory = 5,
                 MarkersEnabled = true,
                 MaxZoom = GMAP_MAX_ZOOM,
-                MinZoom = 1,
+                MinZoom = GMAP_MIN_ZOOM,
                 Zoom = GMAP_DEFAULT_ZOOM,
                 MouseWheelZoomType = GMap.NET.MouseWheelZoomType.MousePositionAndCenter,
                 Name = "Tabbed_Map",
