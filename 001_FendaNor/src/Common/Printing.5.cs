@@ -54,7 +54,7 @@ namespace FendaNor.Common
                 LanguagesManager.LabelsProvider.GetLabelTranslation("LCalibratedBy", "Calibrated By") + ": \n" +
                 LanguagesManager.LabelsProvider.GetLabelTranslation("LFirmwareVersion", "Firmware Version") + ": \n" +
                 LanguagesManager.LabelsProvider.GetLabelTranslation("LCalibrationDone", "Calibration Done") + ": \n" +
-                LanguagesManager.LabelsProvider.GetLabelTranslation("LCalibrationDue", "Calibration Due") + ": \n", ar_cal_reg, Brushes.Black, new Rectangle(equipmentLayout[0], equipmentLayout[4], equipmentLayout[1], equipmentLayout[5]), Align_Far);
+                LanguagesManager.LabelsProvider.GetLabelTranslation("LCalibrationDue", "Calibration Due") + ": \n", ar_cal_reg, Brushes.Black, new Rectangle(equipmentLayout[LAB_X], equipmentLayout[BLK_Y], equipmentLayout[LAB_W], equipmentLayout[BLK_H]), Align_Far);
             // Values are a separate string in a rectangle of the same Y and height, so this list
             // must keep the same line count and order as the labels above or the rows drift apart.
             g.DrawString(
@@ -65,47 +65,47 @@ namespace FendaNor.Common
                 _CalibrationDataModel.CalibratedBy + "\n" +
                 _CalibrationDataModel.SoftwareVersion + "\n" +
                 _CalibrationDataModel.CalibrationDone + "\n" +
-                _CalibrationDataModel.CalibrationDue + "\n", ar_cal_reg, Brushes.Black, new Rectangle(equipmentLayout[2], equipmentLayout[4], equipmentLayout[3], equipmentLayout[5]), Align_Near);
+                _CalibrationDataModel.CalibrationDue + "\n", ar_cal_reg, Brushes.Black, new Rectangle(equipmentLayout[DAT_X], equipmentLayout[BLK_Y], equipmentLayout[DAT_W], equipmentLayout[BLK_H]), Align_Near);
 
             //Title for Resistance Calibration
             g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LResistanceCalibration", "Resistance Calibration"), new Font("Lucia Sans", 19, FontStyle.Regular), Brushes.Black, new Rectangle(200, EquipmentDetails_Width - UnderlineOffset, 400, 30), Align_Centre);
 
             //Underline for ranges
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LLeadResistance", "Lead Resistance"), new Font("Arial", 11, FontStyle.Underline), Brushes.Black, new Rectangle(leadResistanceLayout[0] + 65, leadResistanceLayout[4], leadResistanceLayout[1] + leadResistanceLayout[3] - 100, leadResistanceLayout[5]), Align_Centre);
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LLeadResistance", "Lead Resistance"), new Font("Arial", 11, FontStyle.Underline), Brushes.Black, new Rectangle(leadResistanceLayout[LAB_X] + 65, leadResistanceLayout[BLK_Y], leadResistanceLayout[LAB_W] + leadResistanceLayout[DAT_W] - 100, leadResistanceLayout[BLK_H]), Align_Centre);
             // This heading spans 425 to 425 + (100 + 200 - 145) = 580; the Lead Resistance heading
             // spans 190 to 190 + (200 + 100 - 100) = 390.
-            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LTestLoad", "Test Load"), new Font("Arial", 11, FontStyle.Underline), Brushes.Black, new Rectangle(testLoadLayout[0], testLoadLayout[4], testLoadLayout[1] + testLoadLayout[3] - 145, testLoadLayout[5]), Align_Centre);
+            g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LTestLoad", "Test Load"), new Font("Arial", 11, FontStyle.Underline), Brushes.Black, new Rectangle(testLoadLayout[LAB_X], testLoadLayout[BLK_Y], testLoadLayout[LAB_W] + testLoadLayout[DAT_W] - 145, testLoadLayout[BLK_H]), Align_Centre);
 
             //Lead Resistance column text and values
             g.DrawString("\n" +
                 LanguagesManager.LabelsProvider.GetLabelTranslation("LTimes1Range", "Ohms x 1 range") + ": \n" +
                 LanguagesManager.LabelsProvider.GetLabelTranslation("LTimes4Range", "Ohms x 4 range") + ": \n" +
                 LanguagesManager.LabelsProvider.GetLabelTranslation("LTimes10Range", "Ohms x 10 range") + ": \n" +
-                LanguagesManager.LabelsProvider.GetLabelTranslation("LTimes40Range", "Ohms x 40 range") + ": \n", ar_cal_reg, Brushes.Black, new Rectangle(leadResistanceLayout[0], leadResistanceLayout[4], leadResistanceLayout[1], leadResistanceLayout[5]), Align_Far);
+                LanguagesManager.LabelsProvider.GetLabelTranslation("LTimes40Range", "Ohms x 40 range") + ": \n", ar_cal_reg, Brushes.Black, new Rectangle(leadResistanceLayout[LAB_X], leadResistanceLayout[BLK_Y], leadResistanceLayout[LAB_W], leadResistanceLayout[BLK_H]), Align_Far);
             // The leading "\n" here and in the label column leaves the first line free for the
             // underlined heading drawn at the same Y.
             g.DrawString("\n" +
                 _CalibrationDataModel.LeadResADC1.ToString() + "\n" +
                 _CalibrationDataModel.LeadResADC2.ToString() + "\n" +
                 _CalibrationDataModel.LeadResADC3.ToString() + "\n" +
-                _CalibrationDataModel.LeadResADC4.ToString() + "\n", ar_cal_reg, Brushes.Black, new Rectangle(leadResistanceLayout[2], leadResistanceLayout[4], leadResistanceLayout[3], leadResistanceLayout[5]), Align_Near);
+                _CalibrationDataModel.LeadResADC4.ToString() + "\n", ar_cal_reg, Brushes.Black, new Rectangle(leadResistanceLayout[DAT_X], leadResistanceLayout[BLK_Y], leadResistanceLayout[DAT_W], leadResistanceLayout[BLK_H]), Align_Near);
 
             //Test Load column text and values
-            g.DrawString("\n3.9 Ohms: \n16 Ohms: \n39 Ohms: \n160 Ohms: \n", ar_cal_reg, Brushes.Black, new Rectangle(testLoadLayout[0], testLoadLayout[4], testLoadLayout[1], testLoadLayout[5]), Align_Far);
+            g.DrawString("\n3.9 Ohms: \n16 Ohms: \n39 Ohms: \n160 Ohms: \n", ar_cal_reg, Brushes.Black, new Rectangle(testLoadLayout[LAB_X], testLoadLayout[BLK_Y], testLoadLayout[LAB_W], testLoadLayout[BLK_H]), Align_Far);
             g.DrawString("\n" +
                 _CalibrationDataModel.LoadOhmsADC1.ToString() + "\n" +
                 _CalibrationDataModel.LoadOhmsADC2.ToString() + "\n" +
                 _CalibrationDataModel.LoadOhmsADC3.ToString() + "\n" +
                 _CalibrationDataModel.LoadOhmsADC4.ToString() +
-                "\n", ar_cal_reg, Brushes.Black, new Rectangle(testLoadLayout[2], testLoadLayout[4], testLoadLayout[3], testLoadLayout[5]), Align_Near);
+                "\n", ar_cal_reg, Brushes.Black, new Rectangle(testLoadLayout[DAT_X], testLoadLayout[BLK_Y], testLoadLayout[DAT_W], testLoadLayout[BLK_H]), Align_Near);
 
             // Output Calibration Title
             g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LOutputCalibration", "Output Calibration"), new Font("Lucia Sans", 19, FontStyle.Regular), Brushes.Black, new Rectangle(200, TestRange_Y - UnderlineOffset, 400, 30), Align_Centre);
 
             // Output Voltage & Current column
             g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LOutputVoltage", "Output Voltage") + ": \n" +
-                LanguagesManager.LabelsProvider.GetLabelTranslation("LOutputCurrent", "Output Current") + ": \n", ar_cal_reg, Brushes.Black, new Rectangle(outputLayout[0], outputLayout[4], outputLayout[1], outputLayout[5]), Align_Far);
-            g.DrawString(_CalibrationDataModel.OutputCalibrationVoltageStatement + "\n" + _CalibrationDataModel.OutputCalibrationCurrentStatement + "\n", ar_cal_reg, Brushes.Black, new Rectangle(outputLayout[2], outputLayout[4], outputLayout[3], outputLayout[5]), Align_Near);
+                LanguagesManager.LabelsProvider.GetLabelTranslation("LOutputCurrent", "Output Current") + ": \n", ar_cal_reg, Brushes.Black, new Rectangle(outputLayout[LAB_X], outputLayout[BLK_Y], outputLayout[LAB_W], outputLayout[BLK_H]), Align_Far);
+            g.DrawString(_CalibrationDataModel.OutputCalibrationVoltageStatement + "\n" + _CalibrationDataModel.OutputCalibrationCurrentStatement + "\n", ar_cal_reg, Brushes.Black, new Rectangle(outputLayout[DAT_X], outputLayout[BLK_Y], outputLayout[DAT_W], outputLayout[BLK_H]), Align_Near);
 
             // Supply Calibration Title
             g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LSupplyCalibration", "Supply Calibration"), new Font("Lucia Sans", 19, FontStyle.Regular), Brushes.Black, new Rectangle(200, PrintDate_Y - UnderlineOffset, 400, 30), Align_Centre);
@@ -114,9 +114,9 @@ namespace FendaNor.Common
             g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LSupplyADC", "Supply ADC") + ": \n" +
                 LanguagesManager.LabelsProvider.GetLabelTranslation("LSupplyVoltage", "Supply Voltage") + ": \n" +
                 LanguagesManager.LabelsProvider.GetLabelTranslation("LSupplyLowLimit", "Supply Low Limit") + ": \n" +
-                LanguagesManager.LabelsProvider.GetLabelTranslation("LSupplyHighLimit", "Supply High Limit") + ": \n", ar_cal_reg, Brushes.Black, new Rectangle(supplyLayout[0], supplyLayout[4], supplyLayout[1], supplyLayout[5]), Align_Far);
+                LanguagesManager.LabelsProvider.GetLabelTranslation("LSupplyHighLimit", "Supply High Limit") + ": \n", ar_cal_reg, Brushes.Black, new Rectangle(supplyLayout[LAB_X], supplyLayout[BLK_Y], supplyLayout[LAB_W], supplyLayout[BLK_H]), Align_Far);
             // Only the three voltage lines get a " V" unit; the ADC reading is printed bare.
-            g.DrawString(_CalibrationDataModel.SupplyADC.ToString() + "\n" + _CalibrationDataModel.SupplyVoltage.ToString() + " V" + "\n" + _CalibrationDataModel.SupplyLowLimit.ToString() + " V" + "\n" + _CalibrationDataModel.SupplyHighLimit.ToString() + " V" + "\n", ar_cal_reg, Brushes.Black, new Rectangle(supplyLayout[2], supplyLayout[4], supplyLayout[3], supplyLayout[5]), Align_Near);
+            g.DrawString(_CalibrationDataModel.SupplyADC.ToString() + "\n" + _CalibrationDataModel.SupplyVoltage.ToString() + " V" + "\n" + _CalibrationDataModel.SupplyLowLimit.ToString() + " V" + "\n" + _CalibrationDataModel.SupplyHighLimit.ToString() + " V" + "\n", ar_cal_reg, Brushes.Black, new Rectangle(supplyLayout[DAT_X], supplyLayout[BLK_Y], supplyLayout[DAT_W], supplyLayout[BLK_H]), Align_Near);
 
             g.DrawString(LanguagesManager.LabelsProvider.GetLabelTranslation("LSigned", "Signed") + ":", new Font("Lucia Sans", 14, FontStyle.Italic), Brushes.Black, new Rectangle(0, 920, 250, 30), Align_Far);
             // The dotted line starts at X 250, where the right-aligned label box ends, and shares
