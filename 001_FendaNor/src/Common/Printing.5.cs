@@ -154,7 +154,7 @@ namespace FendaNor.Common
             }
 
             // Fit the image to available area by aspect ratio, need to know which dimension is bigger, so find the ratio
-            double ratio = (double)theImage.Height / (double)theImage.Width;
+            double ratio = (double)theImage.Height / theImage.Width;
 
             // Work out a rec based on the width
             Rectangle imageSize = GetRectAspectRatioW(new Point(0, 137), ratio, Globals.A4LANDSCAPE_PRINT_WIDTH);
@@ -164,7 +164,7 @@ namespace FendaNor.Common
             {
                 // The width-based fit overflowed the height, so fit to the height instead using
                 // the inverse ratio (width over height).
-                double ratio1 = (double)theImage.Width / (double)theImage.Height;
+                double ratio1 = (double)theImage.Width / theImage.Height;
                 imageSize = GetRectAspectRatioH(new Point(0, 137), ratio1, maxImageSize.Height); // get a sized rec
             }
 
