@@ -49,7 +49,7 @@ namespace FendaNor.ViewModels {
             // proportions. A 600x600 image scales by 100/600 to 100x100. The horizontal spacer is
             // then Math.Round(72.5 - 50) = 22, because Math.Round rounds 22.5 to the even value.
             // The logo is drawn at x = 677 inside the box that starts at 655.
-            double aspectHeightOverWidth = (double)maxContainerHeight / (double)photo.Height; // aspect ratio
+            double aspectHeightOverWidth = (double)maxContainerHeight / photo.Height; // aspect ratio
 
             formattedWidth = (int)Math.Round(aspectHeightOverWidth * photo.Width);
             formattedHeight = (int)Math.Round(aspectHeightOverWidth * photo.Height);
@@ -70,8 +70,8 @@ namespace FendaNor.ViewModels {
                 // For a 300x100 logo the scales are 0.483 and 1.0, which gives 145x48. The spacers
                 // are then Math.Round(72.5 - 72) = 0 and 50 - 24 = 26, so the logo is drawn at
                 // (20, 41).
-                double apectWidthOverHeightOwner = (double)maxContainerWidth / (double)ownerLogo.Width;
-                double apectHeightOverWidthOwner = (double)maxContainerHeight / (double)ownerLogo.Height;
+                double apectWidthOverHeightOwner = (double)maxContainerWidth / ownerLogo.Width;
+                double apectHeightOverWidthOwner = (double)maxContainerHeight / ownerLogo.Height;
 
                 if (apectWidthOverHeightOwner < apectHeightOverWidthOwner) {
                     formattedOwnerWidth = (int)Math.Round(apectWidthOverHeightOwner * ownerLogo.Width);
@@ -153,7 +153,7 @@ namespace FendaNor.ViewModels {
             // 46, half of 92, to centre them.
             const int maxContainerHeight = 92;
 
-            double aspectHeightOverWidth = (double)maxContainerHeight / (double)photo.Height; // aspect ratio
+            double aspectHeightOverWidth = (double)maxContainerHeight / photo.Height; // aspect ratio
 
             formattedWidth = (int)Math.Round(aspectHeightOverWidth * photo.Width);
             formattedHeight = (int)Math.Round(aspectHeightOverWidth * photo.Height);
@@ -171,7 +171,7 @@ namespace FendaNor.ViewModels {
                 Image ownerLogo = Image.FromFile(AppSettings.OwnerSettings.OwnerLogoSettingsPath);
                 int formattedOwnerWidth = 0;
                 int formattedOwnerHeight = 0;
-                double apectWidthOverHeightOwner = (double)maxContainerWidth / (double)ownerLogo.Width;
+                double apectWidthOverHeightOwner = (double)maxContainerWidth / ownerLogo.Width;
                 double apectHeightOverWidthOwner = (double)maxContainerHeight / ownerLogo.Height;
 
                 if (apectWidthOverHeightOwner < apectHeightOverWidthOwner) {
@@ -245,7 +245,7 @@ namespace FendaNor.ViewModels {
                 double photoHeight = photo.Height;
 
                 // Determine the aspect-ratio of the image.
-                double ratio = (double)photoWidth / (double)photoHeight;
+                double ratio = photoWidth / photoHeight;
 
                 // Fit to the container width first, then to the height if the result is too tall.
                 // Example: a 400x300 image in a 200x100 rect gives height 150. That is refitted to
@@ -267,7 +267,7 @@ namespace FendaNor.ViewModels {
                 verticalSpacer = (int)Math.Round((containerHeight - formattedHeight) / 2);
 
 
-                rect = new Rectangle(rect.X + horizontalSpacer, rect.Y + verticalSpacer, (int)Math.Round((double)formattedWidth), (int)Math.Round((double)formattedHeight));
+                rect = new Rectangle(rect.X + horizontalSpacer, rect.Y + verticalSpacer, (int)Math.Round(formattedWidth), (int)Math.Round(formattedHeight));
 
                 g.DrawImage(photo, rect);
                 photo.Dispose();
@@ -589,7 +589,7 @@ namespace FendaNor.ViewModels {
                     FillCellValue(cell, value as string);
                 }
                 else if (value is double || value is byte || value is short || value is int || value is long) {
-                    FillCellValue(cell, (double)Convert.ToDouble(value));
+                    FillCellValue(cell, Convert.ToDouble(value));
                 }
                 else if (value is bool) {
                     FillCellValue(cell, (bool)value);
