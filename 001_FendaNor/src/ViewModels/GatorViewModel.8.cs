@@ -301,13 +301,13 @@ namespace FendaNor.ViewModels
             }
 
             //Center Image
-            double aspectRatio = (double)img.Height / (double)img.Width;
+            double aspectRatio = (double)img.Height / img.Width;
             Rectangle newBounds = GetRectAspectRatioW(new Point(0, 137), aspectRatio, e.PageBounds.Width);
             // The image is fitted to the page width first, falling back to fitting the area height
             // with the inverse ratio. A 4000 x 3000 photo gives ratios 0.75 and 1.333.
             if (newBounds.Height > imgOnPageBounds.Height)
             {
-                double aspectRatio2 = (double)img.Width / (double)img.Height;
+                double aspectRatio2 = (double)img.Width / img.Height;
                 newBounds = GetRectAspectRatioH(new Point(0, 137), aspectRatio2, imgOnPageBounds.Height);
             }
 
