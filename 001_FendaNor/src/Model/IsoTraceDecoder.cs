@@ -235,7 +235,7 @@ namespace FendaNor.Model
                                 {
                                     case EncodingUsed.Type1:
                                         remainder = rawDia / 31d;
-                                        remainder = remainder - Convert.ToDouble(Math.Truncate(Convert.ToDouble(rawDia / 31d)));
+                                        remainder = remainder - Math.Truncate(rawDia / 31d);
                                         // The remainder is computed in floating point, so
                                         // Math.Round is needed to get the exact integer back.
                                         // Without it, 0.999… could truncate to the wrong index.
@@ -252,7 +252,7 @@ namespace FendaNor.Model
                                         break;
                                     case EncodingUsed.Type2:                                    
                                         remainder = (rawDia - 1) / 31d;
-                                        remainder = remainder - Convert.ToDouble(Math.Truncate(Convert.ToDouble((rawDia - 1) / 31d)));
+                                        remainder = remainder - Math.Truncate((rawDia - 1) / 31d);
                                         dia1 = (int)(Math.Round((rawDia - 1) / 31d - remainder));
                                         dia2 = (int)(Math.Round((remainder * 31)));
                                         if (dia1 == 0 || dia2 == 0)
