@@ -434,7 +434,7 @@ namespace FendaNor.Controls
             {
                 // Pixels per X unit of the x axis. Example: ActualWidth 600 with Min 0 and Max 12
                 // gives 50, so pos.X 97 plus the 6 px point width maps to ptX = 103 / 50 = 2.06.
-                double scale = (double)(xAxis.ActualWidth / (xAxis.Max - xAxis.Min));
+                double scale = xAxis.ActualWidth / (xAxis.Max - xAxis.Min);
                 double ptX = xAxis.Min + (pos.X + point.Width) / scale;
 
                 var dp = Series.Where(w => w.IsVisible).ToList();
@@ -693,8 +693,8 @@ namespace FendaNor.Controls
                 if (position != null)
                 {
                     Point p = (Point)position;
-                    double scale = (double)(xAxis.ActualWidth / (xAxis.Max - xAxis.Min));
-                    double ptX = xAxis.Min + (double)(p.X) / scale;
+                    double scale = xAxis.ActualWidth / (xAxis.Max - xAxis.Min);
+                    double ptX = xAxis.Min + p.X / scale;
 
                     StringBuilder sb = new StringBuilder();
                     int rowCount = 0;
@@ -842,7 +842,7 @@ namespace FendaNor.Controls
                                     // zoomFactorY stays 1, so this is pixels per X unit. Example:
                                     // 600 px over MaxX − MinX = 12 gives 50.
                                     var totalWidthInSeconds = (this.MaxX - this.MinX) * zoomFactorY;
-                                    zoomFactorX = (double)(xAxis.ActualWidth / (totalWidthInSeconds));
+                                    zoomFactorX = xAxis.ActualWidth / (totalWidthInSeconds);
 
                                     // Only this series' canvas is cleared, but DrawLineGraphs
                                     // redraws every selected series. The other canvases therefore
@@ -973,7 +973,7 @@ namespace FendaNor.Controls
                                 if (redrawPlotArea)
                                 {
                                     var totalWidthInSeconds = (this.MaxX - this.MinX) * zoomFactorY;
-                                    zoomFactorX = (double)(xAxis.ActualWidth / (totalWidthInSeconds));
+                                    zoomFactorX = xAxis.ActualWidth / (totalWidthInSeconds);
 
                                     ClearPlotArea(ls.ScrollPanel);
                                     DrawLineGraphs(zoomFactorX, zoomFactorY, _SerieLookup);
@@ -1046,7 +1046,7 @@ namespace FendaNor.Controls
                                 if (redrawPlotArea)
                                 {
                                     var totalWidthInSeconds = (this.MaxX - this.MinX) * zoomFactorX;
-                                    zoomFactorX = (double)(xAxis.ActualWidth / (totalWidthInSeconds));
+                                    zoomFactorX = xAxis.ActualWidth / (totalWidthInSeconds);
 
                                     ClearPlotArea(ls.ScrollPanel);
                                     DrawLineGraphs(zoomFactorX, zoomFactorY, _SerieLookup);
@@ -1106,7 +1106,7 @@ namespace FendaNor.Controls
                                 // The finally block always redraws, so a reset repaints even when
                                 // the try block threw.
                                 var totalWidthInSeconds = (this.MaxX - this.MinX) * zoomFactorX;
-                                var newZoomFactorX = (double)(xAxis.ActualWidth / (totalWidthInSeconds));
+                                var newZoomFactorX = xAxis.ActualWidth / (totalWidthInSeconds);
 
                                 ClearPlotArea(ls.ScrollPanel);
                                 DrawLineGraphs(newZoomFactorX, zoomFactorX, _SerieLookup);
@@ -1186,7 +1186,7 @@ namespace FendaNor.Controls
                 // Pixels per X unit for the full view. Example: a 600 px axis over 0..12 gives 50,
                 // so a sample at X 3 is drawn at 150 px.
                 var totalWidthInSeconds = (this.MaxX - this.MinX) * densityX;
-                zoomX = (double)(xAxis.ActualWidth / (totalWidthInSeconds));
+                zoomX = xAxis.ActualWidth / (totalWidthInSeconds);
 
                 if (Series == null)
                 {
@@ -1213,8 +1213,8 @@ namespace FendaNor.Controls
                     }
 
                     GraphPanel.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
-                    Grid.SetRow(PlotArea, (int)1);
-                    Grid.SetColumn(PlotArea, (int)xPos);
+                    Grid.SetRow(PlotArea, 1);
+                    Grid.SetColumn(PlotArea, xPos);
 
                     Grid.SetRow(xAxis, 2);
                     Grid.SetColumn(xAxis, xPos);
@@ -1306,7 +1306,7 @@ namespace FendaNor.Controls
             TextBlock yAxisUnit = GetYAxisUnitTextBlock(serie);
             GraphPanel.Children.Add(yAxisUnit);
             Grid.SetRow(yAxisUnit, 0);
-            Grid.SetColumn(yAxisUnit, (int)col);
+            Grid.SetColumn(yAxisUnit, col);
         }
 
         private static YAxisControl CreateYAxis(double zoomY, double densityY, TimeSeries serie, int col)
