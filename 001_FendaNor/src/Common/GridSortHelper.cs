@@ -46,7 +46,7 @@ namespace FendaNor.Common
                 DependencyProperty.RegisterAttached("SortingTitle",
                                                     typeof(string),
                                                     typeof(GridSortHelper),
-                                                    new FrameworkPropertyMetadata((string)"",
+                                                    new FrameworkPropertyMetadata("",
                                                                                   FrameworkPropertyMetadataOptions.AffectsRender | FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
     public static void SetSortingTitle(GridViewColumn element, string value)
     {
