@@ -137,14 +137,13 @@ namespace FendaNor.Common
       // Cleared on every click so only the clicked column is sent. The same dictionary instance is
       // reused, so SortCommand should copy it rather than keep a reference.
       _headersToSort.Clear();
-      string key = sortBy;
       switch (direction)
       {
       case ListSortDirectionEx.Ascending:
-        _headersToSort[key] = ListSortDirectionEx.Ascending;   //Ascending
+        _headersToSort[sortBy] = ListSortDirectionEx.Ascending;   //Ascending
         break;
       case ListSortDirectionEx.Descending:
-        _headersToSort[key] = ListSortDirectionEx.Descending;   //Descending
+        _headersToSort[sortBy] = ListSortDirectionEx.Descending;   //Descending
         break;
       }
 
