@@ -182,7 +182,7 @@ namespace FendaNor.Controls
 
         //VALUE_FORMAT
         public static readonly DependencyProperty ValueFormatProperty =
-            DependencyProperty.Register("ValueFormat", typeof(string), typeof(XAxisControl), new PropertyMetadata((object)"{0:0}", new PropertyChangedCallback(ValueFormatChangedHandler)));
+            DependencyProperty.Register("ValueFormat", typeof(string), typeof(XAxisControl), new PropertyMetadata("{0:0}", new PropertyChangedCallback(ValueFormatChangedHandler)));
         private static void ValueFormatChangedHandler(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             if (!(d is XAxisControl xAxis)) return;
