@@ -316,7 +316,7 @@ namespace FendaNor.Model
             // here we need to drop the SEQNO field and its values if exist - it's for the phone's sqlite upload only
             for (int ix = cs.Count - 1; ix >= 0; ix--)
             {
-                if ((cs[ix] == "SEQNO") || (cs[ix] == "") || ds[ix] == (object)null)
+                if ((cs[ix] == "SEQNO") || (cs[ix] == "") || ds[ix] == null)
                 {
                     cs.RemoveAt(ix);
                     ds.RemoveAt(ix);
