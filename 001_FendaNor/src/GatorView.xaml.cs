@@ -651,7 +651,7 @@ namespace FendaNor
 
             GMap.NET.MapProviders.GoogleMapProvider.Instance.GetDirections(out dir, p, p, true, true, true, false, true);
 
-            if ((object)dir != null)
+            if (dir != null)
             {
                 // The lambda captures dir, so the address text is set from the lookup made by this
                 // tick.
