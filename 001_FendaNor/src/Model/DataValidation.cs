@@ -2044,7 +2044,7 @@ namespace FendaNor.Model
         {
             // Widened to double and rounded half away from zero to 3 decimals. It is valid only
             // strictly between 0 and 200.
-            double dres = Math.Round((double)res, 3, MidpointRounding.AwayFromZero);
+            double dres = Math.Round(res, 3, MidpointRounding.AwayFromZero);
             double resistanceVal = dres;
             isResistanceValid = true;
             if (resistanceVal <= 0 || resistanceVal >= 200)
@@ -2058,7 +2058,7 @@ namespace FendaNor.Model
         {
             // Returned at 3 decimals. The 2-decimal value is used only for the check that it lies
             // strictly between 0 and 15000.
-            double denergy = Math.Round((double)fenergy, 3, MidpointRounding.AwayFromZero);
+            double denergy = Math.Round(fenergy, 3, MidpointRounding.AwayFromZero);
             double energyVal = Math.Round(denergy, 2);
 
             isEnergyValid = true;
@@ -2073,7 +2073,7 @@ namespace FendaNor.Model
         {
             // Rounded half away from zero to 2 decimals. It is valid only strictly between -100
             // and 100.
-            double temperature = Math.Round((double)ftemp, 2, MidpointRounding.AwayFromZero);
+            double temperature = Math.Round(ftemp, 2, MidpointRounding.AwayFromZero);
             isTempValid = true;
             if (temperature <= -100 || temperature >= 100)
             {
@@ -2085,7 +2085,7 @@ namespace FendaNor.Model
         public static string VALIDATE_RDF_Voltage(float fvoltage, float ffreq, out double voltage, out bool isVoltageValid, out bool isFrequencyValid)
         {
             string retVal = string.Empty;
-            voltage = Math.Round((double)fvoltage, 2, MidpointRounding.AwayFromZero);
+            voltage = Math.Round(fvoltage, 2, MidpointRounding.AwayFromZero);
 
             isVoltageValid = true;
             isFrequencyValid = false;
