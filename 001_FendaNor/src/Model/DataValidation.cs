@@ -2045,9 +2045,8 @@ namespace FendaNor.Model
             // Widened to double and rounded half away from zero to 3 decimals. It is valid only
             // strictly between 0 and 200.
             double dres = Math.Round(res, 3, MidpointRounding.AwayFromZero);
-            double resistanceVal = dres;
             isResistanceValid = true;
-            if (resistanceVal <= 0 || resistanceVal >= 200)
+            if (dres <= 0 || dres >= 200)
             {
                 isResistanceValid = false;
             }
