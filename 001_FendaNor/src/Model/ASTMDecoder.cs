@@ -974,8 +974,7 @@ namespace FendaNor.Model
 			// TraceabilityDetails.
 			foreach (var part in dictTraceabilityInfo.Keys.ToList())
 			{
-				CodePartOffset partOffset = part;
-				switch (partOffset)
+				switch (part)
 				{
 					// The two characters must match a registered key exactly, including case. An
 					// unknown maker code throws instead of falling back to the "?" placeholder.
