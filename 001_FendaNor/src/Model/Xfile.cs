@@ -149,8 +149,7 @@ namespace FendaNor.Model
                         }
                         if (j > 1 & !isByteConvered)
                         {
-                            var twoBytes = orignalone;
-                            string twoBytesHex = ByteArrayToHex(twoBytes.ToArray());
+                            string twoBytesHex = ByteArrayToHex(orignalone.ToArray());
 
                             Lookup = FusionEnc_BF.Where(x => x.Key == twoBytesHex).ToList();
                             if (Lookup.Count() > 0)
