@@ -214,13 +214,11 @@ namespace FendaNor.Model
         //+++++++++++++++++++++++++++++++++++++++++++
         public bool GatorCheck(string fn)
         {
-            string _fileName = fn;
-
             //**************************************************************
             if (!Directory.Exists(Globals.TEMP_FOLDER))
                 Directory.CreateDirectory(Globals.TEMP_FOLDER);
 
-            _unpackdir = Path.Combine(Globals.TEMP_FOLDER, Path.GetFileNameWithoutExtension(_fileName));
+            _unpackdir = Path.Combine(Globals.TEMP_FOLDER, Path.GetFileNameWithoutExtension(fn));
 
             while (Directory.Exists(_unpackdir))                        //Make sure we really delete it
             {
@@ -229,7 +227,7 @@ namespace FendaNor.Model
             }
             Directory.CreateDirectory(_unpackdir);
 
-            using (ZipFile zip = ZipFile.Read(_fileName))
+            using (ZipFile zip = ZipFile.Read(fn))
             {
                 foreach (ZipEntry e in zip)
                 {
