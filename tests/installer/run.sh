@@ -9,7 +9,7 @@ export HOME=$work/home MONO_REGISTRY_PATH=$work/machine-registry
 unset XDG_CONFIG_HOME XDG_DATA_HOME
 mkdir -p "$HOME" "$work/app"
 touch "$work/app/FendaNor.exe"
-dotnet build 002_FendaNor/src/ServerInstallerCustomAction/ServerInstallerCustomAction.csproj --artifacts-path "$work/art" -v q -nologo >/dev/null
+dotnet build src/ServerInstallerCustomAction/ServerInstallerCustomAction.csproj --artifacts-path "$work/art" -v q -nologo >/dev/null
 bin=$work/art/bin/ServerInstallerCustomAction/debug
 # The host sits beside the custom action: late binding by ProgId looks there for the WScript.Shell stand-in.
 mcs -r:System.Configuration.Install -out:"$bin/InstallUtilHost.exe" tests/installer/InstallUtilHost.cs
