@@ -247,7 +247,7 @@ namespace FendaNor.Common.Logging
         /// <returns></returns>
         public List<LogEntry> SaveToFile(int fromIndex)
         {
-            return SaveToFile(OutputFile, fromIndex, (this._buffer.Count()) - 1);
+            return SaveToFile(OutputFile, fromIndex, (this._buffer.Count()) - fromIndex);
         }
 
         /// <summary>
