@@ -355,7 +355,7 @@ namespace FendaNor.Common.Logging
         /// <param name="fromIndex">From index.</param>
         public void Flush(int fromIndex)
         {
-            Flush(this.OutputFile, fromIndex, _buffer.Count() - 1);
+            Flush(this.OutputFile, fromIndex, _buffer.Count() - fromIndex);
         }
 
         /// <summary>
