@@ -108,6 +108,8 @@ namespace FendaNor.Tests
                 CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
                 Assert.Equal("51.5083333", DataValidation.VALIDATE_Latitude("5130.5000N", out bool latValid));
                 Assert.Equal("-2.1208333", DataValidation.VALIDATE_Longitude("00207.2500W", out bool longValid));
+                Assert.Equal("51.5083333", DataValidation.VALIDATE_Latitude("5130.5000N", new byte[1024], out latValid));
+                Assert.Equal("-2.1208333", DataValidation.VALIDATE_Longitude("00207.2500W", new byte[1024], out longValid));
             }
             finally
             {

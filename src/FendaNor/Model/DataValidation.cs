@@ -1714,19 +1714,19 @@ namespace FendaNor.Model
                     // last two whole digits. Example: "5130.5000N" gives floor(5130.5 / 100) = 51
                     // degrees plus 30.5 / 60 = 0.5083333, so "51.5083333". A trailing S gives
                     // "-51.5083333".
-                    decimal val = decimal.Floor(decimal.Parse(value) / 100);
+                    decimal val = decimal.Floor(decimal.Parse(value, CultureInfo.InvariantCulture) / 100);
                     // The minutes part is rounded to seven decimal places before it is added to
                     // the whole degrees.
-                    decimal val2 = Math.Round((decimal.Parse(value) % 100 / 60), 7);
-                    retVal = (val + val2).ToString();
+                    decimal val2 = Math.Round((decimal.Parse(value, CultureInfo.InvariantCulture) % 100 / 60), 7);
+                    retVal = (val + val2).ToString(CultureInfo.InvariantCulture);
                     areCoordsValid = true;
                 }
                 else if (c.ToString() == "S")
                 {
                     value = value.Replace("S", "");
-                    decimal val3 = decimal.Floor(decimal.Parse(value) / 100);
-                    decimal val4 = Math.Round((decimal.Parse(value) % 100 / 60), 7);
-                    retVal = ((val3 + val4) * -1).ToString();
+                    decimal val3 = decimal.Floor(decimal.Parse(value, CultureInfo.InvariantCulture) / 100);
+                    decimal val4 = Math.Round((decimal.Parse(value, CultureInfo.InvariantCulture) % 100 / 60), 7);
+                    retVal = ((val3 + val4) * -1).ToString(CultureInfo.InvariantCulture);
                     areCoordsValid = true;
                 }
                 else if (Regex.IsMatch(value, @"^[0-9.+-]+$"))
@@ -1825,17 +1825,17 @@ namespace FendaNor.Model
                     // This uses the same layout as latitude, but with three degree digits allowed.
                     // Example: "00207.2500W" gives 2 + 7.25 / 60 = 2.1208333, negated to
                     // "-2.1208333".
-                    decimal val = decimal.Floor(decimal.Parse(value) / 100);
-                    decimal val2 = Math.Round((decimal.Parse(value) % 100 / 60), 7);
-                    retVal = (val + val2).ToString();
+                    decimal val = decimal.Floor(decimal.Parse(value, CultureInfo.InvariantCulture) / 100);
+                    decimal val2 = Math.Round((decimal.Parse(value, CultureInfo.InvariantCulture) % 100 / 60), 7);
+                    retVal = (val + val2).ToString(CultureInfo.InvariantCulture);
                     areCoordsValid = true;
                 }
                 else if (c.ToString() == "W")
                 {
                     value = value.Replace("W", "");
-                    decimal val3 = decimal.Floor(decimal.Parse(value) / 100);
-                    decimal val4 = Math.Round((decimal.Parse(value) % 100 / 60), 7);
-                    retVal = ((val3 + val4) * -1).ToString();
+                    decimal val3 = decimal.Floor(decimal.Parse(value, CultureInfo.InvariantCulture) / 100);
+                    decimal val4 = Math.Round((decimal.Parse(value, CultureInfo.InvariantCulture) % 100 / 60), 7);
+                    retVal = ((val3 + val4) * -1).ToString(CultureInfo.InvariantCulture);
                     areCoordsValid = true;
                 }
                 else if (Regex.IsMatch(value, @"^[0-9.+-]+$"))
