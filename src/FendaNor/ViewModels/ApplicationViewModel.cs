@@ -83,10 +83,9 @@ namespace FendaNor.ViewModels
 
                             WeldDetails dataFile = data.DataFile.WeldDetails;
 
-                            // Column numbers here follow the header order, and WeldingTime is
-                            // written both here and in column 10.
+                            // Column numbers here follow the header order.
                             worksheet.Cells[rownum2, 1] = dataFile.WeldNumber;
-                            worksheet.Cells[rownum2, 2] = dataFile.WeldingTime;
+                            worksheet.Cells[rownum2, 2] = dataFile.WeldDate.ToString();
                             worksheet.Cells[rownum2, 3] = dataFile.Location;
                             worksheet.Cells[rownum2, 4] = dataFile.Operator;
                             worksheet.Cells[rownum2, 5] = dataFile.JobRef;
