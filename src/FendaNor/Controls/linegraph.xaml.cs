@@ -481,7 +481,7 @@ namespace FendaNor.Controls
                     {
                         // Samples found by search are in data units, so they are converted to
                         // pixels with scale. Example: X 2 with Min 0 and scale 50 gives 100 px.
-                        Canvas.SetLeft(vertCross, ((selectedDataPoint.X + xAxis.Min) * scale));
+                        Canvas.SetLeft(vertCross, ((selectedDataPoint.X - xAxis.Min) * scale));
                     }
 
                     Canvas.SetTop(horCross, pos.Y);
