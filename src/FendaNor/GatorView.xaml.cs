@@ -100,7 +100,7 @@ namespace FendaNor
             }
             else
             {
-                gMap.Manager.Mode = GMap.NET.AccessMode.ServerOnly;
+                gMap.Manager.Mode = GMap.NET.AccessMode.ServerAndCache;
             }
 
             gMap.MouseUp += gMap_MouseUp;
@@ -524,7 +524,7 @@ namespace FendaNor
             }
             else
             {
-                gMap.Manager.Mode = GMap.NET.AccessMode.ServerOnly;
+                gMap.Manager.Mode = GMap.NET.AccessMode.ServerAndCache;
             }
 
             // The overlays are cleared so that only the marker for the current record is shown.

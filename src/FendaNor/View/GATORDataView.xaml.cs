@@ -85,7 +85,7 @@ namespace FendaNor.View
             }
             else
             {
-                this.gMap.Manager.Mode = GMap.NET.AccessMode.ServerOnly;
+                this.gMap.Manager.Mode = GMap.NET.AccessMode.ServerAndCache;
             }
             gMap.MouseUp += gMap_MouseUp;
             gMap.DoubleClick += gMap_DoubleClick;
@@ -164,7 +164,7 @@ namespace FendaNor.View
             }
             else
             {
-                this.gMap.Manager.Mode = GMap.NET.AccessMode.ServerOnly;
+                this.gMap.Manager.Mode = GMap.NET.AccessMode.ServerAndCache;
             }
             // Every ShowPositionOnMap call adds a new overlay, so clearing first keeps a single
             // marker on the map.

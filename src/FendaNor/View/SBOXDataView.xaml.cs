@@ -60,11 +60,11 @@ namespace FendaNor.View
             gMap.DragButton = System.Windows.Forms.MouseButtons.Left;
             gMap.Visible = true;
             // The tile mode follows connectivity: offline, tiles can come from the cache, and
-            // online they are fetched from the server only.
+            // online they are fetched from the server and kept in the cache for offline use.
             if (!Helpers.IsInternetAvailable())
                 gMap.Manager.Mode = GMap.NET.AccessMode.ServerAndCache;
             else
-                gMap.Manager.Mode = GMap.NET.AccessMode.ServerOnly;
+                gMap.Manager.Mode = GMap.NET.AccessMode.ServerAndCache;
             
             // event
             gMap.MouseUp += gMap_MouseUp;
@@ -142,7 +142,7 @@ namespace FendaNor.View
             if (!Helpers.IsInternetAvailable())
                 gMap.Manager.Mode = GMap.NET.AccessMode.ServerAndCache;
             else
-                gMap.Manager.Mode = GMap.NET.AccessMode.ServerOnly;
+                gMap.Manager.Mode = GMap.NET.AccessMode.ServerAndCache;
 
             // ShowPositionOnMap adds a new overlay on every call, so old markers must be cleared
             // first or they pile up.

@@ -80,14 +80,14 @@ namespace FendaNor.View
             }
 
             // When no connection is detected, tiles may come from the cache. When online,
-            // ServerOnly reads from the server without the cache.
+            // tiles are read from the server and kept in the cache for offline use.
             if (!Helpers.IsInternetAvailable())
             {
                 gMap.Manager.Mode = GMap.NET.AccessMode.ServerAndCache;
             }
             else
             {
-                gMap.Manager.Mode = GMap.NET.AccessMode.ServerOnly;
+                gMap.Manager.Mode = GMap.NET.AccessMode.ServerAndCache;
             }
             gMap.MouseUp += gMap_MouseUp;
             gMap.DoubleClick += gMap_DoubleClick;
@@ -173,7 +173,7 @@ namespace FendaNor.View
             }
             else
             {
-                gMap.Manager.Mode = GMap.NET.AccessMode.ServerOnly;
+                gMap.Manager.Mode = GMap.NET.AccessMode.ServerAndCache;
             }
 
             gMap.Overlays.Clear();
