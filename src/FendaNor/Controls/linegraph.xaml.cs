@@ -459,7 +459,7 @@ namespace FendaNor.Controls
                 }
 
                 var sorted_mouseDistance = dps.OrderBy(o => Math.Abs(o.Key.Y - pos.Y)).ToList();
-                KeyValuePair<DataPoint, TimeSeries> closestPoint2 = sorted_mouseDistance.LastOrDefault();
+                KeyValuePair<DataPoint, TimeSeries> closestPoint2 = sorted_mouseDistance.FirstOrDefault();
                 bool handledByPoint = false;
 
                 DataPoint selectedDataPoint = closestPoint2.Key;
