@@ -95,18 +95,19 @@ namespace FendaNor.Model
             _basefn = "";
 
             // Archives with the same base name share this folder, so earlier contents are wiped
-            // first. A delete can fail while files are still held, so the error is ignored and the
-            // delete retried every 50 ms until the folder is gone.
+            // first. A delete can fail while files are still held, so it is retried every 50 ms
+            // and, as in close(), the last error is rethrown after 40 attempts (about two seconds).
             _unpackdir = Path.Combine(Globals.TEMP_FOLDER, Path.GetFileNameWithoutExtension(_fn));
+            int t = 40;
             while (Directory.Exists(_unpackdir))                        //Make sure we really delete it
             {
                 try
                 {
                     Directory.Delete(_unpackdir, recursive: true);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    string m = e.Message;
+                    if ((--t) <= 0) throw;
                 }
                 Thread.Sleep(50);
             }
