@@ -72,12 +72,18 @@ namespace FendaNor.Model
         }
 
         /// <summary>
-        /// Removes the unpack folder if open() left one behind; close() can still throw once its
-        /// retries run out.
+        /// Removes the unpack folder if open() left one behind. A delete error is swallowed, as
+        /// one thrown on the finalizer thread ends the process; the folder is then left to the
+        /// next open() of that name or to the clean of TEMP_FOLDER at start-up.
         /// </summary>
         ~AccessCZIP()
         {
-            close();
+            try
+            {
+                close();
+            }
+            catch (Exception)
+            { }
         }
 
 
