@@ -196,7 +196,10 @@ namespace FendaNor.Tests
                 { "UpdatedGPS_1.cmeta", GpsCsv } });
 
             var czip = Assert.IsType<AccessCZIP>(ValnoRen.FileType(fn));
+            ((Action)(() => new AccessCZIP(fn)))();     // an earlier instance of the same name, dropped unclosed
             Assert.Equal("DAT", czip.open(fn, false));
+            GC.Collect();
+            GC.WaitForPendingFinalizers();              // its finalizer must leave this unpack folder alone
             // the updated-GPS list is not read as the archive's metadata
             Assert.Null(czip.MetaData);
             Assert.Null(czip.Latitude);

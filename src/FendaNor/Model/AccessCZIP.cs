@@ -1,6 +1,7 @@
 using FendaNor.Common;
 using Ionic.Zip;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -27,6 +28,10 @@ namespace FendaNor.Model
         private string _longitude;
         private string _imagedir;
         private Dictionary<string, string> _metadata;
+        // The instance whose open() or GatorCheck() last took each unpack folder, by a token per
+        // instance, so a dropped instance's finalizer leaves a folder a newer instance now uses.
+        private static readonly ConcurrentDictionary<string, object> _folderowner = new ConcurrentDictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        private readonly object _token = new object();
 
         public string              FileName               { get { return _fn; } }
         public string              FileType               { get { return _filetype; } }
@@ -72,18 +77,23 @@ namespace FendaNor.Model
         }
 
         /// <summary>
-        /// Removes the unpack folder if open() left one behind. A delete error is swallowed, as
-        /// one thrown on the finalizer thread ends the process; the folder is then left to the
-        /// next open() of that name or to the clean of TEMP_FOLDER at start-up.
+        /// Removes the unpack folder if open() left one behind and no newer instance has taken a
+        /// folder of the same name since. A delete error is swallowed, as one thrown on the
+        /// finalizer thread ends the process; the folder is then left to the next open() of that
+        /// name or to the clean of TEMP_FOLDER at start-up.
         /// </summary>
         ~AccessCZIP()
         {
-            try
+            object owner;
+            if (_unpackdir != null && _folderowner.TryGetValue(_unpackdir, out owner) && owner == _token)
             {
-                close();
+                try
+                {
+                    close();
+                }
+                catch (Exception)
+                { }
             }
-            catch (Exception)
-            { }
         }
 
 
@@ -104,6 +114,7 @@ namespace FendaNor.Model
             // first. A delete can fail while files are still held, so it is retried every 50 ms
             // and, as in close(), the last error is rethrown after 40 attempts (about two seconds).
             _unpackdir = Path.Combine(Globals.TEMP_FOLDER, Path.GetFileNameWithoutExtension(_fn));
+            _folderowner[_unpackdir] = _token;
             int t = 40;
             while (Directory.Exists(_unpackdir))                        //Make sure we really delete it
             {
@@ -226,6 +237,7 @@ namespace FendaNor.Model
                 Directory.CreateDirectory(Globals.TEMP_FOLDER);
 
             _unpackdir = Path.Combine(Globals.TEMP_FOLDER, Path.GetFileNameWithoutExtension(fn));
+            _folderowner[_unpackdir] = _token;
 
             while (Directory.Exists(_unpackdir))                        //Make sure we really delete it
             {
