@@ -299,6 +299,11 @@ namespace FendaNor.Tests
             while (_db.CalibrationReadRow() != null)
                 rows.Add(rdr["SerialNumber"] + "|" + rdr["CalibrationDone"] + "|" + rdr["CalibrationDue"] + "|" + rdr["SoftwareVersion"]);
             Assert.Equal(new[] { "WL123456|24-01-10|25-01-10|v1.23" }, rows);
+
+            // an older database lacking a column the program expects
+            _db.Execute("ALTER TABLE Calibration DROP COLUMN Timer");
+            _db.CalibrationSelectUnitDetails("WL123456");
+            Assert.Equal("0", _db.CalibrationReadRow().Last());
         }
 
         [Fact]

@@ -477,7 +477,7 @@ namespace FendaNor.Model
                                 break;
                         }
                     }
-                    string tstr = _DR[cc.Key] as string;    // safe conversion from string to string
+                    string tstr = it as string;    // safe conversion from string to string; null when the column is missing
                     switch (cc.Value)
                     {
                         case "ARRAY16":
