@@ -300,10 +300,15 @@ namespace FendaNor.Tests
                 rows.Add(rdr["SerialNumber"] + "|" + rdr["CalibrationDone"] + "|" + rdr["CalibrationDue"] + "|" + rdr["SoftwareVersion"]);
             Assert.Equal(new[] { "WL123456|24-01-10|25-01-10|v1.23" }, rows);
 
-            // an older database lacking a column the program expects
+            // an older database lacking a column the program expects, or rows stored before a column was added (NULL there)
             _db.Execute("ALTER TABLE Calibration DROP COLUMN Timer");
             _db.CalibrationSelectUnitDetails("WL123456");
             Assert.Equal("0", _db.CalibrationReadRow().Last());
+            _db.Execute("UPDATE WelteRix SET Volts = NULL, WeldComplete = NULL");
+            _db.Selector("SELECT * FROM WelteRix");
+            var weld = _db.CsReadRow();
+            var cs = DataSpecifications.DBColumns_WelteRix.Keys.ToList();
+            Assert.Equal((0, false), (((int[])weld[cs.IndexOf("Volts")]).Length, weld[cs.IndexOf("WeldComplete")]));
         }
 
         [Fact]

@@ -481,7 +481,7 @@ namespace FendaNor.Model
                     switch (cc.Value)
                     {
                         case "ARRAY16":
-                            List<string> tss = new List<string>(tstr.Split(','));
+                            List<string> tss = new List<string>(tstr?.Split(',') ?? new string[0]);    // NULL gives an empty array
                             int[] i16 = new int[tss.Count];
                             ix = 0;
                             foreach (string sss in tss)
@@ -491,7 +491,7 @@ namespace FendaNor.Model
                             rt.Add(i16);
                             break;
                         case "ARRAYREAL":
-                            List<string> tsf = new List<string>(tstr.Split(','));
+                            List<string> tsf = new List<string>(tstr?.Split(',') ?? new string[0]);
                             float[] f16 = new float[tsf.Count];
                             ix = 0;
                             foreach (string sss in tsf)
@@ -501,7 +501,7 @@ namespace FendaNor.Model
                             rt.Add(f16);
                             break;
                         case "BOOL":
-                            rt.Add(!("N|n|F|f|0".Contains(tstr)));
+                            rt.Add(!("N|n|F|f|0".Contains(tstr ?? "")));    // NULL reads as false
                             break;
                         case "DATE":
                             rt.Add(tstr);
