@@ -185,6 +185,9 @@ namespace FendaNor.Tests
             }
             Assert.Equal(1, Assert.Throws<NumberedException>(() => rdf.ReadNextWeld()).Code);
             rdf.close();
+            // GatorCheck's type test: ABF2 welds go to GatorWeld as GTR2 and GATOR ones do, SBOX ones do not
+            string abf2 = Write("abf2.rdf", Encoding.ASCII.GetBytes("START\r\nABF2\r\n").Select(b => (byte)(b ^ 8)).ToArray());
+            Assert.Equal((false, true), (new AccessRDF().IsGator(fn), new AccessRDF().IsGator(abf2)));
         }
 
         [Fact]

@@ -541,11 +541,11 @@ namespace FendaNor.Model
 				throw new NumberedException(7, "RDF File: Missing \"Start\" line");
 			}
 			_filetype = ReadLine().ToUpper();
-			// Only GTR2 and GATOR give true and SBOX gives false. ABF2, though accepted by open,
-			// throws here.
+			// GTR2, GATOR and ABF2 (all read with the Gator spec) give true and SBOX gives false.
 			switch (_filetype) {
 				case "GTR2":
 				case "GATOR":
+				case "ABF2":
 					base.close();
 					return true;
 				case "SBOX":
