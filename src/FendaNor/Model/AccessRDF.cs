@@ -349,7 +349,7 @@ namespace FendaNor.Model
 								case "GTR2": 
 								case "GATOR":
 								case "ABF2": 
-									_welddata[i] = (bool)WeldGetField("FinalBeadOK");
+									_welddata[i] = Convert.ToBoolean(WeldGetField("FinalBeadOK"));   // sanitize gives a B field as an int or long, never a bool
 									break;
 								default: //do nothing
 									break;
